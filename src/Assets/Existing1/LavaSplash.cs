@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class LavaSplash : MonoBehaviour
+{
+	public float lavaEndTimer;
+
+	private void Start()
+	{
+		GetComponent<AudioSource>().pitch = Random.value * 0.4f + 0.8f;
+	}
+
+	private void Update()
+	{
+		lavaEndTimer += Time.deltaTime;
+		if ((double)lavaEndTimer >= 2.0)
+		{
+			Object.Destroy(base.gameObject);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class pickupGlow : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class debrisScript : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{	
+	}
+	
+	void OnTriggerEnter(Collider en)
+	{
+		if(en.transform.tag == "Player")
+		{
+			en.transform.SendMessage("BeenHit", transform.position, SendMessageOptions.DontRequireReceiver);
+			en.transform.SendMessage("Hit", 10, SendMessageOptions.DontRequireReceiver);
+			GetComponent<debrisScript>().enabled = false;
+		}
+		if(en.transform.tag == "Terrain")
+		{
+			GetComponent<debrisScript>().enabled = false;	
+		}
+		if(en.transform.tag == "Water")
+		{
+			Destroy(gameObject);
+		}
+	}
+
+	// Update is called once per frame
+	void Update ()
+	{	
+		
+	}
+}

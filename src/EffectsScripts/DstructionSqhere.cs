@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class DstructionSqhere : MonoBehaviour {
+	
+	public GameObject explode;
+	public GameObject splash;
+	public bool hit;
+	public bool didHit;
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	void OnTriggerEnter(Collider en){
+		if(en.tag == "Water" && hit == false){
+			GameObject exp = Instantiate(splash, transform.position, Quaternion.identity) as GameObject;
+			hit = true;
+		}
+		if(en.tag == "Terrain" && hit == false){
+			GameObject exp = Instantiate(explode, transform.position, Quaternion.identity) as GameObject;
+			hit = true;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(hit && !didHit){
+			if(transform.childCount > 0){
+				if(transform.GetChild(0)){
+					transform.GetChild(0).gameObject.SetActive (false);
+					GetComponent<ParticleSystem>().emissionRate = 0;
+					didHit = true;
+				}
+			}
+		}
+	}
+}

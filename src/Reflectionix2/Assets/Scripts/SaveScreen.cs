@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SaveScreen : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}
