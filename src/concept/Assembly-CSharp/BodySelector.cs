@@ -44,7 +44,7 @@ public class BodySelector : MonoBehaviour {
 		parts = new GUITexture[5];
 		parts[0] = part;
 		
-		foreach (GameObject body in partCreator.bases) {
+		foreach (bool body in partCreator.bases) {
 			if (body)
 				availNum++;
 		}
