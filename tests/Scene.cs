@@ -9,7 +9,13 @@ public abstract class SceneTest : IDisposable
 {
 	protected SceneTest () { Host.Reset(); }
 
-	public void Dispose () { Host.Reset(); }
+	// A script that threw, or a message that reached no one, fails the test.
+	public void Dispose ()
+	{
+		string[] errors = Host.Errors.ToArray();
+		Host.Reset();
+		Assert.Empty(errors);
+	}
 
 	protected static GameObject Make (string name, Transform parent = null) { return Host.Make(name, parent); }
 
