@@ -32,7 +32,7 @@ public class ButtonClick : MonoBehaviour {
 						}
 		}
 		if (clicked && partCreate) {
-			master.SendMessage ("CreatePart", transform.name);
+			master.SendMessage ("CreatePart", int.Parse(transform.name));
 			clicked = false;
 		}
 		else if (clicked && !partCreate) {

@@ -350,7 +350,14 @@ namespace UnityEngine
 			object[] args = new object[ps.Length];
 			if (ps.Length == 1) {
 				Type p = ps[0].ParameterType;
-				args[0] = value != null && !p.IsInstanceOfType(value) && value is IConvertible ? Convert.ChangeType(value, p) : value;
+				if (value != null && !p.IsInstanceOfType(value)) {
+					if (!(value.GetType().IsPrimitive && p.IsPrimitive)) {
+						Debug.LogError("Failed to call " + m.Name + " of " + target + " with a " + value.GetType().Name);
+						return;
+					}
+					value = Convert.ChangeType(value, p);
+				}
+				args[0] = value;
 			}
 			try {
 				m.Invoke(target, args);

@@ -112,7 +112,8 @@ namespace UnityEngine
 					if (t2 < far) far = t2;
 					miss = near > far;
 				}
-				if (miss || (found && near >= hit._distance)) continue;
+				// Like Unity, a ray that starts inside a collider does not hit it.
+				if (miss || axis < 0 || (found && near >= hit._distance)) continue;
 				found = true;
 				Vector3 n = Vector3.zero;
 				if (axis >= 0) n = axis == 0 ? new Vector3(-System.Math.Sign(direction.x), 0f, 0f) : axis == 1 ? new Vector3(0f, -System.Math.Sign(direction.y), 0f) : new Vector3(0f, 0f, -System.Math.Sign(direction.z));

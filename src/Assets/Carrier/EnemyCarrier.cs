@@ -157,7 +157,7 @@ public class EnemyCarrier : MonoBehaviour {
 		if (makeEnemyTimout > 0f) {
 			makeEnemyTimout -= Time.deltaTime;
 			if(makeEnemyTimout <= 0f){
-				GameObject bs = enemiesActive [enemyPos].GetChild (0).gameObject;
+				GameObject bs = enemiesActive [enemyPos].GetChild (1).gameObject;
 				bs.GetComponent<BasicEnemy> ().enabled = true;
 				bs.GetComponent<BasicEnemy> ().collisionCube.gameObject.SetActive (true);
 				makeEnemyTimout = 0f;
