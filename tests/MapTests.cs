@@ -90,4 +90,92 @@ public class MapTests : SceneTest
 		Assert.Equal(2, PlayerPrefs.GetInt("SelectedModel"));
 		Assert.Equal(2, PlayerPrefs.GetInt("SelectedLevel"));
 	}
+
+	// A GUI button as the MapSystem scene has them: ButtonClick sends its own name to its master.
+	static GUITexture Button (string name, Transform master, float x)
+	{
+		ButtonClick button = Make<ButtonClick>(name);
+		button.master = master;
+		button.transform.position = new Vector3(x, 0.1f, 0f);
+		GUITexture face = Host.Add<GUITexture>(button.gameObject);
+		face.pixelInset = new Rect(-40f, -40f, 80f, 80f);
+		return face;
+	}
+
+	static void Press (GUITexture button)
+	{
+		Host.Click(button.transform.position.x * Screen.width, button.transform.position.y * Screen.height);
+	}
+
+	[Fact]
+	public void OlderMapFliesToTheNextPlanetAndStartsItsLevel ()
+	{
+		Host.Level("MapSystem");
+		Make<RecordDetails>("RecordDetails");
+		MapMotherShip mother = Make<MapMotherShip>("MotherShipGroup");
+		mother.planetsize = 1f;
+		mother.mother = Make("MotherShip", mother.transform).transform;
+		Wire(mother, 3);
+		for (int i = 0; i < 3; i++) mother.planets[i].position = new Vector3(i * 40f, 0f, 30f);
+		GameObject cam = Make("Main Camera", Make("CamPivot", Make("CamMaster").transform).transform);
+		MapCamera2 view = Host.Add<MapCamera2>(cam);
+		Host.Add<Camera>(cam);
+		view.motherScript = mother;
+		view.master = cam.transform.parent.parent;
+		view.shipGroup = mother.transform;
+		view.ship = mother.mother;
+		view.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(view.black.gameObject);
+		view.levelNames = new string[] { "Alenthia2", "Sek2", "Veloni" };
+		Wire(view, 4);
+		GUITexture right = Button("RightArrow", mother.transform, 0.9f);
+		GUITexture start = Button("StartLevel", cam.transform, 0.5f);
+
+		Host.Run(1f);
+		Press(right);
+		Assert.True(mother.fly);
+		Host.Run(15f);
+		Assert.False(mother.fly);
+		Assert.Equal(1, mother.selectedPlanet);
+		Assert.Equal(mother.planets[1].position, mother.transform.position);
+		Press(start);
+		Assert.Equal("Sek2", RunUntilLevel(10f));
+		Assert.Equal(1, PlayerPrefs.GetInt("CurrentLevel"));
+	}
+
+	[Fact]
+	public void LaunchPadRecordsTheLevelAcrossTheSceneChange ()
+	{
+		Host.Level("Alenthia");
+		PlayerPrefs.SetInt("CurrentLevel", 2);
+		ShipControl ship = Make<ShipControl>("ShipControl");
+		ship.enabled = false;
+		ship.tag = "Player";
+		Host.Add<BoxCollider>(ship.gameObject);
+		Host.Add<Rigidbody>(ship.gameObject).useGravity = false;
+		Host.Add<ConstantForce>(ship.gameObject);
+		ship.ShipMesh = Make("ShipMesh", ship.transform).transform;
+		ship.transform.position = new Vector3(0f, 0f, -10f);
+		TakeOff pad = Make<TakeOff>("LaunchPad");
+		Host.Add<BoxCollider>(pad.gameObject).isTrigger = true;
+		pad.transform.localScale = Vector3.one * 4f;
+		pad.master = ship;
+		pad.record = Make<RecordDetails>("RecordDetails");
+		pad.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(pad.black.gameObject);
+		Wire(pad);
+		Host.Add<Animation>(pad.anim);
+		Host.Length(pad.anim.GetComponent<Animation>(), "Fly", 25f);
+
+		Host.Run(1f);
+		Assert.False(pad.land);
+		ship.transform.position = Vector3.zero;
+		Host.Run(0.1f);
+		Assert.True(pad.land);
+		Assert.Equal("MapSystem", RunUntilLevel(30f));
+		RecordDetails record = GameObject.Find("RecordDetails").GetComponent<RecordDetails>();
+		Assert.Equal(2, record.level);
+		Assert.True(record.levelComplete);
+		Assert.Null(GameObject.Find("LaunchPad"));
+	}
 }

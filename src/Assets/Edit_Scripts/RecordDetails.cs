@@ -9,6 +9,6 @@ public class RecordDetails : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		name = "RecordDetails";
+	
 	}
 }
