@@ -49,4 +49,41 @@ public class StarsAndSoundTests : SceneTest
 		Host.Click(500f, 400f);
 		Assert.Equal("MapSystem2", RunUntilLevel(10f));
 	}
+
+	[Fact]
+	public void SoundTestChangesTrackFastForwardsAndExits ()
+	{
+		Host.Level("SoundTest");
+		SoundTestAudio player = Make<SoundTestAudio>("SoundTest");
+		player.titles = new string[] { "Title Theme", "Alenthia", "Sek" };
+		player.clips = new AudioClip[] { Host.Clip(60f), Host.Clip(90f), Host.Clip(120f) };
+		player.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(player.black.gameObject);
+		Wire(player, 3);
+		Host.Add<AudioSource>(player.bar.gameObject);
+		string[] names = { "Right", "FF", "EXIT" };
+		GUITexture[] buttons = new GUITexture[3];
+		for (int i = 0; i < 3; i++) {
+			ButtonClick button = Make<ButtonClick>(names[i]);
+			button.master = player.transform;
+			button.transform.position = new Vector3(0.2f + 0.3f * i, 0.1f, 0f);
+			buttons[i] = Host.Add<GUITexture>(button.gameObject);
+			buttons[i].pixelInset = new Rect(-40f, -40f, 80f, 80f);
+		}
+
+		Host.Run(0.5f);
+		Assert.Equal("Title Theme", player.title.text);
+		Host.Click(0.2f * Screen.width, 0.1f * Screen.height);
+		Assert.Equal(1, player.clip);
+		Assert.Equal("", player.title.text);
+		Host.Run(0.3f);
+		Assert.Equal("Alenthia", player.title.text);
+		Assert.Same(player.clips[1], player.music.clip);
+		Assert.True(player.play && player.music.isPlaying);
+		Host.Click(0.5f * Screen.width, 0.1f * Screen.height);
+		Assert.True(player.ff);
+		Assert.Equal(2f, player.music.pitch);
+		Host.Click(0.8f * Screen.width, 0.1f * Screen.height);
+		Assert.Equal("MapSystem2", RunUntilLevel(5f));
+	}
 }
