@@ -15,7 +15,7 @@ public abstract class SceneTest : IDisposable
 	{
 		string[] errors = Host.Errors.ToArray();
 		Host.Reset();
-		Assert.True(errors.Length == 0, errors.Length + " errors, the first: " + (errors.Length > 0 ? errors[0] : ""));
+		Assert.True(errors.Length == 0, errors.Length + " errors: " + string.Join("\n", System.Linq.Enumerable.Take(System.Linq.Enumerable.Distinct(errors), 4)));
 	}
 
 	protected static GameObject Make (string name, Transform parent = null) { return Host.Make(name, parent); }
@@ -35,22 +35,22 @@ public abstract class SceneTest : IDisposable
 
 	// As a scene wires a script: each public reference left empty gets an object of its own, named after the
 	// field, each empty array n of them. The game's own scripts are left to the test to wire.
-	protected static T Wire<T> (T script, int n = 6) where T : Component
+	public static T Wire<T> (T script, int n = 6, bool kit = false) where T : Component
 	{
 		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			object v = f.GetValue(script);
 			Type t = f.FieldType;
 			if (t.IsArray && (v == null || ((Array)v).Length == 0)) {
 				Array a = Array.CreateInstance(t.GetElementType(), n);
-				for (int i = 0; i < n; i++) a.SetValue(Part(t.GetElementType(), f.Name + i), i);
+				for (int i = 0; i < n; i++) a.SetValue(Part(t.GetElementType(), f.Name + i, kit), i);
 				f.SetValue(script, a);
 			}
-			else if (v == null || (v is UnityEngine.Object && !(UnityEngine.Object)v)) f.SetValue(script, Part(t, f.Name));
+			else if (v == null || (v is UnityEngine.Object && !(UnityEngine.Object)v)) f.SetValue(script, Part(t, f.Name, kit));
 		}
 		return script;
 	}
 
-	static object Part (Type t, string name)
+	static object Part (Type t, string name, bool kit)
 	{
 		if (t == typeof(string)) return name;
 		if (t.IsValueType) return Activator.CreateInstance(t);
@@ -60,6 +60,23 @@ public abstract class SceneTest : IDisposable
 		if (t == typeof(AudioClip)) return Host.Clip(1f);
 		if (!typeof(Component).IsAssignableFrom(t) || typeof(MonoBehaviour).IsAssignableFrom(t)) return null;
 		GameObject go = Make(name);
-		return t == typeof(Transform) ? go.transform : (object)typeof(Host).GetMethod("Add").MakeGenericMethod(t).Invoke(null, new object[] { go });
+		if (t == typeof(Transform)) return kit ? Kit(go).transform : go.transform;
+		Component c = (Component)typeof(Host).GetMethod("Add").MakeGenericMethod(t).Invoke(null, new object[] { go });
+		if (c is Renderer) ((Renderer)c).material = new Material();
+		if (kit) Kit(go);
+		return c;
+	}
+
+	// The art and sound parts that a scene's effect objects carry.
+	public static GameObject Kit (GameObject go)
+	{
+		if (!go.GetComponent<AudioSource>()) Host.Add<AudioSource>(go);
+		if (!go.GetComponent<Renderer>()) Host.Add<Renderer>(go).material = new Material();
+		if (!go.GetComponent<Light>()) Host.Add<Light>(go);
+		if (!go.GetComponent<ParticleSystem>()) Host.Add<ParticleSystem>(go);
+		if (!go.GetComponent<Animation>()) Host.Add<Animation>(go);
+		if (!go.GetComponent<GUITexture>()) Host.Add<GUITexture>(go);
+		if (!go.GetComponent<GUIText>()) Host.Add<GUIText>(go);
+		return go;
 	}
 }

@@ -233,6 +233,13 @@ namespace UnityEngine
 		public static T Add<T> (GameObject go) where T : Component
 		{
 			T c = (T)Activator.CreateInstance(typeof(T), true);
+			// As Unity's serializer leaves a script: public arrays and strings are empty, never null.
+			if (c is MonoBehaviour)
+				foreach (System.Reflection.FieldInfo f in typeof(T).GetFields()) {
+					if (f.IsStatic || f.GetValue(c) != null) continue;
+					if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+				}
 			go.Attach(c);
 			return c;
 		}
