@@ -7,6 +7,8 @@ public class Level
 	public ShipControl control;
 	public Shooting shooting;
 	public Health health;
+	public ShipDestruct destruct;
+	public HealthMeter meter;
 	public shipLoader loader;
 	public levelS start;
 	public WeaponsCycle weapons;
@@ -42,6 +44,12 @@ public class Level
 		Add<BoxCollider>(mesh);
 		Add<PartsMaterial>(fab).baseM = new Material();
 		return fab;
+	}
+
+	// Frames until the landing hands the ship to the player.
+	public void Land ()
+	{
+		for (int i = 0; i < 1000 && !control.activate; i++) Host.Step(1f / 30f);
 	}
 
 	public Level (string name, string save = null)
@@ -95,6 +103,7 @@ public class Level
 		control.shieldScript = shield;
 		control.throttle = Add<Throttle>(Make("Throttle"));
 		control.throttle.shipControl = control;
+		control.throttle.sliderMax = new Vector2(-200f, 200f);
 		Add<GUITexture>(control.throttle.gameObject);
 		shooting.control = control;
 		shooting.shield = shield;
@@ -104,6 +113,14 @@ public class Level
 		Add<GUITexture>(shooting.targetAimer.gameObject);
 		health.control = control;
 		health.shieldScript = shield;
+		health.shipDestruct = destruct = Add<ShipDestruct>(ship);
+		Add<ParticleSystem>(ship);
+		destruct.control = control;
+		meter = Add<HealthMeter>(Make("HealthMeter"));
+		Add<GUITexture>(meter.gameObject);
+		Add<AudioSource>(meter.gameObject);
+		meter.master = health;
+		meter.masterControl = control;
 
 		loader = Add<shipLoader>(Make("Loader"));
 		loader.loadShip = true;
@@ -112,7 +129,7 @@ public class Level
 		loader.function = Add<ShipFunctions>(loader.boundsBox.gameObject);
 		loader.function.enabled = false;
 		loader.thrustersChecker = Make("ThrustersChecker").transform;
-		parts = new GameObject[] { PartFab(0, "Hull"), PartFab(1, "Engine"), PartFab(2, "Basic"), PartFab(3, "Tank") };
+		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank") };
 		EngineScript engine = Add<EngineScript>(parts[1]);
 		engine.forewards = engine.jet = true;
 		engine.thrustersMult = 1f;
@@ -152,6 +169,10 @@ public class Level
 		SceneTest.Wire(pause, kit: true);
 		SceneTest.Wire(weapons, kit: true);
 		SceneTest.Wire(control.throttle, kit: true);
+		SceneTest.Wire(destruct, kit: true);
+		SceneTest.Wire(meter, kit: true);
+		destruct.explode.SetActive(false);
+		destruct.destroyFab.gameObject.SetActive(false);
 		SceneTest.Wire(shield.gui, kit: true);
 		SceneTest.Wire(shooting.targetAimer, kit: true);
 		foreach (GameObject fab in new GameObject[] { control.deathExplode, control.deathExplodeWater, control.lavaSplash, control.splash, control.ShipHit }) fab.SetActive(false);
