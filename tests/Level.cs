@@ -23,8 +23,8 @@ public class Level
 		return num.ToString("00") + position + "100100100" + "360360360" + "000" + "0" + (mid ? "1" : "0") + (char)(161 + 128) + (char)(161 + 64) + (char)(161 + 32);
 	}
 
-	// Hull 0 with an engine, a basic laser and a fuel tank on it.
-	public static readonly string Ship = Part(0, mid: true) + "A" + Part(1, "600500500") + "X" + "A" + Part(2, "500600500") + "X" + "A" + Part(3, "500500400") + "X";
+	// Hull 0 with an engine, a basic laser, a fuel tank and a missile launcher on it.
+	public static readonly string Ship = Part(0, mid: true) + "A" + Part(1, "600500500") + "X" + "A" + Part(2, "500600500") + "X" + "A" + Part(3, "500500400") + "X" + "A" + Part(4, "500400500") + "X";
 
 	static GameObject Make (string name, Transform parent = null) { return Host.Make(name, parent); }
 
@@ -41,7 +41,7 @@ public class Level
 		part.partsGroup = Make("Group", fab.transform).transform;
 		GameObject mesh = Make("Mesh", part.partsGroup);
 		Add<Renderer>(mesh).material = new Material();
-		Add<BoxCollider>(mesh);
+		Host.Size(Add<BoxCollider>(mesh), Vector3.one * 0.1f);
 		Add<PartsMaterial>(fab).baseM = new Material();
 		return fab;
 	}
@@ -50,6 +50,12 @@ public class Level
 	public void Land ()
 	{
 		for (int i = 0; i < 1000 && !control.activate; i++) Host.Step(1f / 30f);
+	}
+
+	// A thumb on the throttle slider, at a value from 0 to 1 (about 0.62 holds the ship's height).
+	public void Throttle (float value)
+	{
+		Host.Touches(new Vector2(30f, value * 400f - 200f));
 	}
 
 	public Level (string name, string save = null)
@@ -67,6 +73,7 @@ public class Level
 		black.alpha = 1f;
 
 		GameObject ship = Make("ShipControl");
+		cam.transform.parent = ship.transform;
 		control = Add<ShipControl>(ship);
 		shooting = Add<Shooting>(ship);
 		health = Add<Health>(ship);
@@ -97,6 +104,9 @@ public class Level
 		weapons.enabled = false;
 		weapons.master = control;
 		weapons.selected = 1;
+		weapons.angle = -0.5f;
+		weapons.baseSize = 200f;
+		weapons.circleSizeMax = 100f;
 		weapons.normal = true; // as the scene leaves it: Start assigns the wheel before Shooting reports the weapons
 		Add<GUITexture>(weapons.gameObject);
 		Add<AudioSource>(weapons.gameObject);
@@ -129,7 +139,7 @@ public class Level
 		loader.function = Add<ShipFunctions>(loader.boundsBox.gameObject);
 		loader.function.enabled = false;
 		loader.thrustersChecker = Make("ThrustersChecker").transform;
-		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank") };
+		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher") };
 		EngineScript engine = Add<EngineScript>(parts[1]);
 		engine.forewards = engine.jet = true;
 		engine.thrustersMult = 1f;
@@ -141,6 +151,9 @@ public class Level
 		engine.pauseScreen = null;
 		Add<AudioSource>(parts[1]);
 		Add<TankFuel>(parts[3]).Fuel = 5f;
+		MissileLauncher launcher = Add<MissileLauncher>(parts[4]);
+		SceneTest.Wire(launcher, kit: true);
+		launcher.smokePuff.SetActive(false);
 		foreach (GameObject fab in parts) fab.SetActive(false);
 		loader.partFabs = parts;
 
@@ -169,12 +182,21 @@ public class Level
 		SceneTest.Wire(pause, kit: true);
 		SceneTest.Wire(weapons, kit: true);
 		SceneTest.Wire(control.throttle, kit: true);
+		control.throttle.bases[0].pixelInset = control.throttle.bases[1].pixelInset = new Rect(0f, -200f, 60f, 400f);
 		SceneTest.Wire(destruct, kit: true);
 		SceneTest.Wire(meter, kit: true);
 		destruct.explode.SetActive(false);
 		destruct.destroyFab.gameObject.SetActive(false);
 		SceneTest.Wire(shield.gui, kit: true);
 		SceneTest.Wire(shooting.targetAimer, kit: true);
+		Missile missile = Add<Missile>(SceneTest.Kit(shooting.missileFab.gameObject));
+		Add<ConstantForce>(missile.gameObject);
+		Add<BoxCollider>(missile.gameObject).isTrigger = true;
+		SceneTest.Wire(missile, kit: true);
+		foreach (Transform t in new Transform[] { missile.missileMesh, missile.wing1, missile.wing2, missile.wing3, missile.wing4, missile.smoke.transform, missile.fire.transform, missile.targetter.transform })
+			t.parent = missile.transform;
+		shooting.missileFab.useGravity = shooting.laser.useGravity = false;
+		foreach (GameObject fab in new GameObject[] { missile.Explode, missile.ExplodeWater, missile.LavaSplash, shooting.missileFab.gameObject, shooting.laser.gameObject, shooting.Gatlaser.gameObject, shooting.bombfab.gameObject, shooting.targetfab.gameObject }) fab.SetActive(false);
 		foreach (GameObject fab in new GameObject[] { control.deathExplode, control.deathExplodeWater, control.lavaSplash, control.splash, control.ShipHit }) fab.SetActive(false);
 	}
 }

@@ -17,6 +17,7 @@ public class LevelTests : SceneTest
 		Assert.Equal(2, functions.Engines.Length);
 		Assert.Equal(2, functions.BasicLasers.Length);
 		Assert.Equal(2, functions.Tanks.Length);
+		Assert.Equal(2, functions.Missiles.Length);
 		Assert.Equal(3000 + 2 * 200 * 5f, level.control.maxFuel);
 		Assert.False(level.control.activate);
 		Host.Run(25f);
@@ -59,5 +60,48 @@ public class LevelTests : SceneTest
 		Host.Run(12f);
 		Assert.True(level.black.death);
 		Assert.Equal(1f, level.black.alpha);
+	}
+
+	[Fact]
+	public void WeaponWheelOffersTheShipsWeaponsAndTheirShotsHitAnEnemy ()
+	{
+		Level level = new Level("Alenthia2", Level.Ship);
+		level.Land();
+		Host.Run(1.5f);
+		Assert.Equal(new int[] { 1, 5 }, level.weapons.available);
+		level.Throttle(0.63f);
+		Host.Run(1f);
+
+		float fuel = level.control.fuelMeter;
+		Host.Button("Fire3", true);
+		Host.Step(1f / 30f);
+		Host.Button("Fire3", false);
+		GameObject shot = GameObject.Find("laser(Clone)");
+		Assert.NotNull(shot);
+		Assert.True(Vector3.Distance(shot.GetComponent<Rigidbody>().velocity, Vector3.zero) > 100f);
+		Assert.True(level.control.fuelMeter <= fuel - 1f);
+
+		Ray aim = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height * 0.75f, 0f));
+		BasicEnemyHealth enemy = Make<BasicEnemyHealth>("Enemy");
+		enemy.tag = "Enemy";
+		enemy.maxHealth = 100f;
+		enemy.transform.position = aim.GetPoint(40f);
+		enemy.transform.localScale = Vector3.one * 6f;
+		Host.Add<BoxCollider>(enemy.gameObject);
+		Wire(enemy, kit: true);
+		Host.Button("Select", true);
+		Host.Step(1f / 30f);
+		Host.Button("Select", false);
+		Host.Step(1f / 30f);
+		Assert.Equal(5, level.shooting.selected);
+		Host.Button("Fire3", true);
+		Host.Run(0.5f);
+		Assert.Equal(1, level.shooting.lockedTargets);
+		fuel = level.control.fuelMeter;
+		Host.Button("Fire3", false);
+		Host.Step(1f / 30f);
+		Assert.True(level.control.fuelMeter <= fuel - 30f);
+		Host.Run(3f);
+		Assert.True(enemy.health < 100f);
 	}
 }

@@ -265,6 +265,7 @@ namespace UnityEngine
 		public static void Axis (string name, float value) { Input.axes[name] = value; }
 		public static void Button (string name, bool held) { if (held) Input.buttons.Add(name); else Input.buttons.Remove(name); }
 		public static void ScreenSize (int width, int height) { Screen.width = width; Screen.height = height; }
+		public static void Size (Collider collider, Vector3 size) { collider.size = size; }
 		public static AudioClip Clip (float length) { return new AudioClip { _length = length }; }
 		public static void Length (Animation animation, string state, float length) { animation[state].length = length; }
 	}

@@ -73,7 +73,7 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject clone = CloneTree(go, null, map);
 			foreach (KeyValuePair<Object, Object> pair in map) {
-				if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			}
 			clone.name = go.name + "(Clone)";
 			clone.SetActive(true);

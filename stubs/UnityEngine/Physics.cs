@@ -9,12 +9,13 @@ namespace UnityEngine
 	{
 		bool _enabled = true;
 		internal bool trigger;
+		internal Vector3 size = Vector3.one; // the mesh's own size, which the host gives
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 		public bool isTrigger { set { trigger = value; } }
 
 		public Bounds bounds {
 			get {
-				Vector3 h = transform.lossyScale * 0.5f;
+				Vector3 h = Vector3.Scale(transform.lossyScale, size) * 0.5f;
 				Quaternion q = transform.rotation;
 				Vector3 ax = q * new Vector3(h.x, 0f, 0f), ay = q * new Vector3(0f, h.y, 0f), az = q * new Vector3(0f, 0f, h.z);
 				Vector3 e = new Vector3(Mathf.Abs(ax.x) + Mathf.Abs(ay.x) + Mathf.Abs(az.x), Mathf.Abs(ax.y) + Mathf.Abs(ay.y) + Mathf.Abs(az.y), Mathf.Abs(ax.z) + Mathf.Abs(ay.z) + Mathf.Abs(az.z));

@@ -666,8 +666,6 @@ public class ShipControl : MonoBehaviour
 			else if(!landed){
 				fuelMeter						-= (-Move.y * (1 + (thrusters.w * 10)))* Time.deltaTime * weight * 2;
 			}
-			fuelMeter						-= (-Move.y * (1 + (thrusters.w * 10)))* Time.deltaTime * weight * 2;
-			fuelMeter						-= (Mathf.Abs(Move.x) * (1 + (thrusters.x * 10))) * Time.deltaTime * weight * 2;
 		}
 		speedMults							= new Vector3(shipDim.y * shipDim.z, shipDim.x * shipDim.z, shipDim.y * shipDim.x)/10;
 
