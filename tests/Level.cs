@@ -88,6 +88,7 @@ public class Level
 		control.speeds = new float[5];
 		control.accels = new float[5];
 		control.lerps = new float[5];
+		control.maxElevation = 1000f;
 
 		shield = Add<Shield>(SceneTest.Kit(Make("ShieldCircle", ship.transform)));
 		Add<BoxCollider>(shield.gameObject).enabled = false;
@@ -176,6 +177,7 @@ public class Level
 		SceneTest.Wire(start, kit: true);
 		Host.Length(start.shipMesh.GetComponent<Animation>(), "Land", 20f);
 		SceneTest.Wire(control, kit: true);
+		control.planetoid = null; // only Ternok's scene has a planetoid
 		SceneTest.Wire(shooting, kit: true);
 		SceneTest.Wire(health, kit: true);
 		SceneTest.Wire(shield, kit: true);

@@ -69,8 +69,7 @@ public class LevelTests : SceneTest
 		level.Land();
 		Host.Run(1.5f);
 		Assert.Equal(new int[] { 1, 5 }, level.weapons.available);
-		level.Throttle(0.63f);
-		Host.Run(1f);
+		level.control.GetComponent<Rigidbody>().isKinematic = true; // resting on the pad: the stand-in has no ground to hold it
 
 		float fuel = level.control.fuelMeter;
 		Host.Button("Fire3", true);
@@ -88,6 +87,7 @@ public class LevelTests : SceneTest
 		enemy.transform.position = aim.GetPoint(40f);
 		enemy.transform.localScale = Vector3.one * 6f;
 		Host.Add<BoxCollider>(enemy.gameObject);
+		Host.Add<AudioSource>(enemy.gameObject);
 		Wire(enemy, kit: true);
 		Host.Button("Select", true);
 		Host.Step(1f / 30f);
