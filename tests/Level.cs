@@ -73,6 +73,7 @@ public class Level
 		black.alpha = 1f;
 
 		GameObject ship = Make("ShipControl");
+		ship.tag = "Player";
 		cam.transform.parent = ship.transform;
 		control = Add<ShipControl>(ship);
 		shooting = Add<Shooting>(ship);
@@ -94,10 +95,11 @@ public class Level
 		Add<BoxCollider>(shield.gameObject).enabled = false;
 		shield.control = control;
 		shield.enabled = false;
+		shield.acSpeed = 2f;
 		shield.gui = Add<ShieldGUI>(Make("ShieldGUI"));
 		shield.gui.shield = shield;
 		shield.gui.shipControl = control;
-		Add<GUITexture>(shield.gui.gameObject);
+		Add<GUITexture>(shield.gui.gameObject).pixelInset = new Rect(-150f, 50f, 100f, 100f);
 		pause = Add<PauseScreen>(Make("PauseScreen"));
 		Add<GUITexture>(pause.gameObject);
 		pause.master = control;
@@ -140,7 +142,7 @@ public class Level
 		loader.function = Add<ShipFunctions>(loader.boundsBox.gameObject);
 		loader.function.enabled = false;
 		loader.thrustersChecker = Make("ThrustersChecker").transform;
-		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher") };
+		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher"), PartFab(5, "PartShieldGen") };
 		EngineScript engine = Add<EngineScript>(parts[1]);
 		engine.forewards = engine.jet = true;
 		engine.thrustersMult = 1f;
@@ -155,6 +157,7 @@ public class Level
 		MissileLauncher launcher = Add<MissileLauncher>(parts[4]);
 		SceneTest.Wire(launcher, kit: true);
 		launcher.smokePuff.SetActive(false);
+		SceneTest.Wire(Add<ShiledGen>(parts[5]), kit: true);
 		foreach (GameObject fab in parts) fab.SetActive(false);
 		loader.partFabs = parts;
 

@@ -104,4 +104,39 @@ public class LevelTests : SceneTest
 		Host.Run(3f);
 		Assert.True(enemy.health < 100f);
 	}
+
+	[Fact]
+	public void RaisedShieldTurnsAHitIntoHealing ()
+	{
+		Level level = new Level("Alenthia2", Level.Part(0, mid: true) + "A" + Level.Part(1, "600500500") + "X" + "A" + Level.Part(5, "500600500") + "X");
+		level.Land();
+		level.control.GetComponent<Rigidbody>().isKinematic = true; // resting on the pad
+		Assert.True(level.shield.enabled);
+		Assert.True(level.shield.health);
+		Transform ship = level.control.transform;
+		ship.SendMessage("Hit", 50);
+		float hurt = level.health.health;
+		Assert.True(hurt < level.health.maxHealth);
+
+		float fuel = level.control.fuelMeter;
+		Host.Mouse(new Vector3(Screen.width - 100f, 100f, 0f), true);
+		Host.Run(0.5f);
+		Assert.True(level.shield.active);
+		Assert.True(level.shield.alpha > 0f);
+		Assert.True(level.control.fuelMeter < fuel);
+
+		EnemyLaser shot = Make<EnemyLaser>("EnemyLaser");
+		shot.damage = 10f;
+		Wire(shot, kit: true);
+		shot.heal.SetActive(false);
+		shot.explode.SetActive(false);
+		Host.Add<BoxCollider>(shot.gameObject);
+		Rigidbody body = Host.Add<Rigidbody>(shot.gameObject);
+		body.useGravity = false;
+		shot.transform.position = ship.position + new Vector3(0f, 0f, 20f);
+		body.velocity = new Vector3(0f, 0f, -100f);
+		Host.Run(0.5f);
+		Assert.False(shot);
+		Assert.Equal(hurt + 1f, level.health.health, 3);
+	}
 }

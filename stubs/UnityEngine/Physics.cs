@@ -185,7 +185,8 @@ namespace UnityEngine
 		{
 			Vector3 normal = (self.transform.position - other.transform.position).normalized;
 			ContactPoint p = new ContactPoint { _point = (self.transform.position + other.transform.position) * 0.5f, _normal = normal };
-			return new Collision { _transform = other.transform, _contacts = new ContactPoint[] { p } };
+			Rigidbody body = other.attachedRigidbody;
+			return new Collision { _transform = body != null ? body.transform : other.transform, _contacts = new ContactPoint[] { p } };
 		}
 
 		static void Report (Collider self, Rigidbody body, string message, object arg)
