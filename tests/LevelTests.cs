@@ -139,4 +139,65 @@ public class LevelTests : SceneTest
 		Assert.False(shot);
 		Assert.Equal(hurt + 1f, level.health.health, 3);
 	}
+
+	// A star of the level as its prefab holds it: StarCollect, its radar blip, a trigger to touch.
+	static StarCollect Star (int num, Transform group, Vector3 position)
+	{
+		StarCollect star = Make<StarCollect>("Star" + num, group);
+		star.StarNum = num;
+		star.transform.position = position;
+		Kit(star.gameObject);
+		Host.Add<BoxCollider>(star.gameObject).isTrigger = true;
+		Wire(star, kit: true);
+		EnemyRadar blip = Host.Add<EnemyRadar>(star.gameObject);
+		blip.radarPoint = Kit(Make("StarBlip" + num)).GetComponent<GUITexture>();
+		blip.radarScript = Host.Add<RadarPoint>(blip.radarPoint.gameObject);
+		return star;
+	}
+
+	[Fact]
+	public void PickupsHealAndStarsAreCollectedAndSaved ()
+	{
+		PlayerPrefs.SetString("AStars", "A0000");
+		Level level = new Level("Alenthia2", Level.Ship);
+		Make("EnemiesRadarPoints");
+		StarCollects stars = Make<StarCollects>("Stars");
+		stars.LevelCode = "A";
+		stars.starsCollect = new bool[5];
+		stars.stars = new GameObject[5];
+		for (int i = 0; i < 5; i++) stars.stars[i] = Star(i + 1, stars.transform, new Vector3(100f * (i + 1), 0f, 0f)).gameObject;
+		StarCollect first = stars.stars[0].GetComponent<StarCollect>(), second = stars.stars[1].GetComponent<StarCollect>();
+		level.Land();
+		level.control.GetComponent<Rigidbody>().isKinematic = true; // resting on the pad
+		Assert.False(first);
+		Assert.Null(stars.stars[0]);
+		Transform ship = level.control.transform;
+
+		ship.SendMessage("Hit", 50);
+		float hurt = level.health.health;
+		PickupScript pickup = Make<PickupScript>("Pickup");
+		pickup.pickupSize = 1;
+		Kit(pickup.gameObject);
+		Host.Size(Host.Add<BoxCollider>(pickup.gameObject), Vector3.one * 0.02f);
+		pickup.GetComponent<BoxCollider>().isTrigger = true;
+		Wire(pickup, kit: true);
+		pickup.sparkle.SetActive(false);
+		pickup.transform.position = ship.position + new Vector3(0f, 0f, 30f);
+		Host.Run(0.5f);
+		Assert.False(pickup.fuel);
+		Assert.True(pickup);
+		pickup.transform.position = ship.position;
+		Host.Run(0.1f);
+		Assert.False(pickup);
+		Assert.Equal(hurt + 5f, level.health.health, 3);
+
+		second.transform.position = ship.position;
+		Host.Run(3f);
+		Assert.True(second.collected);
+		Assert.False(second);
+		Assert.Equal(new bool[] { true, true, false, false, false }, stars.starsCollect);
+		stars.save = true;
+		Host.Step(1f / 30f);
+		Assert.Equal("AA000", PlayerPrefs.GetString("AStarsNEW"));
+	}
 }

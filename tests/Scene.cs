@@ -54,7 +54,7 @@ public abstract class SceneTest : IDisposable
 	{
 		if (t == typeof(string)) return name;
 		if (t.IsValueType) return Activator.CreateInstance(t);
-		if (t == typeof(GameObject)) return Make(name);
+		if (t == typeof(GameObject)) return kit ? Kit(Make(name)) : Make(name);
 		if (t == typeof(Material) || t == typeof(Texture)) return Activator.CreateInstance(t);
 		if (t == typeof(Texture2D)) return new Texture2D(100, 100, TextureFormat.ARGB32, false);
 		if (t == typeof(AudioClip)) return Host.Clip(1f);
