@@ -142,7 +142,7 @@ public class Level
 		loader.function = Add<ShipFunctions>(loader.boundsBox.gameObject);
 		loader.function.enabled = false;
 		loader.thrustersChecker = Make("ThrustersChecker").transform;
-		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher"), PartFab(5, "PartShieldGen") };
+		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher"), PartFab(5, "PartShieldGen"), PartFab(6, "PartRadar") };
 		EngineScript engine = Add<EngineScript>(parts[1]);
 		engine.forewards = engine.jet = true;
 		engine.thrustersMult = 1f;

@@ -200,4 +200,34 @@ public class LevelTests : SceneTest
 		Host.Step(1f / 30f);
 		Assert.Equal("AA000", PlayerPrefs.GetString("AStarsNEW"));
 	}
+
+	[Fact]
+	public void RadarPartsSetTheRangeAndBlipsSitByAngleAndDistance ()
+	{
+		Level level = new Level("Alenthia2", Level.Part(0, mid: true) + "A" + Level.Part(1, "600500500") + "X" + "A" + Level.Part(6, "500600500") + "X");
+		Make("EnemiesRadarPoints");
+		RadarScript radar = Make<RadarScript>("Radar");
+		Host.Add<GUITexture>(radar.gameObject);
+		Host.Add<AudioSource>(radar.gameObject);
+		radar.master = level.control;
+		radar.pointsGroup = GameObject.Find("EnemiesRadarPoints").transform;
+		radar.rSize = 200f;
+		radar.scanSpeed = 1f;
+		Wire(radar, kit: true);
+		EnemyRadar enemy = Make<EnemyRadar>("Enemy");
+		enemy.radarPoint = Kit(Make("EnemyBlip")).GetComponent<GUITexture>();
+		enemy.radarScript = Host.Add<RadarPoint>(enemy.radarPoint.gameObject);
+		level.Land();
+		level.control.GetComponent<Rigidbody>().isKinematic = true; // resting on the pad
+		Transform ship = level.control.transform;
+		enemy.transform.position = ship.position + new Vector3(0f, 0f, 25f);
+		Host.Run(2f);
+
+		Assert.Equal(2, level.control.functions.Radars.Length);
+		Assert.Equal(100f, radar.radarDist);
+		Rect r = radar.GetComponent<GUITexture>().pixelInset, b = enemy.radarPoint.pixelInset;
+		Assert.Equal(0f, b.x - (r.x + r.width / 2 - b.width / 2), 2);
+		Assert.Equal(25f / 100f * r.width / 2 * 0.75f, b.y - (r.y + r.height / 2 - b.width / 2), 2);
+		Assert.True(enemy.radarPoint.enabled);
+	}
 }
