@@ -1,0 +1,105 @@
+using UnityEngine;
+
+// The host's part for the Builder scene: the camera with BuilderCam and PartCreator on its pivot, the saver
+// holding the hull at the root, the rotate and scale arrows, stats, colour wheel and menu, wired as the scene.
+public class Builder
+{
+	public BuilderCam cam;
+	public PartCreator creator;
+	public PartSaverScript saver;
+	public Menu menu;
+	public GameObject[] parts;
+
+	static GameObject Make (string name, Transform parent = null) { return Host.Make(name, parent); }
+	static T Add<T> (GameObject go) where T : Component { return Host.Add<T>(go); }
+
+	// A part prefab: PartScript and PartsMaterial on the root, the parts group its first child holding the mesh
+	// (tag "Part") and the connectors that other parts snap to (named by the letters of the parts they take).
+	public static GameObject PartFab (int num, string name, params string[] connectors)
+	{
+		GameObject fab = Make(name);
+		PartScript part = Add<PartScript>(fab);
+		part.partNum = num;
+		part.mass = 1f;
+		part.scale = Vector3.one;
+		part.scaleMin = Vector3.one * 0.5f;
+		part.scaleMax = Vector3.one * 2f;
+		part.rotatable = part.scalable = true;
+		part.rotationSnap = 8;
+		part.partsGroup = Make("Group", fab.transform).transform;
+		GameObject mesh = Make("Mesh", part.partsGroup);
+		mesh.tag = "Part";
+		Add<Renderer>(mesh).material = new Material();
+		Host.Size(Add<BoxCollider>(mesh), Vector3.one * 0.04f);
+		for (int i = 0; i < connectors.Length; i++) {
+			GameObject c = Make(connectors[i], part.partsGroup);
+			c.tag = "Connector";
+			c.transform.localPosition = new Vector3(i % 2 == 0 ? 0.03f : -0.03f, 0f, -0.03f);
+			Host.Size(Add<BoxCollider>(c), Vector3.one * 0.01f);
+		}
+		Add<PartsMaterial>(fab).baseM = new Material();
+		return fab;
+	}
+
+	public Builder ()
+	{
+		Host.Level("Builder");
+		GameObject pivot = Make("CamPivot");
+		GameObject camObj = Make("Main Camera", pivot.transform);
+		camObj.tag = "MainCamera";
+		Add<Camera>(camObj);
+		cam = Add<BuilderCam>(camObj);
+		creator = Add<PartCreator>(camObj);
+		cam.zoom = 5f;
+		parts = new GameObject[] { PartFab(0, "PartBody", "E", "G"), PartFab(1, "PartEngine"), PartFab(2, "PartGunBasic") };
+		EngineScript engine = Add<EngineScript>(parts[1]);
+		engine.forewards = true;
+		engine.thrustersMult = 1f;
+		Add<AudioSource>(parts[1]);
+		foreach (GameObject fab in parts) fab.SetActive(false);
+		creator.parts = parts;
+		creator.names = new string[] { "Body", "Engine", "Basic Laser" };
+		creator.selected = 1;
+		saver = Add<PartSaverScript>(Make("Saver"));
+		Add<AudioSource>(saver.gameObject);
+		saver.master = cam;
+		saver.partCreator = creator;
+		GameObject hull = Object.Instantiate(parts[0], Vector3.zero, Quaternion.identity) as GameObject;
+		saver.root = hull.GetComponent<PartScript>();
+		saver.root.root = saver.root.midSnap = true;
+		cam.saver = saver;
+		cam.root = hull.transform;
+		menu = Add<Menu>(Make("Menu"));
+		menu.enabled = false;
+		menu.closed = true;
+		cam.menu = menu;
+		cam.rotator = Add<BuilderRotator>(Make("Rotator", Make("RotatorGroup").transform));
+		cam.rotator.cam = cam;
+		Add<AudioSource>(cam.rotator.gameObject);
+		cam.function = Add<ShipFunctions>(Make("Functions"));
+		cam.function.enabled = false;
+		cam.stats = Add<BuilderStats>(Make("Stats"));
+		cam.stats.buildCam = cam;
+		cam.stats.shipFunctions = cam.function;
+		cam.message = Add<WarningMessage>(Make("Warning"));
+		Add<GUITexture>(cam.message.gameObject);
+		cam.colorWheel = Add<ColorWheel>(Make("ColorWheel"));
+		Add<GUITexture>(cam.colorWheel.gameObject);
+		SceneTest.Wire(cam, 2, kit: true);
+		cam.snapPart = cam.snapParent = cam.selecedScale = cam.selectedRotate = null; // nothing held when the scene opens
+		cam.zap.SetActive(false);
+		cam.partdestroy.SetActive(false);
+		SceneTest.Wire(Add<BuilderStrike>(cam.zap), 2, kit: true);
+		cam.zapPoints[1].position = new Vector3(5f, 0f, 0f);
+		SceneTest.Wire(saver, kit: true);
+		SceneTest.Wire(cam.rotator, kit: true);
+		SceneTest.Wire(cam.stats, 7, kit: true);
+		Add<GUITexture>(cam.stats.gameObject);
+		SceneTest.Wire(cam.message, kit: true);
+		SceneTest.Wire(cam.colorWheel, kit: true);
+		SceneTest.Wire(creator, kit: true);
+	}
+
+	// The screen point of a place in the ship, as the builder's camera sees it.
+	public Vector3 Screen (Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+}
