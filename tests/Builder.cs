@@ -26,6 +26,8 @@ public class Builder
 		part.scaleMax = Vector3.one * 2f;
 		part.rotatable = part.scalable = true;
 		part.rotationSnap = 8;
+		part.intialR = part.intialU = part.intialF = 1f;
+		part.scaleFactor = Vector3.one;
 		part.partsGroup = Make("Group", fab.transform).transform;
 		GameObject mesh = Make("Mesh", part.partsGroup);
 		mesh.tag = "Part";
@@ -84,7 +86,9 @@ public class Builder
 		cam.message = Add<WarningMessage>(Make("Warning"));
 		Add<GUITexture>(cam.message.gameObject);
 		cam.colorWheel = Add<ColorWheel>(Make("ColorWheel"));
-		Add<GUITexture>(cam.colorWheel.gameObject);
+		Add<GUITexture>(cam.colorWheel.gameObject).pixelInset = new Rect(0f, -400f, 300f, 300f);
+		cam.colorWheel.master = cam;
+		cam.colorWheel.saturation = 1f;
 		SceneTest.Wire(cam, 2, kit: true);
 		cam.snapPart = cam.snapParent = cam.selecedScale = cam.selectedRotate = null; // nothing held when the scene opens
 		cam.zap.SetActive(false);
@@ -97,7 +101,26 @@ public class Builder
 		Add<GUITexture>(cam.stats.gameObject);
 		SceneTest.Wire(cam.message, kit: true);
 		SceneTest.Wire(cam.colorWheel, kit: true);
+		cam.colorWheel.expander.pixelInset = new Rect(0f, -300f, 40f, 80f);
 		SceneTest.Wire(creator, kit: true);
+	}
+
+	// A part taken from the catalogue and dropped on the hull's connector of that name.
+	public PartScript Snap (int num, string connector)
+	{
+		Vector3 at = Screen(GameObject.Find("PartBody(Clone)/Group/" + connector).transform.position);
+		cam.SendMessage("PartSelect", num);
+		PartScript part = cam.partScript;
+		Host.Mouse(new Vector3(100f, 50f, 0f), true);
+		Host.Step(1f / 30f);
+		for (int i = 1; i <= 10; i++) {
+			Host.Mouse(Vector3.Lerp(new Vector3(100f, 50f, 0f), at, i / 10f), true);
+			Host.Step(1f / 30f);
+		}
+		Host.Run(0.1f);
+		Host.Mouse(at, false);
+		Host.Run(0.5f);
+		return part;
 	}
 
 	// The screen point of a place in the ship, as the builder's camera sees it.

@@ -47,4 +47,39 @@ public class BuilderTests : SceneTest
 		Host.Run(0.5f);
 		Assert.False(gun);
 	}
+
+	[Fact]
+	public void ColourPickedOnTheWheelColoursAPartItsMirrorAndThenAll ()
+	{
+		Builder builder = new Builder();
+		Host.Run(0.5f);
+		PartScript engine = builder.Snap(1, "E");
+		ColorWheel wheel = builder.cam.colorWheel;
+		Host.Click(25f, 500f);
+		Host.Run(1f);
+		Assert.True(wheel.expanded);
+
+		Host.Click(107.7f, Screen.height - 208f + 80f);
+		Assert.Equal(1f, wheel.finalColor.r, 2);
+		Assert.True(wheel.finalColor.g < 0.3f && wheel.finalColor.b < 0.3f);
+		Color picked = wheel.finalColor;
+		Vector3 square = new Vector3(248f, Screen.height - 152f, 0f);
+		Vector3 target = builder.Screen(engine.partsGroup.GetChild(0).position + new Vector3(0f, 0.15f, 0f)); // on the engine, clear of the connector under it
+		Host.Mouse(square, true);
+		Host.Step(1f / 30f);
+		Host.Mouse(target, true);
+		Host.Run(0.1f);
+		Host.Mouse(target, false);
+		Host.Run(0.2f);
+		Assert.Equal(picked, engine.GetComponent<PartsMaterial>().selectColor);
+		Assert.Equal(picked, engine.mirror.GetComponent<PartsMaterial>().selectColor);
+		Assert.Equal(picked, engine.partsGroup.GetChild(0).GetComponent<Renderer>().material.color);
+		PartsMaterial hull = builder.saver.root.GetComponent<PartsMaterial>();
+		Assert.NotEqual(picked, hull.selectColor);
+
+		wheel.SendMessage("AllButton");
+		Host.Step(1f / 30f);
+		Assert.Equal(picked, hull.selectColor);
+		Assert.Equal(picked, engine.mirror.GetComponent<PartsMaterial>().selectColor);
+	}
 }
