@@ -54,6 +54,7 @@ public class Builder
 		creator = Add<PartCreator>(camObj);
 		cam.zoom = 5f;
 		parts = new GameObject[] { PartFab(0, "PartBody", "E", "G"), PartFab(1, "PartEngine"), PartFab(2, "PartGunBasic") };
+		parts[0].GetComponent<PartScript>().midSnap = true; // a hull sits on the centre line
 		EngineScript engine = Add<EngineScript>(parts[1]);
 		engine.forewards = true;
 		engine.thrustersMult = 1f;
@@ -62,8 +63,8 @@ public class Builder
 		creator.parts = parts;
 		creator.names = new string[] { "Body", "Engine", "Basic Laser" };
 		creator.selected = 1;
-		saver = Add<PartSaverScript>(Make("Saver"));
-		Add<AudioSource>(saver.gameObject);
+		saver = Add<PartSaverScript>(camObj);
+		Add<AudioSource>(camObj);
 		saver.master = cam;
 		saver.partCreator = creator;
 		GameObject hull = Object.Instantiate(parts[0], Vector3.zero, Quaternion.identity) as GameObject;
@@ -96,6 +97,10 @@ public class Builder
 		SceneTest.Wire(Add<BuilderStrike>(cam.zap), 2, kit: true);
 		cam.zapPoints[1].position = new Vector3(5f, 0f, 0f);
 		SceneTest.Wire(saver, kit: true);
+		ExtenderArm2 arm = Add<ExtenderArm2>(Make("Beamer", Make("ArmBase").transform));
+		arm.bulderCam = cam;
+		SceneTest.Wire(arm, kit: true);
+		saver.beamer = arm.transform;
 		SceneTest.Wire(cam.rotator, kit: true);
 		SceneTest.Wire(cam.stats, 7, kit: true);
 		Add<GUITexture>(cam.stats.gameObject);

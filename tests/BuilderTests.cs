@@ -82,4 +82,49 @@ public class BuilderTests : SceneTest
 		Assert.Equal(picked, hull.selectColor);
 		Assert.Equal(picked, engine.mirror.GetComponent<PartsMaterial>().selectColor);
 	}
+
+	[Fact]
+	public void SavedShipLoadsBackAfterNewAndUndoReloadsIt ()
+	{
+		Builder builder = new Builder();
+		Host.Run(0.5f);
+		PartScript engine = builder.Snap(1, "E");
+		Vector3 place = engine.transform.localPosition;
+		Color paint = new Color(0.5f, 0.25f, 0.75f);
+		builder.cam.SendMessage("ColorApplyAll", paint);
+		builder.saver.saveName.text = "Falcon";
+		builder.cam.SendMessage("Save", 2);
+		Host.Run(0.2f);
+		string save = PlayerPrefs.GetString("ShipSave2");
+		Assert.StartsWith(Level.Part(0, mid: true).Substring(0, 34), save);
+		Assert.Equal("A01", save.Substring(37, 3));
+		Assert.EndsWith("X", save);
+		Assert.Equal(1 + 37 + 37 + 1, save.Length);
+		Assert.Equal("Falcon", PlayerPrefs.GetString("ShipName2"));
+		Assert.Equal(2, PlayerPrefs.GetInt("SelectedModel"));
+
+		builder.cam.SendMessage("New");
+		Host.Run(0.5f);
+		Assert.False(engine);
+		PartScript root = builder.saver.root;
+		Assert.Equal(0, root.partsGroup.childCount - 3);
+
+		builder.cam.SendMessage("Load", 2);
+		Host.Run(2f);
+		Assert.False(root);
+		root = builder.saver.root;
+		PartScript loaded = null;
+		foreach (Transform child in root.partsGroup) if (child.GetComponent<PartScript>() && child.localPosition.x > 0f) loaded = child.GetComponent<PartScript>();
+		Assert.Equal("PartEngine(Clone)", loaded.name);
+		Assert.Equal(place.x, loaded.transform.localPosition.x, 0.005f);
+		Assert.Equal(place.z, loaded.transform.localPosition.z, 0.005f);
+		Assert.Equal(paint.b, loaded.GetComponent<PartsMaterial>().selectColor.b, 0.005f);
+		Assert.True(loaded.mirror);
+
+		Object.Destroy(loaded.gameObject);
+		builder.cam.SendMessage("Undo");
+		Host.Run(2f);
+		Assert.NotSame(root, builder.saver.root);
+		Assert.Equal(2, builder.saver.root.partsGroup.childCount - 3);
+	}
 }
