@@ -127,4 +127,73 @@ public class BuilderTests : SceneTest
 		Assert.NotSame(root, builder.saver.root);
 		Assert.Equal(2, builder.saver.root.partsGroup.childCount - 3);
 	}
+
+	[Fact]
+	public void StarsUnlockPartsTheShelfCreatesThemAndAHullBecomesTheRoot ()
+	{
+		PlayerPrefs.SetString("AStars", "AAA00");
+		PlayerPrefs.SetString("BStars", "A0000");
+		Builder builder = new Builder();
+		GameObject[] catalogue = new GameObject[70];
+		catalogue[0] = builder.parts[0];
+		catalogue[56] = catalogue[57] = builder.parts[1];
+		builder.creator.parts = catalogue;
+		ShelfPartCreator unlocks = Make<ShelfPartCreator>("ShelfPartCreator");
+		unlocks.starNames = new string[] { "A", "B", "C" };
+		unlocks.unlockNums = new int[] { 2, 1, 0, 1, 1, 3 };
+		unlocks.unlocks = new int[] { 0, 6, 56, 7, 57, 8, 9, 10 };
+		unlocks.weapons = new bool[6];
+		unlocks.bases = new bool[9];
+		unlocks.details = new bool[18];
+		unlocks.cockpits = new bool[13];
+		unlocks.wings = new bool[10];
+		unlocks.thrusters = new bool[8];
+		unlocks.utility = new bool[6];
+		unlocks.availNumbers = new int[7];
+		Shelf shelf = Make<Shelf>("Shelf");
+		Host.Add<GUITexture>(shelf.gameObject);
+		Host.Add<AudioSource>(shelf.gameObject);
+		shelf.partCreator = unlocks;
+		shelf.master = builder.cam.transform;
+		shelf.shuffler = 1f;
+		Wire(shelf, 70, kit: true);
+		shelf.tabs[0].pixelInset = new Rect(0f, 0f, 100f, 60f);
+		BodySelector hulls = Make<BodySelector>("BodySelector");
+		Host.Add<GUITexture>(hulls.gameObject);
+		Host.Add<GUIText>(hulls.gameObject);
+		Host.Add<AudioSource>(hulls.gameObject);
+		hulls.partCreator = unlocks;
+		hulls.buildCam = builder.cam;
+		hulls.saver = builder.saver;
+		hulls.Bodies = new GameObject[] { builder.parts[0], builder.parts[0] };
+		Wire(hulls, 5, kit: true);
+
+		Host.Run(0.5f);
+		Assert.Equal(4, unlocks.stars);
+		Assert.Equal(5, unlocks.unlockNumber);
+		Assert.Equal(new int[] { 1, 2, 0, 0, 0, 2, 0 }, unlocks.availNumbers);
+		Assert.Equal(2, hulls.availNum);
+
+		float tabX = -50f + 100f * 2 + (Screen.width / 7 - 100f) * 2;
+		Host.Click(Screen.width / 2 + tabX + 50f, Screen.height - 110f);
+		Assert.True(shelf.open);
+		Assert.Equal(5, shelf.selectedShelf);
+		Host.Run(1f);
+		Assert.True(shelf.opened);
+		Assert.Equal(2, shelf.partsNum);
+		Assert.Equal("56", shelf.partNumber[0].text);
+		Host.Mouse(new Vector3(Screen.width / 2 + shelf.parts[0].pixelInset.x + 10f, Screen.height - 130f, 0f), true);
+		Host.Run(0.2f);
+		Assert.Equal("PartEngine(Clone)", builder.cam.partScript.name);
+		Assert.True(builder.cam.partScript.snapping);
+		Host.Mouse(new Vector3(900f, 650f, 0f), false);
+		Host.Run(0.2f);
+
+		hulls.selecting = true;
+		hulls.SendMessage("Part1");
+		Assert.True(hulls.selected);
+		Assert.Same(builder.saver.root.transform, builder.cam.root);
+		Assert.True(builder.saver.root.root);
+		Assert.Equal("PartBody(Clone)", builder.saver.root.name);
+	}
 }
