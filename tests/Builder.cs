@@ -52,7 +52,7 @@ public class Builder
 		Add<Camera>(camObj);
 		cam = Add<BuilderCam>(camObj);
 		creator = Add<PartCreator>(camObj);
-		cam.zoom = 5f;
+		cam.zoom = 3f;
 		parts = new GameObject[] { PartFab(0, "PartBody", "E", "G"), PartFab(1, "PartEngine"), PartFab(2, "PartGunBasic") };
 		parts[0].GetComponent<PartScript>().midSnap = true; // a hull sits on the centre line
 		EngineScript engine = Add<EngineScript>(parts[1]);

@@ -196,4 +196,74 @@ public class BuilderTests : SceneTest
 		Assert.True(builder.saver.root.root);
 		Assert.Equal("PartBody(Clone)", builder.saver.root.name);
 	}
+
+	[Fact]
+	public void StatsFollowThePartsThePlanetShowsAndExitReturnsToTheMap ()
+	{
+		PlayerPrefs.SetInt("BuilderPlanet", 2);
+		Builder builder = new Builder();
+		GameObject[] planets = new GameObject[5];
+		for (int i = 0; i < 5; i++) {
+			PlanetRotate planet = Make<PlanetRotate>("Planet" + i);
+			planet.rot = 10f * (i + 1);
+			Host.Add<PlanetGlowRotate>(Make("Glow", planet.transform).gameObject).glowColor = new Color(0.1f * i, 0.5f, 1f);
+			planet.gameObject.SetActive(false);
+			planets[i] = planet.gameObject;
+		}
+		BuilderPlanet view = Make<BuilderPlanet>("BuilderPlanet");
+		Host.Add<Light>(view.gameObject);
+		view.planets = planets;
+		Wire(view, kit: true);
+
+		Menu menu = builder.menu;
+		menu.enabled = true;
+		menu.master = builder.cam.transform;
+		menu.cam = builder.cam;
+		Host.Add<GUITexture>(menu.gameObject).pixelInset = new Rect(0f, 700f, 100f, 60f);
+		menu.shipScreen = Make<shipLoadsScreen>("ShipScreen");
+		menu.shipScreen.gameObject.SetActive(false);
+		Wire(menu, kit: true);
+		menu.mainExit.pixelInset = new Rect(-100f, -200f, 200f, 60f);
+		BuilderOpening opening = Make<BuilderOpening>("BuilderOpening");
+		opening.cam = builder.cam.transform;
+		opening.buildCam = builder.cam;
+		opening.parts = builder.creator;
+		opening.saver = builder.saver;
+		opening.menu = menu;
+		opening.picTake = Make<takePicture>("TakePicture");
+		opening.picTake.enabled = false;
+		opening.bodySelector = Make<BodySelector>("BodySelector");
+		opening.bodySelector.selected = true;
+		opening.bodySelector.partCreator = Make<ShelfPartCreator>("ShelfPartCreator");
+		opening.bodySelector.partCreator.unlockNums = new int[1];
+		opening.bodySelector.partCreator.availNumbers = new int[7];
+		Host.Add<GUITexture>(opening.bodySelector.gameObject);
+		Host.Add<GUIText>(opening.bodySelector.gameObject);
+		Wire(opening.bodySelector, 5, kit: true);
+		opening.bodySelector.gameObject.SetActive(false);
+		Wire(opening, kit: true);
+		opening.white.color = new Color(1f, 1f, 1f, 1f);
+
+		Host.Run(0.5f);
+		Assert.Equal(3f, view.rotation, 3);
+		Assert.Equal(new Color(0.2f, 0.5f, 1f), view.GetComponent<Light>().color);
+		Assert.Equal(0.1f, view.glassM.color.a, 3);
+		float weight = builder.cam.stats.values[0];
+		builder.Snap(1, "E");
+		Host.Run(0.5f);
+		Assert.Equal(2, builder.cam.function.Engines.Length);
+		Assert.Equal(Mathf.Sqrt(3f) / 10f, builder.cam.stats.values[0], 0.001f);
+		Assert.True(builder.cam.stats.values[0] > weight);
+		Assert.Equal(builder.cam.stats.lerps[0] * 138f, builder.cam.stats.Bars[0].pixelInset.width, 0.5f);
+
+		for (int i = 0; i < 300 && opening.opening; i++) Host.Step(1f / 30f);
+		Assert.False(opening.opening);
+		Host.Click(50f, 730f);
+		Assert.True(menu.Open);
+		Host.Run(0.2f);
+		Host.Click(Screen.width / 2, Screen.height / 2 - 170f);
+		Assert.True(menu.exit);
+		Assert.Equal("MapSystem2", RunUntilLevel(10f));
+		Assert.Equal(1, PlayerPrefs.GetInt("BuilderReturn"));
+	}
 }
