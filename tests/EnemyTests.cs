@@ -1,0 +1,73 @@
+using UnityEngine;
+using Xunit;
+
+// Jobs 18 to 24: enemies, the bosses, the escape and credits, and the test scene.
+public class EnemyTests : SceneTest
+{
+	// The player's ship as the enemies see it: ShipControl and Health on "ShipControl", its shield, at a place.
+	static ShipControl Player (Vector3 position)
+	{
+		ShipControl ship = Make<ShipControl>("ShipControl");
+		ship.enabled = false;
+		ship.tag = "Player";
+		ship.transform.position = position;
+		Health health = Host.Add<Health>(ship.gameObject);
+		health.enabled = false;
+		health.maxHealth = 10f;
+		health.health = 5f;
+		Shield shield = Make<Shield>("ShieldCircle");
+		shield.enabled = false;
+		return ship;
+	}
+
+	[Fact]
+	public void EnemyNearThePlayerShootsAndDiesLeavingAPickupAndItsExplosion ()
+	{
+		Host.Level("Alenthia2");
+		Player(new Vector3(0f, 2f, 30f));
+		GameObject ground = Make("Ground");
+		ground.tag = "Terrain";
+		ground.transform.localScale = new Vector3(200f, 1f, 200f);
+		Host.Add<BoxCollider>(ground);
+		GameObject group = Make("EnemyGroup");
+		BasicEnemy enemy = Make<BasicEnemy>("BasicEnemy", group.transform);
+		enemy.transform.position = new Vector3(0f, 1.5f, 0f);
+		Kit(enemy.gameObject);
+		Host.Add<ConstantForce>(enemy.gameObject);
+		Host.Add<Rigidbody>(enemy.gameObject).isKinematic = true; // standing on the ground
+		BasicEnemyHealth health = Host.Add<BasicEnemyHealth>(enemy.gameObject);
+		health.maxHealth = 50f;
+		Wire(health, kit: true);
+		enemy.following = true;
+		enemy.groundRayDist = 2f;
+		Wire(enemy, kit: true);
+		enemy.laserScript = null;
+		EnemyLaser laser = Host.Add<EnemyLaser>(enemy.basicLaser.gameObject);
+		laser.damage = 5f;
+		Wire(laser, kit: true);
+		enemy.basicLaser.useGravity = false;
+		enemy.basicLaser.gameObject.SetActive(false);
+		PickupScript pickup = Host.Add<PickupScript>(enemy.pickup);
+		Wire(pickup, kit: true);
+		enemy.pickup.SetActive(false);
+		enemy.DeathFab.SetActive(false);
+		EnemyHit part = Make<EnemyHit>("EnemyPart", enemy.transform);
+		part.master = enemy.transform;
+
+		GameObject shot = null;
+		for (int i = 0; i < 600 && !shot; i++) { Host.Step(1f / 30f); shot = GameObject.Find("EnemyLaser"); }
+		Assert.NotNull(shot);
+		Assert.True(shot.GetComponent<Rigidbody>().velocity.z > 30f);
+
+		part.SendMessage("Hit", 20f);
+		Assert.Equal(30f, health.health);
+		Host.Step(1f / 30f);
+		Assert.True(enemy);
+		part.SendMessage("Hit", 40f);
+		Host.Run(0.1f);
+		Assert.False(group);
+		Assert.NotNull(GameObject.Find("pickup(Clone)"));
+		Assert.NotNull(GameObject.Find("DeathFab(Clone)"));
+		Assert.False(GameObject.Find("pickup(Clone)").GetComponent<PickupScript>().fuel);
+	}
+}
