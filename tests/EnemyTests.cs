@@ -20,18 +20,12 @@ public class EnemyTests : SceneTest
 		return ship;
 	}
 
-	[Fact]
-	public void EnemyNearThePlayerShootsAndDiesLeavingAPickupAndItsExplosion ()
+	// A basic enemy as its prefab holds it, under its group: BasicEnemy and BasicEnemyHealth, its laser prefab,
+	// its pickup and its death explosion.
+	static BasicEnemy Enemy (Transform group)
 	{
-		Host.Level("Alenthia2");
-		Player(new Vector3(0f, 2f, 30f));
-		GameObject ground = Make("Ground");
-		ground.tag = "Terrain";
-		ground.transform.localScale = new Vector3(200f, 1f, 200f);
-		Host.Add<BoxCollider>(ground);
-		GameObject group = Make("EnemyGroup");
-		BasicEnemy enemy = Make<BasicEnemy>("BasicEnemy", group.transform);
-		enemy.transform.position = new Vector3(0f, 1.5f, 0f);
+		BasicEnemy enemy = Make<BasicEnemy>("BasicEnemy", group);
+		enemy.transform.position = group.position + new Vector3(0f, 1.5f, 0f);
 		Kit(enemy.gameObject);
 		Host.Add<ConstantForce>(enemy.gameObject);
 		Host.Add<Rigidbody>(enemy.gameObject).isKinematic = true; // standing on the ground
@@ -51,6 +45,26 @@ public class EnemyTests : SceneTest
 		Wire(pickup, kit: true);
 		enemy.pickup.SetActive(false);
 		enemy.DeathFab.SetActive(false);
+		return enemy;
+	}
+
+	static void Ground ()
+	{
+		GameObject ground = Make("Ground");
+		ground.tag = "Terrain";
+		ground.transform.localScale = new Vector3(400f, 1f, 400f);
+		Host.Add<BoxCollider>(ground);
+	}
+
+	[Fact]
+	public void EnemyNearThePlayerShootsAndDiesLeavingAPickupAndItsExplosion ()
+	{
+		Host.Level("Alenthia2");
+		Player(new Vector3(0f, 2f, 30f));
+		Ground();
+		GameObject group = Make("EnemyGroup");
+		BasicEnemy enemy = Enemy(group.transform);
+		BasicEnemyHealth health = enemy.GetComponent<BasicEnemyHealth>();
 		EnemyHit part = Make<EnemyHit>("EnemyPart", enemy.transform);
 		part.master = enemy.transform;
 
@@ -69,5 +83,32 @@ public class EnemyTests : SceneTest
 		Assert.NotNull(GameObject.Find("pickup(Clone)"));
 		Assert.NotNull(GameObject.Find("DeathFab(Clone)"));
 		Assert.False(GameObject.Find("pickup(Clone)").GetComponent<PickupScript>().fuel);
+	}
+
+	[Fact]
+	public void CarrierOpensForThePlayerAndItsDroneWakes ()
+	{
+		Host.Level("Keplar2");
+		Player(new Vector3(0f, 2f, 40f));
+		Ground();
+		Make("Enemies");
+		GameObject drone = Make("Drone");
+		Make("Body", drone.transform);
+		Enemy(drone.transform);
+		drone.SetActive(false);
+		EnemyCarrier carrier = Make<EnemyCarrier>("Carrier");
+		Host.Add<AudioSource>(carrier.gameObject);
+		carrier.EnemyFab = drone;
+		Wire(carrier, 8, kit: true);
+		foreach (Transform spot in carrier.enemiesSpots) Host.Add<CarrierEnemyhit>(spot.gameObject).maxHealth = 20f;
+		carrier.enemiesActive = new Transform[8];
+
+		for (int i = 0; i < 300 && !carrier.enemiesActive[0]; i++) Host.Step(1f / 30f);
+		Transform made = carrier.enemiesActive[0];
+		Assert.NotNull(made);
+		Assert.False(made.GetChild(1).GetComponent<BasicEnemy>().enabled);
+		Host.Run(0.5f);
+		Assert.True(made.GetChild(1).GetComponent<BasicEnemy>().enabled);
+		Assert.True(made.GetChild(1).GetComponent<BasicEnemy>().collisionCube.gameObject.activeSelf);
 	}
 }
