@@ -111,4 +111,87 @@ public class EnemyTests : SceneTest
 		Assert.True(made.GetChild(1).GetComponent<BasicEnemy>().enabled);
 		Assert.True(made.GetChild(1).GetComponent<BasicEnemy>().collisionCube.gameObject.activeSelf);
 	}
+
+	// The boss's ending: the white flash, the death animation, the fade, the prefs and "MapStars".
+	static void AssertEnding (string levelCode, int complete, int selected)
+	{
+		Assert.Equal("MapStars", RunUntilLevel(30f));
+		Assert.Equal(complete, PlayerPrefs.GetInt("CompleteLevel"));
+		Assert.Equal(selected, PlayerPrefs.GetInt("SelectedLevel"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Next"));
+		Assert.Equal("0A000", PlayerPrefs.GetString(levelCode + "StarsNEW"));
+	}
+
+	// The level's star group with star 2 collected, and the retry prompt that a boss fight arms.
+	static StarCollects Stars (string levelCode)
+	{
+		StarCollects stars = Make<StarCollects>("Stars");
+		stars.LevelCode = levelCode;
+		stars.starsCollect = new bool[5];
+		stars.stars = new GameObject[5];
+		return stars;
+	}
+
+	[Fact]
+	public void SeamoOpensFightsAndEndsTheLevel ()
+	{
+		Host.Level("Alenthia2");
+		ShipControl ship = Player(new Vector3(0f, 5f, 200f));
+		Make<Camera>("Main Camera").tag = "MainCamera";
+		StarCollects stars = Stars("A");
+		SeaMoCutscenes boss = Make<SeaMoCutscenes>("Seamo");
+		Kit(boss.gameObject);
+		Host.Length(boss.GetComponent<Animation>(), "Opening", 14f);
+		Host.Length(boss.GetComponent<Animation>(), "Death", 8f);
+		boss.player = ship.transform;
+		boss.shipControl = ship;
+		boss.stars = stars;
+		boss.retry = Make<RetryScript>("Retry");
+		boss.retry.enabled = false;
+		boss.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(boss.black.gameObject);
+		SeamoMove move = Host.Add<SeamoMove>(boss.gameObject);
+		move.cutscenes = boss;
+		boss.rocket = Make<RocketLaunch>("Rocket");
+		Kit(boss.rocket.gameObject);
+		Wire(boss.rocket, kit: true);
+		Wire(boss, 2, kit: true);
+		boss.explode.SetActive(false);
+		Wire(move, kit: true);
+		SeamoHealth health = Make<SeamoHealth>("SeamoBody", boss.transform);
+		Kit(health.gameObject);
+		health.cutscenes = boss;
+		health.seamo = move;
+		health.playerControl = ship;
+		health.maxHealth = health.health = 100f;
+		health.healthMeter = Make<BossHealthMeter>("BossHealth");
+		Wire(health.healthMeter, kit: true);
+		Wire(health, 2, kit: true);
+		health.splash.SetActive(false);
+		health.water.position = new Vector3(0f, -100f, 0f);
+		boss.eye = health.transform;
+		move.health = health;
+
+		Host.Run(1f);
+		Assert.False(boss.inBattle);
+		ship.transform.position = new Vector3(0f, 5f, 50f);
+		Host.Step(1f / 30f);
+		Assert.True(boss.opening);
+		Assert.False(ship.activate);
+		Host.Run(15f);
+		Assert.False(boss.opening);
+		Assert.True(ship.activate);
+		Assert.True(move.activate);
+		Assert.True(boss.enemyHealth.activeSelf);
+
+		stars.SendMessage("Collected", 2);
+		health.SendMessage("Hit", 40);
+		Host.Run(1f);
+		Assert.Equal(0.6f, health.healthMeter.healthLerp, 2);
+		health.SendMessage("Hit", 60);
+		Host.Run(1.5f);
+		Assert.True(boss.ending);
+		Assert.False(move.activate);
+		AssertEnding("A", 1, 1);
+	}
 }
