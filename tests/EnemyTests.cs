@@ -194,4 +194,48 @@ public class EnemyTests : SceneTest
 		Assert.False(move.activate);
 		AssertEnding("A", 1, 1);
 	}
+
+	[Fact]
+	public void TestScenePauseTogglesTheShipAndTunesItFromTheArrows ()
+	{
+		Host.Level("RotatingTest");
+		ShipControl ship = Player(Vector3.zero);
+		ship.accels = new float[5];
+		ship.speeds = new float[5];
+		PauseButton pause = Make<PauseButton>("PauseButton");
+		pause.master = ship;
+		pause.trim = Make<TestingArrows>("Trim");
+		pause.trim.val = 1.5f;
+		pause.tiltOffset = Make<TestingArrows>("TiltOffset");
+		pause.tiltOffset.val = 0.25f;
+		pause.speedArrows = new TestingArrows[5];
+		pause.accelArrows = new TestingArrows[5];
+		for (int i = 0; i < 5; i++) {
+			pause.speedArrows[i] = Make<TestingArrows>("Speed" + i);
+			pause.speedArrows[i].val = 100f * i;
+			pause.accelArrows[i] = Make<TestingArrows>("Accel" + i);
+		}
+		Wire(pause, kit: true);
+
+		Host.Step(1f / 30f);
+		Assert.Equal(1.5f, ship.tiltTrim);
+		Assert.Equal(0.25f, ship.tiltOffset);
+		Assert.Equal(300f, ship.speeds[3]);
+		Assert.False(pause.pauseArrows.activeSelf);
+
+		ship.accels[3] = 4f; // as ShipControl works them out while not testing
+		pause.SendMessage("Pause");
+		Host.Step(1f / 30f);
+		Assert.True(ship.pause);
+		Assert.True(ship.testing);
+		Assert.True(pause.pauseArrows.activeSelf);
+		Assert.Equal(4f, pause.accelArrows[3].val);
+		pause.accelArrows[3].val = 7f;
+		Host.Step(1f / 30f);
+		Assert.Equal(7f, ship.accels[3]);
+		pause.SendMessage("Pause");
+		Host.Step(1f / 30f);
+		Assert.False(ship.pause);
+		Assert.False(pause.pauseBlack.enabled);
+	}
 }
