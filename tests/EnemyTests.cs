@@ -41,11 +41,18 @@ public class EnemyTests : SceneTest
 		Wire(laser, kit: true);
 		enemy.basicLaser.useGravity = false;
 		enemy.basicLaser.gameObject.SetActive(false);
-		PickupScript pickup = Host.Add<PickupScript>(enemy.pickup);
-		Wire(pickup, kit: true);
-		enemy.pickup.SetActive(false);
+		PickupFab(enemy.pickup);
 		enemy.DeathFab.SetActive(false);
 		return enemy;
+	}
+
+	// A pickup prefab: PickupScript, its glow, its mesh the first child, its sparkles.
+	static void PickupFab (GameObject fab)
+	{
+		Kit(fab);
+		Kit(Make("Mesh", fab.transform));
+		Wire(Host.Add<PickupScript>(fab), kit: true);
+		fab.SetActive(false);
 	}
 
 	static void Ground ()
@@ -237,5 +244,104 @@ public class EnemyTests : SceneTest
 		Host.Step(1f / 30f);
 		Assert.False(ship.pause);
 		Assert.False(pause.pauseBlack.enabled);
+	}
+
+	[Fact]
+	public void OotholusLosesItsTentaclesThenItsShellThenTheFight ()
+	{
+		Host.Level("Sek2");
+		PlayerPrefs.SetInt("CompleteLevel", 1);
+		ShipControl ship = Player(new Vector3(0f, 5f, 300f));
+		Make<Camera>("Main Camera").tag = "MainCamera";
+		StarCollects stars = Stars("B");
+		ootCutscenes boss = Make<ootCutscenes>("Ootholus");
+		Kit(boss.gameObject);
+		Host.Length(boss.GetComponent<Animation>(), "Opening", 10f);
+		Host.Length(boss.GetComponent<Animation>(), "Ending", 12f);
+		LightningStrike lightning = Make<LightningStrike>("MainLight");
+		Kit(lightning.gameObject);
+		lightning.ship = ship;
+		lightning.mainCam = Camera.main;
+		lightning.ootCutscene = boss;
+		Wire(lightning, kit: true);
+		boss.ship = ship.transform;
+		boss.shipControl = ship;
+		boss.stars = stars;
+		boss.retry = Make<RetryScript>("Retry");
+		boss.retry.enabled = false;
+		boss.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(boss.black.gameObject);
+		boss.boundary = Host.Add<BoxCollider>(Make("Boundary"));
+		OotholusMove move = Make<OotholusMove>("OotholusBody");
+		Kit(move.gameObject);
+		move.enabled = false;
+		boss.movementScript = move;
+		OotHealth health = Make<OotHealth>("OotHead");
+		Kit(health.gameObject);
+		health.maxHealth = 100f;
+		health.movement = move;
+		health.cutscenes = boss;
+		health.meter = Make<BossHealthMeter>("BossHealth");
+		Wire(health.meter, kit: true);
+		Wire(health, kit: true);
+		boss.health = health;
+		move.health = health;
+		move.bigLaser = Make<OotFire>("BigLaser");
+		Kit(move.bigLaser.gameObject);
+		Wire(move.bigLaser, kit: true);
+		Host.Add<BoxCollider>(move.bigLaser.lightnings[1].gameObject).enabled = false;
+		move.shellEx = Make<OotShellExplode>("Shell");
+		move.shellEx.health = health;
+		Wire(move.shellEx, kit: true);
+		move.tentacles = new Oottentacle[6];
+		for (int i = 0; i < 6; i++) {
+			Oottentacle arm = Make<Oottentacle>("Tentacle" + i);
+			Kit(arm.gameObject);
+			foreach (string clip in new string[] { "Emerge", "Hit", "Damage", "Shoot" }) Host.Length(arm.GetComponent<Animation>(), clip, 0.5f);
+			arm.maxHealth = 20f;
+			arm.master = move;
+			arm.masterHealth = health;
+			arm.collide = Host.Add<BoxCollider>(arm.gameObject);
+			Wire(arm, 1, kit: true);
+			PickupFab(arm.pickup);
+			arm.explode.SetActive(false);
+			ootTentacleHit hit = Make<ootTentacleHit>("TentacleHit" + i, arm.transform);
+			hit.master = arm;
+			move.tentacles[i] = arm;
+		}
+		Wire(move, 6, kit: true);
+		Host.Add<BoxCollider>(move.head.gameObject);
+		Wire(boss, 6, kit: true);
+		boss.eye.transform.position = new Vector3(0f, 5f, 0f);
+		boss.head.transform.parent = Make("Neck").transform;
+
+		Host.Run(1f);
+		Assert.False(boss.inBattle);
+		ship.transform.position = new Vector3(0f, 5f, 60f);
+		Host.Run(16f);
+		Assert.True(boss.inBattle);
+		Assert.False(boss.opening);
+		Assert.True(move.enabled);
+		Assert.True(ship.activate);
+
+		stars.SendMessage("Collected", 2);
+		health.SendMessage("Hit", 150f);
+		Host.Step(1f / 30f);
+		Assert.Equal(0f, health.health);
+		Assert.False(move.phase2);
+		for (int i = 0; i < 900 && !move.phase2; i++) {
+			foreach (Oottentacle arm in move.tentacles)
+				if (arm.emerged && !arm.death) arm.transform.GetChild(arm.transform.childCount - 1).SendMessage("Hit", 25f);
+			Host.Step(1f / 30f);
+		}
+		Assert.True(move.phase2);
+		Host.Run(3f);
+		Assert.True(health.phase2);
+		Assert.Equal(100f, health.health);
+		Assert.False(boss.ending);
+		health.SendMessage("Hit", 150f);
+		Host.Run(0.5f);
+		Assert.True(boss.ending);
+		AssertEnding("B", 2, 2);
 	}
 }
