@@ -344,4 +344,76 @@ public class EnemyTests : SceneTest
 		Assert.True(boss.ending);
 		AssertEnding("B", 2, 2);
 	}
+
+	[Fact]
+	public void DragonTakesFourWoundsToTheHeartThenDiesAndEndsTheLevel ()
+	{
+		Host.Level("Veloni");
+		PlayerPrefs.SetInt("CompleteLevel", 2);
+		ShipControl ship = Player(new Vector3(0f, 5f, 60f));
+		Make<Camera>("Main Camera").tag = "MainCamera";
+		StarCollects stars = Stars("C");
+		DargonMove dragon = Make<DargonMove>("Dragon");
+		Kit(dragon.gameObject);
+		dragon.damagedSpeed = 1f;
+		foreach (string clip in new string[] { "Emerge", "FireLarge", "LavaJump", "MidJump", "MidJumpLand", "Side1-MidJump", "Side1-WallJump", "Side1Dive", "Side1Fire", "Side1Run", "Side2-WallJump", "Side2Dive", "Side2Fire", "Wall-Side1Jump", "WallDive", "WallFire" })
+			Host.Length(dragon.GetComponent<Animation>(), clip, 1f);
+		Host.Length(dragon.GetComponent<Animation>(), "Death", 8f);
+		Wire(dragon, 3, kit: true);
+		dragon.fireFall = Make<DragonfireballFall>("FireFall");
+		Wire(dragon.fireFall, kit: true);
+		foreach (Rigidbody fab in new Rigidbody[] { dragon.fireFall.fireball, dragon.fireBall }) {
+			Kit(fab.gameObject);
+			Wire(Host.Add<fireball>(fab.gameObject), kit: true);
+			fab.gameObject.SetActive(false);
+		}
+		dragon.HeartExplode.SetActive(false);
+		DragonMaterial skin = Make<DragonMaterial>("DragonMaterial");
+		skin.dragon = dragon;
+		Wire(skin, kit: true);
+		foreach (Transform rock in dragon.rocks) {
+			DraonParts armour = Host.Add<DraonParts>(rock.gameObject);
+			armour.MaxHealth = 10f;
+			armour.scaleFactor = 1f;
+			armour.materialMaster = skin;
+			Wire(armour, kit: true);
+			armour.partExplode.SetActive(false);
+			PickupFab(armour.pickup);
+		}
+		DragonEnd end = Host.Add<DragonEnd>(dragon.dragonEnd);
+		Kit(end.gameObject);
+		Host.Length(end.GetComponent<Animation>(), "End", 8f);
+		end.shipControl = ship;
+		end.ship = ship.transform;
+		end.stars = stars;
+		end.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(end.black.gameObject);
+		Wire(end, kit: true);
+		dragon.dragonEnd.SetActive(false);
+		DragonHeart heart = Make<DragonHeart>("Heart");
+		Kit(heart.gameObject);
+		Host.Add<BoxCollider>(heart.gameObject);
+		heart.maxHealth = 50f;
+		heart.dargon = dragon;
+		heart.healthMeter = Make<BossHealthMeter>("BossHealth");
+		Wire(heart.healthMeter, kit: true);
+		Wire(heart, kit: true);
+		heart.chestPlate.enabled = false;
+		dragon.heart = heart.transform;
+
+		Host.Run(1f);
+		stars.SendMessage("Collected", 2);
+		Assert.Equal("Enemy", heart.tag);
+		for (int i = 0; i < 20000 && dragon.damagedInt < 4; i++) {
+			if (!heart.damaged) heart.SendMessage("Hit", 25f);
+			Host.Step(1f / 30f);
+		}
+		Assert.Equal(4, heart.healthInt);
+		Assert.Equal(0f, heart.healthMeter.health, 2);
+		for (int i = 0; i < 3600 && !end.gameObject.activeSelf; i++) Host.Step(1f / 30f);
+		Assert.True(end.gameObject.activeSelf);
+		Host.Step(1f / 30f);
+		Assert.False(ship.activate);
+		AssertEnding("C", 3, 3);
+	}
 }

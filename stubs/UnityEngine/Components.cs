@@ -164,7 +164,8 @@ namespace UnityEngine
 		}
 
 		// Played to its end, a state holds its last frame and stays playing (as the scripts that wait for
-		// time >= length expect); playing it again does not rewind it, Stop does.
+		// time >= length expect); playing it again does not rewind it. Play stops the others, which rewinds
+		// them; CrossFade fades them out where they are.
 		public bool Play (string name)
 		{
 			foreach (KeyValuePair<string, AnimationState> p in states)
@@ -173,8 +174,14 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade (string name) { Play(name); }
-		public void CrossFade (string name, float fadeLength) { Play(name); }
+		public void CrossFade (string name)
+		{
+			foreach (KeyValuePair<string, AnimationState> p in states)
+				if (p.Key != name) p.Value.playing = false;
+			Blend(name);
+		}
+
+		public void CrossFade (string name, float fadeLength) { CrossFade(name); }
 
 		public void Blend (string name)
 		{
