@@ -416,4 +416,100 @@ public class EnemyTests : SceneTest
 		Assert.False(ship.activate);
 		AssertEnding("C", 3, 3);
 	}
+
+	[Fact]
+	public void FactoryLosesAWeakPointThenItsCoreThenPhaseTwoAndEndsTheLevel ()
+	{
+		Host.Level("Keplar2");
+		PlayerPrefs.SetInt("CompleteLevel", 3);
+		ShipControl ship = Player(new Vector3(0f, 5f, 300f));
+		Make<Camera>("Main Camera").tag = "MainCamera";
+		StarCollects stars = Stars("D");
+		factoryCuzscenes boss = Make<factoryCuzscenes>("Factory");
+		Kit(boss.gameObject);
+		Host.Length(boss.GetComponent<Animation>(), "Opening", 6f);
+		Host.Length(boss.GetComponent<Animation>(), "Ending", 21f);
+		boss.shipControl = ship;
+		boss.stars = stars;
+		boss.retry = Make<RetryScript>("Retry");
+		boss.retry.enabled = false;
+		boss.black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(boss.black.gameObject);
+		FactoryBoss factory = Make<FactoryBoss>("FactoryBoss");
+		factory.enabled = false;
+		boss.factory = factory;
+		FactoryPhase2 phase2 = Make<FactoryPhase2>("Phase2");
+		phase2.enabled = false;
+		phase2.initial = true;
+		boss.phase2 = factory.phase2 = phase2;
+		MassiveAttack orb = Make<MassiveAttack>("Orb", factory.transform);
+		Kit(orb.gameObject);
+		orb.masterScript = factory;
+		orb.levelStart = Make<levelS>("LevelStart");
+		orb.levelStart.enabled = false;
+		Wire(orb, 3, kit: true);
+		Host.Add<BoxCollider>(orb.lightningStrike.gameObject).enabled = false;
+		orb.gameObject.SetActive(false);
+		boss.orb = factory.orb = orb;
+		FactoryHealth health = Make<FactoryHealth>("FactoryBody", Make("FactoryRoot").transform);
+		Host.Add<AudioSource>(health.transform.parent.gameObject);
+		health.maxHealth = 100f;
+		health.maxHealth2 = 100f;
+		health.factory = factory;
+		health.phase2 = phase2;
+		phase2.health = health;
+		health.meter = Make<BossHealthMeter>("BossHealth");
+		Wire(health.meter, kit: true);
+		health.shockers = new FactoryBossWeakPoint[21];
+		for (int i = 0; i < 21; i++) {
+			FactoryBossWeakPoint point = Make<FactoryBossWeakPoint>("Shocker" + i);
+			Kit(point.gameObject);
+			point.maxHealth = 30f;
+			point.single = i == 20;
+			point.boss = factory;
+			Wire(point, kit: true);
+			point.explode.SetActive(false);
+			point.ringFab.SetActive(false);
+			point.laser.gameObject.SetActive(false);
+			PickupFab(point.pickup);
+			health.shockers[i] = point;
+		}
+		Wire(health, kit: true);
+		boss.health = factory.health = health;
+		Wire(factory, 3, kit: true);
+		Host.Add<BoxCollider>(factory.Generatorhead.gameObject);
+		Host.Add<BoxCollider>(factory.GeneratorBase.gameObject);
+		Wire(phase2, kit: true);
+		phase2.strike.SetActive(true);
+		boss.meter = health.meter;
+		Wire(boss, 5, kit: true);
+
+		Host.Run(0.5f);
+		Assert.False(boss.inBattle);
+		ship.transform.position = new Vector3(0f, 5f, 60f);
+		Host.Run(7f);
+		Assert.True(boss.inBattle);
+		Assert.False(boss.opening);
+		Assert.True(factory.enabled && factory.expand);
+		Assert.True(ship.activate);
+
+		stars.SendMessage("Collected", 2);
+		FactoryBossWeakPoint weak = health.shockers[3];
+		weak.SendMessage("Hit", 40f);
+		Host.Run(0.2f);
+		Assert.False(weak);
+		Assert.NotNull(GameObject.Find("pickup(Clone)"));
+		health.SendMessage("Hit", 100f);
+		Host.Run(0.5f);
+		Assert.False(factory.activate);
+		Assert.Equal(0.5f, health.meter.health, 2);
+		for (int i = 0; i < 1200 && !phase2.enabled; i++) Host.Step(1f / 30f);
+		Assert.True(factory.secondPhase);
+		Assert.True(phase2.enabled);
+		for (int i = 0; i < 600 && phase2.initial; i++) Host.Step(1f / 30f);
+		health.SendMessage("Hit", 100f);
+		Host.Run(1.5f);
+		Assert.True(boss.ending);
+		AssertEnding("D", 4, 4);
+	}
 }
