@@ -512,4 +512,100 @@ public class EnemyTests : SceneTest
 		Assert.True(boss.ending);
 		AssertEnding("D", 4, 4);
 	}
+
+	[Fact]
+	public void TernokaFallsThePlanetBlowsAndTheEscapeRollsTheCredits ()
+	{
+		Host.Level("Ternok");
+		ShipControl ship = Player(new Vector3(0f, 5f, 300f));
+		ship.throttle = Make<Throttle>("Throttle");
+		ship.throttle.enabled = false;
+		GameObject camera = Make("Main Camera");
+		camera.tag = "MainCamera";
+		Host.Add<Camera>(camera);
+		Make("Planetoid");
+		Ternoka ternoka = Make<Ternoka>("Ternoka", Make("TernokaGroup").transform);
+		Host.Add<AudioSource>(ternoka.transform.parent.gameObject);
+		Kit(ternoka.gameObject);
+		ternoka.shipcontrol = ship;
+		Host.Add<TernokaSpawn>(ternoka.gameObject).master = ternoka;
+		ternoka.beam = Make<EyeBeam>("EyeBeam");
+		Kit(ternoka.beam.gameObject);
+		Wire(ternoka.beam, kit: true);
+		ternoka.shellEx = Make<ShellExplode>("ShellExplode");
+		ternoka.shellEx.enabled = false;
+		Wire(ternoka.shellEx, kit: true);
+		Wire(ternoka, 0, kit: true);
+		ternoka.planetoid.parent = ternoka.transform;
+		TernokaHealth health = Make<TernokaHealth>("TernokaBody");
+		Kit(health.gameObject);
+		health.master = ternoka;
+		health.maxHealth = 100f;
+		health.meter = Make<BossHealthMeter>("BossHealth");
+		Wire(health.meter, kit: true);
+		Wire(health, 0, kit: true);
+		TernokaCutscenes scenes = Make<TernokaCutscenes>("Cutscenes", Make("CutsceneGroup").transform);
+		Kit(scenes.gameObject);
+		Host.Length(scenes.GetComponent<Animation>(), "Opening", 6f);
+		Host.Length(scenes.GetComponent<Animation>(), "Ending", 8f);
+		scenes.inLevel = true;
+		scenes.ternoka = ternoka;
+		ternoka.cutscene = scenes;
+		scenes.shipControl = ship;
+		scenes.ternokaHealth = health;
+		scenes.meter = health.meter;
+		scenes.retry = Make<RetryScript>("Retry");
+		scenes.retry.enabled = false;
+		scenes.planetFollow = Host.Add<PlanetRotatingTest>(ship.gameObject);
+		TernokExplode escape = Make<TernokExplode>("Explosion", Make("ExplosionGroup").transform);
+		Kit(escape.gameObject);
+		escape.active = true;
+		escape.riseSpeed = 1f;
+		escape.shipControl = ship;
+		escape.throttle = ship.throttle;
+		escape.retry = scenes.retry;
+		escape.shipGameobject = ship.gameObject;
+		escape.camGameobject = camera;
+		Wire(escape, kit: true);
+		escape.transform.parent.gameObject.SetActive(false);
+		scenes.planetExplode = escape.transform.parent.gameObject;
+		Wire(scenes, 2, kit: true);
+		ternoka.white = scenes.white;
+		scenes.finalDeath.SetActive(false);
+		scenes.escapeLevelObjs.SetActive(false);
+
+		Host.Run(0.5f);
+		Assert.False(ternoka.active);
+		ship.transform.position = new Vector3(0f, 5f, 40f);
+		Host.Run(7f);
+		Assert.True(ternoka.active);
+		Assert.True(ship.activate);
+		Assert.True(ship.ternokaBattle);
+
+		health.SendMessage("Hit", 100f);
+		Host.Run(0.5f);
+		Assert.True(ternoka.death);
+		Host.Run(12f);
+		Assert.True(escape.gameObject.activeInHierarchy);
+		Assert.True(scenes.escapeLevelObjs.activeSelf);
+		Assert.True(ship.activate);
+		Assert.Equal(new Vector3(90f, -360f, -14f), ship.transform.position);
+		Assert.True(scenes.retry.escapeRetry);
+
+		ship.transform.position = new Vector3(320f, -360f, -14f);
+		Assert.Equal("Ending", RunUntilLevel(10f));
+		Assert.True(ship);
+
+		Transform logo = Make("Logo").transform, glows = Make("Glows").transform;
+		logo.localScale = Vector3.zero;
+		CreditsLogo credits = Make<CreditsLogo>("CreditsLogo");
+		credits.transform.localScale = Vector3.zero;
+		credits.logo = logo;
+		credits.glows = glows;
+		credits.particles = Make<ParticleSystem>("Particles");
+		Host.Run(6f);
+		Assert.True(logo.localScale.y > 0.9f);
+		Assert.True(credits.particles.emissionRate == 50f);
+		Assert.True(logo.localPosition.y > 2f);
+	}
 }
