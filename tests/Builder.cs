@@ -102,6 +102,15 @@ public class Builder
 		SceneTest.Wire(arm, kit: true);
 		saver.beamer = arm.transform;
 		SceneTest.Wire(cam.rotator, kit: true);
+		string[] arrows = { "scaleRight", "scaleLeft", "scaleUp", "scaleDown", "scaleFront" };
+		Transform[] scalers = { cam.rotator.scalerR, cam.rotator.scalerL, cam.rotator.scalerU, cam.rotator.scalerD, cam.rotator.scalerF };
+		for (int i = 0; i < 5; i++) {
+			scalers[i].name = arrows[i];
+			scalers[i].tag = "Arrow";
+			scalers[i].parent = cam.rotator.transform;
+			Host.Size(Add<BoxCollider>(scalers[i].gameObject), Vector3.one * 0.3f);
+		}
+		cam.rotator.rotator.parent = cam.rotator.transform;
 		SceneTest.Wire(cam.stats, 7, kit: true);
 		Add<GUITexture>(cam.stats.gameObject);
 		SceneTest.Wire(cam.message, kit: true);

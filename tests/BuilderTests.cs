@@ -41,6 +41,16 @@ public class BuilderTests : SceneTest
 		Assert.Equal(-engine.transform.localPosition.x, engine.mirror.localPosition.x, 3);
 		Assert.Same(engine.transform.parent, engine.mirror.parent);
 
+		Transform arrow = builder.cam.rotator.scalerR;
+		Assert.True(arrow.gameObject.activeInHierarchy);
+		Assert.Equal(1f, engine.scale.x, 3);
+		Vector3 from = builder.Screen(arrow.position);
+		Vector3 outward = builder.Screen(arrow.position + (arrow.position - engine.transform.position)) - from;
+		Drag(from, from + outward * 3f, 60);
+		Host.Run(0.2f);
+		Assert.Equal(2f, engine.scale.x, 3);
+		Assert.Equal(2f, engine.mirrorScript.scale.x, 3);
+
 		builder.cam.SendMessage("PartSelect", 2);
 		PartScript gun = builder.cam.partScript;
 		Drag(new Vector3(100f, 50f, 0f), new Vector3(900f, 650f, 0f));
