@@ -129,7 +129,20 @@ public class EnemyTests : SceneTest
 		Assert.Equal("0A000", PlayerPrefs.GetString(levelCode + "StarsNEW"));
 	}
 
-	// The level's star group with star 2 collected, and the retry prompt that a boss fight arms.
+	// A boss level: the player far off, the camera, the level's stars and the retry prompt that the fight arms.
+	static ShipControl BossLevel (string level, int completed, string levelCode, out StarCollects stars, out RetryScript retry)
+	{
+		Host.Level(level);
+		PlayerPrefs.SetInt("CompleteLevel", completed);
+		ShipControl ship = Player(new Vector3(0f, 5f, 300f));
+		Make<Camera>("Main Camera").tag = "MainCamera";
+		stars = Stars(levelCode);
+		retry = Make<RetryScript>("Retry");
+		retry.enabled = false;
+		return ship;
+	}
+
+	// The level's star group, which the fight saves.
 	static StarCollects Stars (string levelCode)
 	{
 		StarCollects stars = Make<StarCollects>("Stars");
@@ -142,10 +155,9 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void SeamoOpensFightsAndEndsTheLevel ()
 	{
-		Host.Level("Alenthia2");
-		ShipControl ship = Player(new Vector3(0f, 5f, 200f));
-		Make<Camera>("Main Camera").tag = "MainCamera";
-		StarCollects stars = Stars("A");
+		StarCollects stars;
+		RetryScript retry;
+		ShipControl ship = BossLevel("Alenthia2", 0, "A", out stars, out retry);
 		SeaMoCutscenes boss = Make<SeaMoCutscenes>("Seamo");
 		Kit(boss.gameObject);
 		Host.Length(boss.GetComponent<Animation>(), "Opening", 14f);
@@ -153,10 +165,8 @@ public class EnemyTests : SceneTest
 		boss.player = ship.transform;
 		boss.shipControl = ship;
 		boss.stars = stars;
-		boss.retry = Make<RetryScript>("Retry");
-		boss.retry.enabled = false;
-		boss.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(boss.black.gameObject);
+		boss.retry = retry;
+		boss.black = Fader();
 		SeamoMove move = Host.Add<SeamoMove>(boss.gameObject);
 		move.cutscenes = boss;
 		boss.rocket = Make<RocketLaunch>("Rocket");
@@ -249,11 +259,9 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void OotholusLosesItsTentaclesThenItsShellThenTheFight ()
 	{
-		Host.Level("Sek2");
-		PlayerPrefs.SetInt("CompleteLevel", 1);
-		ShipControl ship = Player(new Vector3(0f, 5f, 300f));
-		Make<Camera>("Main Camera").tag = "MainCamera";
-		StarCollects stars = Stars("B");
+		StarCollects stars;
+		RetryScript retry;
+		ShipControl ship = BossLevel("Sek2", 1, "B", out stars, out retry);
 		ootCutscenes boss = Make<ootCutscenes>("Ootholus");
 		Kit(boss.gameObject);
 		Host.Length(boss.GetComponent<Animation>(), "Opening", 10f);
@@ -267,10 +275,8 @@ public class EnemyTests : SceneTest
 		boss.ship = ship.transform;
 		boss.shipControl = ship;
 		boss.stars = stars;
-		boss.retry = Make<RetryScript>("Retry");
-		boss.retry.enabled = false;
-		boss.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(boss.black.gameObject);
+		boss.retry = retry;
+		boss.black = Fader();
 		boss.boundary = Host.Add<BoxCollider>(Make("Boundary"));
 		OotholusMove move = Make<OotholusMove>("OotholusBody");
 		Kit(move.gameObject);
@@ -348,11 +354,9 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void DragonTakesFourWoundsToTheHeartThenDiesAndEndsTheLevel ()
 	{
-		Host.Level("Veloni");
-		PlayerPrefs.SetInt("CompleteLevel", 2);
-		ShipControl ship = Player(new Vector3(0f, 5f, 60f));
-		Make<Camera>("Main Camera").tag = "MainCamera";
-		StarCollects stars = Stars("C");
+		StarCollects stars;
+		RetryScript retry;
+		ShipControl ship = BossLevel("Veloni", 2, "C", out stars, out retry);
 		DargonMove dragon = Make<DargonMove>("Dragon");
 		Kit(dragon.gameObject);
 		dragon.damagedSpeed = 1f;
@@ -386,8 +390,7 @@ public class EnemyTests : SceneTest
 		end.shipControl = ship;
 		end.ship = ship.transform;
 		end.stars = stars;
-		end.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(end.black.gameObject);
+		end.black = Fader();
 		Wire(end, kit: true);
 		dragon.dragonEnd.SetActive(false);
 		DragonHeart heart = Make<DragonHeart>("Heart");
@@ -420,21 +423,17 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void FactoryLosesAWeakPointThenItsCoreThenPhaseTwoAndEndsTheLevel ()
 	{
-		Host.Level("Keplar2");
-		PlayerPrefs.SetInt("CompleteLevel", 3);
-		ShipControl ship = Player(new Vector3(0f, 5f, 300f));
-		Make<Camera>("Main Camera").tag = "MainCamera";
-		StarCollects stars = Stars("D");
+		StarCollects stars;
+		RetryScript retry;
+		ShipControl ship = BossLevel("Keplar2", 3, "D", out stars, out retry);
 		factoryCuzscenes boss = Make<factoryCuzscenes>("Factory");
 		Kit(boss.gameObject);
 		Host.Length(boss.GetComponent<Animation>(), "Opening", 6f);
 		Host.Length(boss.GetComponent<Animation>(), "Ending", 21f);
 		boss.shipControl = ship;
 		boss.stars = stars;
-		boss.retry = Make<RetryScript>("Retry");
-		boss.retry.enabled = false;
-		boss.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(boss.black.gameObject);
+		boss.retry = retry;
+		boss.black = Fader();
 		FactoryBoss factory = Make<FactoryBoss>("FactoryBoss");
 		factory.enabled = false;
 		boss.factory = factory;

@@ -73,8 +73,7 @@ public class FrontEndTests : SceneTest
 	[Fact]
 	public void FaderReachesOneAndZeroExactlyAndWaitsBelowZero ()
 	{
-		fadeToBlack black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(black.gameObject);
+		fadeToBlack black = Fader();
 		black.fadeSpeed = 0.2f;
 		black.fade = true;
 		black.alpha = -0.2f;

@@ -68,8 +68,7 @@ public class Level
 		Add<Camera>(cam);
 		Add<AudioListener>(cam);
 		Add<AudioSource>(Make("Music"));
-		black = Add<fadeToBlack>(Make("fadeToBlack"));
-		Add<GUITexture>(black.gameObject);
+		black = SceneTest.Fader();
 		black.alpha = 1f;
 
 		GameObject ship = Make("ShipControl");

@@ -15,8 +15,7 @@ public class MapTests : SceneTest
 		MapSelect map = Host.Add<MapSelect>(cam);
 		map.cam = Host.Add<Camera>(cam);
 		map.mapStars = stars;
-		map.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(map.black.gameObject);
+		map.black = Fader();
 		map.planets = new Transform[5];
 		for (int i = 0; i < 5; i++) {
 			map.planets[i] = Make("Planet" + i).transform;
@@ -124,8 +123,7 @@ public class MapTests : SceneTest
 		view.master = cam.transform.parent.parent;
 		view.shipGroup = mother.transform;
 		view.ship = mother.mother;
-		view.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(view.black.gameObject);
+		view.black = Fader();
 		view.levelNames = new string[] { "Alenthia2", "Sek2", "Veloni" };
 		Wire(view, 4);
 		GUITexture right = Button("RightArrow", mother.transform, 0.9f);
@@ -161,8 +159,7 @@ public class MapTests : SceneTest
 		pad.transform.localScale = Vector3.one * 4f;
 		pad.master = ship;
 		pad.record = Make<RecordDetails>("RecordDetails");
-		pad.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(pad.black.gameObject);
+		pad.black = Fader();
 		Wire(pad);
 		Host.Add<Animation>(pad.anim);
 		Host.Length(pad.anim.GetComponent<Animation>(), "Fly", 25f);

@@ -47,8 +47,7 @@ public class PauseRetryTests : SceneTest
 		RetryScript retry = Make<RetryScript>("Retry");
 		Host.Add<GUIText>(retry.gameObject);
 		Host.Add<AudioSource>(retry.gameObject);
-		retry.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(retry.black.gameObject);
+		retry.black = Fader();
 		retry.retryText = "RETRY?";
 		retry.letterTime = 0.05f;
 		retry.stars = Make<StarCollects>("Stars");

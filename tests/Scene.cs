@@ -25,6 +25,14 @@ public abstract class SceneTest : IDisposable
 		return Host.Add<T>(Host.Make(name, parent));
 	}
 
+	// The screen fader that most scenes hold, with the GUITexture that it shows its alpha on.
+	public static fadeToBlack Fader ()
+	{
+		fadeToBlack black = Make<fadeToBlack>("fadeToBlack");
+		Host.Add<GUITexture>(black.gameObject);
+		return black;
+	}
+
 	// Frames until the game asks for another scene (or the time runs out); the scene it asked for.
 	protected static string RunUntilLevel (float seconds, float frame = 1f / 30f)
 	{

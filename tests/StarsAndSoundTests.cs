@@ -29,8 +29,7 @@ public class StarsAndSoundTests : SceneTest
 		assign.partsInts = new int[] { 1, 1, 1, 1, 1, 1, 2, 3, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
 		assign.partNumInts = new int[40];
 		for (int i = 0; i < 40; i++) assign.partNumInts[i] = i;
-		assign.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(assign.black.gameObject);
+		assign.black = Fader();
 		Wire(assign, 40);
 		foreach (Component c in new Component[] { assign.helpText, assign.starsAdd, assign.shelf, assign.partBox, assign.ms })
 			Host.Add<AudioSource>(c.gameObject);
@@ -57,8 +56,7 @@ public class StarsAndSoundTests : SceneTest
 		SoundTestAudio player = Make<SoundTestAudio>("SoundTest");
 		player.titles = new string[] { "Title Theme", "Alenthia", "Sek" };
 		player.clips = new AudioClip[] { Host.Clip(60f), Host.Clip(90f), Host.Clip(120f) };
-		player.black = Make<fadeToBlack>("fadeToBlack");
-		Host.Add<GUITexture>(player.black.gameObject);
+		player.black = Fader();
 		Wire(player, 3);
 		Host.Add<AudioSource>(player.bar.gameObject);
 		string[] names = { "Right", "FF", "EXIT" };
