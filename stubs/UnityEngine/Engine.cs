@@ -108,7 +108,6 @@ namespace UnityEngine
 	{
 		internal static Vector3 mouse;
 		internal static bool[] held = new bool[3], wasHeld = new bool[3], down = new bool[3], up = new bool[3];
-		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static HashSet<string> buttons = new HashSet<string>(), wasButtons = new HashSet<string>();
 		internal static Touch[] touchList = new Touch[0];
 		internal static Vector3 tilt;
@@ -128,7 +127,7 @@ namespace UnityEngine
 		public static bool GetMouseButton (int button) { return held[button]; }
 		public static bool GetMouseButtonDown (int button) { return down[button]; }
 		public static bool GetMouseButtonUp (int button) { return up[button]; }
-		public static float GetAxis (string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		public static float GetAxis (string axisName) { return 0f; } // a phone has no stick
 		public static bool GetButton (string buttonName) { return buttons.Contains(buttonName); }
 		public static bool GetButtonDown (string buttonName) { return buttons.Contains(buttonName) && !wasButtons.Contains(buttonName); }
 		public static bool GetButtonUp (string buttonName) { return !buttons.Contains(buttonName) && wasButtons.Contains(buttonName); }
@@ -207,7 +206,7 @@ namespace UnityEngine
 			Time.time = 0f; Time.deltaTime = 0f; Time.timeScale = 1f;
 			Input.mouse = Vector3.zero; Input.touchList = new Touch[0]; Input.tilt = Vector3.zero;
 			for (int i = 0; i < 3; i++) Input.held[i] = Input.wasHeld[i] = Input.down[i] = Input.up[i] = false;
-			Input.axes.Clear(); Input.buttons.Clear(); Input.wasButtons.Clear();
+			Input.buttons.Clear(); Input.wasButtons.Clear();
 			Screen.width = 1024; Screen.height = 768;
 			PlayerPrefs.store.Clear();
 			Application.requested = null; Application.loadedLevelName = "";
@@ -262,9 +261,7 @@ namespace UnityEngine
 		}
 
 		public static void Tilt (Vector3 acceleration) { Input.tilt = acceleration; }
-		public static void Axis (string name, float value) { Input.axes[name] = value; }
 		public static void Button (string name, bool held) { if (held) Input.buttons.Add(name); else Input.buttons.Remove(name); }
-		public static void ScreenSize (int width, int height) { Screen.width = width; Screen.height = height; }
 		public static void Size (Collider collider, Vector3 size) { collider.size = size; }
 		public static AudioClip Clip (float length) { return new AudioClip { _length = length }; }
 		public static void Length (Animation animation, string state, float length) { animation[state].length = length; }
