@@ -276,4 +276,22 @@ public class BuilderTests : SceneTest
 		Assert.Equal("MapSystem2", RunUntilLevel(10f));
 		Assert.Equal(1, PlayerPrefs.GetInt("BuilderReturn"));
 	}
+
+	[Fact]
+	public void PartButtonReachesCreatePartWithItsNumber ()
+	{
+		Builder builder = new Builder();
+		ButtonClick button = Make<ButtonClick>("2");
+		button.partCreate = true;
+		button.master = builder.cam.transform;
+		button.transform.position = new Vector3(0.5f, 0.9f, 0f);
+		Host.Add<GUITexture>(button.gameObject).pixelInset = new Rect(-40f, -40f, 80f, 80f);
+		Host.Run(0.5f);
+		Host.Mouse(new Vector3(Screen.width / 2, 0.9f * Screen.height, 0f), true);
+		Host.Step(1f / 30f);
+		Assert.True(builder.cam.partSelect);
+		Assert.False(builder.cam.camRotate);
+		Host.Mouse(new Vector3(Screen.width / 2, 0.9f * Screen.height, 0f), false);
+		Host.Step(1f / 30f);
+	}
 }
