@@ -119,20 +119,27 @@ public class Builder
 		SceneTest.Wire(creator, kit: true);
 	}
 
+	// A mouse drag as a player makes it: press, move over some frames, rest a moment, let go.
+	public static void Drag (Vector3 from, Vector3 to, int frames = 10)
+	{
+		Host.Mouse(from, true);
+		Host.Step(1f / 30f);
+		for (int i = 1; i <= frames; i++) {
+			Host.Mouse(Vector3.Lerp(from, to, (float)i / frames), true);
+			Host.Step(1f / 30f);
+		}
+		Host.Run(0.1f);
+		Host.Mouse(to, false);
+		Host.Step(1f / 30f);
+	}
+
 	// A part taken from the catalogue and dropped on the hull's connector of that name.
 	public PartScript Snap (int num, string connector)
 	{
 		Vector3 at = Screen(GameObject.Find("PartBody(Clone)/Group/" + connector).transform.position);
 		cam.SendMessage("PartSelect", num);
 		PartScript part = cam.partScript;
-		Host.Mouse(new Vector3(100f, 50f, 0f), true);
-		Host.Step(1f / 30f);
-		for (int i = 1; i <= 10; i++) {
-			Host.Mouse(Vector3.Lerp(new Vector3(100f, 50f, 0f), at, i / 10f), true);
-			Host.Step(1f / 30f);
-		}
-		Host.Run(0.1f);
-		Host.Mouse(at, false);
+		Drag(new Vector3(100f, 50f, 0f), at);
 		Host.Run(0.5f);
 		return part;
 	}

@@ -4,28 +4,15 @@ using Xunit;
 // Jobs 6 to 10: the ship builder.
 public class BuilderTests : SceneTest
 {
-	static void Drag (Vector3 from, Vector3 to, int frames = 10)
-	{
-		Host.Mouse(from, true);
-		Host.Step(1f / 30f);
-		for (int i = 1; i <= frames; i++) {
-			Host.Mouse(Vector3.Lerp(from, to, (float)i / frames), true);
-			Host.Step(1f / 30f);
-		}
-		Host.Run(0.1f); // a player's hand rests a moment before letting go
-		Host.Mouse(to, false);
-		Host.Step(1f / 30f);
-	}
-
 	[Fact]
 	public void DraggingTurnsTheCameraAndPartsSnapMirrorOrVanish ()
 	{
 		Builder builder = new Builder();
 		Host.Run(0.5f);
 		Transform pivot = builder.cam.transform.parent;
-		Drag(new Vector3(700f, 300f, 0f), new Vector3(800f, 300f, 0f));
+		Builder.Drag(new Vector3(700f, 300f, 0f), new Vector3(800f, 300f, 0f));
 		Assert.Equal(50f, builder.cam.rotation.x, 1);
-		Drag(new Vector3(800f, 300f, 0f), new Vector3(700f, 300f, 0f));
+		Builder.Drag(new Vector3(800f, 300f, 0f), new Vector3(700f, 300f, 0f));
 		Host.Run(0.2f);
 		Assert.Equal(0f, pivot.localEulerAngles.y, 1);
 
@@ -34,7 +21,7 @@ public class BuilderTests : SceneTest
 		builder.cam.SendMessage("PartSelect", 1);
 		PartScript engine = builder.cam.partScript;
 		Assert.Equal("PartEngine(Clone)", engine.name);
-		Drag(new Vector3(100f, 50f, 0f), builder.Screen(connector.position));
+		Builder.Drag(new Vector3(100f, 50f, 0f), builder.Screen(connector.position));
 		Host.Run(0.5f);
 		Assert.Same(hull.GetComponent<PartScript>().partsGroup, engine.transform.parent);
 		Assert.True(engine.mirror);
@@ -46,14 +33,14 @@ public class BuilderTests : SceneTest
 		Assert.Equal(1f, engine.scale.x, 3);
 		Vector3 from = builder.Screen(arrow.position);
 		Vector3 outward = builder.Screen(arrow.position + (arrow.position - engine.transform.position)) - from;
-		Drag(from, from + outward * 3f, 60);
+		Builder.Drag(from, from + outward * 3f, 60);
 		Host.Run(0.2f);
 		Assert.Equal(2f, engine.scale.x, 3);
 		Assert.Equal(2f, engine.mirrorScript.scale.x, 3);
 
 		builder.cam.SendMessage("PartSelect", 2);
 		PartScript gun = builder.cam.partScript;
-		Drag(new Vector3(100f, 50f, 0f), new Vector3(900f, 650f, 0f));
+		Builder.Drag(new Vector3(100f, 50f, 0f), new Vector3(900f, 650f, 0f));
 		Host.Run(0.5f);
 		Assert.False(gun);
 	}
