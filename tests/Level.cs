@@ -181,6 +181,8 @@ public class Level
 		SceneTest.Wire(control, kit: true);
 		control.planetoid = null; // only Ternok's scene has a planetoid
 		SceneTest.Wire(shooting, kit: true);
+		Add<BasicLaser>(shooting.laser.gameObject).damage = 10f;
+		Add<BoxCollider>(shooting.laser.gameObject).isTrigger = true;
 		SceneTest.Wire(health, kit: true);
 		SceneTest.Wire(shield, kit: true);
 		SceneTest.Wire(pause, kit: true);

@@ -25,6 +25,19 @@ public class LevelTests : SceneTest
 		Assert.True(level.control.activate);
 	}
 
+	[Theory]
+	[InlineData(false, 2f)]
+	[InlineData(true, 8f)]
+	public void ShipsWeightAndHealthComeFromItsMass (bool armed, float mass)
+	{
+		Level level = new Level("Alenthia2", armed ? Level.Ship : Level.Part(0, mid: true) + "A" + Level.Part(1, "600500500") + "X");
+		Host.Run(3f);
+		Assert.Equal(mass, level.control.functions.mass);
+		float weight = Mathf.Max(Mathf.Sqrt(mass) / 10, 0.2f);
+		Assert.Equal(weight, level.control.initialWeight, 3);
+		Assert.Equal(weight * 50 + 10, level.control.maxHealth, 3);
+	}
+
 	[Fact]
 	public void LevelWithNoSavedShipSendsThePlayerToTheBuilder ()
 	{
@@ -71,15 +84,6 @@ public class LevelTests : SceneTest
 		Assert.Equal(new int[] { 1, 5 }, level.weapons.available);
 		level.control.GetComponent<Rigidbody>().isKinematic = true; // resting on the pad: the stand-in has no ground to hold it
 
-		float fuel = level.control.fuelMeter;
-		Host.Button("Fire3", true);
-		Host.Step(1f / 30f);
-		Host.Button("Fire3", false);
-		GameObject shot = GameObject.Find("laser(Clone)");
-		Assert.NotNull(shot);
-		Assert.True(Vector3.Distance(shot.GetComponent<Rigidbody>().velocity, Vector3.zero) > 100f);
-		Assert.True(level.control.fuelMeter <= fuel - 1f);
-
 		Ray aim = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height * 0.75f, 0f));
 		BasicEnemyHealth enemy = Make<BasicEnemyHealth>("Enemy");
 		enemy.tag = "Enemy";
@@ -89,6 +93,19 @@ public class LevelTests : SceneTest
 		Host.Add<BoxCollider>(enemy.gameObject);
 		Host.Add<AudioSource>(enemy.gameObject);
 		Wire(enemy, kit: true);
+		Host.Step(1f / 30f);
+		float fuel = level.control.fuelMeter;
+		Host.Button("Fire3", true);
+		Host.Step(1f / 30f);
+		Host.Button("Fire3", false);
+		GameObject shot = GameObject.Find("laser(Clone)");
+		Assert.NotNull(shot);
+		Assert.True(Vector3.Distance(shot.GetComponent<Rigidbody>().velocity, Vector3.zero) > 100f);
+		Assert.True(level.control.fuelMeter <= fuel - 1f);
+		Host.Run(0.5f);
+		Assert.False(shot);
+		Assert.Equal(100f - level.shooting.laser.GetComponent<BasicLaser>().damage, enemy.health);
+
 		Host.Button("Select", true);
 		Host.Step(1f / 30f);
 		Host.Button("Select", false);
@@ -141,7 +158,7 @@ public class LevelTests : SceneTest
 	}
 
 	// A star of the level as its prefab holds it: StarCollect, its radar blip, a trigger to touch.
-	static StarCollect Star (int num, Transform group, Vector3 position)
+	internal static StarCollect Star (int num, Transform group, Vector3 position)
 	{
 		StarCollect star = Make<StarCollect>("Star" + num, group);
 		star.StarNum = num;

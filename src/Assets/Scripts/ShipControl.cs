@@ -114,7 +114,7 @@ public class ShipControl : MonoBehaviour
 
 		initialWeight						= Mathf.Sqrt(functions.mass) / 10;
 
-		if(initialWeight + fuelMeter * 0.0002f > 1)
+		if(initialWeight + fuelMeter * 0.00002f > 1)
 			initialWeight					= 0.99f - fuelMeter * 0.00002f;
 		if(initialWeight < 0.2)
 			initialWeight					= 0.2f;

@@ -206,6 +206,7 @@ public class RetryScript : MonoBehaviour {
 				}
 
 				Application.LoadLevel(Application.loadedLevelName);
+				enabled = false;
 			}
 			selectGlow.color = new Color(0.5f,0.75f,1,alpha/2);
 			glowOver.color = new Color(0.2f,0.3f,0.4f,alpha/2);
