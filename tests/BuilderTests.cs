@@ -268,17 +268,21 @@ public class BuilderTests : SceneTest
 	public void PartButtonReachesCreatePartWithItsNumber ()
 	{
 		Builder builder = new Builder();
-		ButtonClick button = Make<ButtonClick>("2");
+		ButtonClick button = Make<ButtonClick>("1");
 		button.partCreate = true;
 		button.master = builder.cam.transform;
 		button.transform.position = new Vector3(0.5f, 0.9f, 0f);
 		Host.Add<GUITexture>(button.gameObject).pixelInset = new Rect(-40f, -40f, 80f, 80f);
 		Host.Run(0.5f);
-		Host.Mouse(new Vector3(Screen.width / 2, 0.9f * Screen.height, 0f), true);
+		Vector3 at = new Vector3(Screen.width / 2, 0.9f * Screen.height, 0f);
+		Host.Mouse(at, true);
 		Host.Step(1f / 30f);
 		Assert.True(builder.cam.partSelect);
 		Assert.False(builder.cam.camRotate);
-		Host.Mouse(new Vector3(Screen.width / 2, 0.9f * Screen.height, 0f), false);
-		Host.Step(1f / 30f);
+		PartScript engine = builder.cam.partScript;
+		Assert.Equal("PartEngine(Clone)", engine.name);
+		Builder.Drag(at, builder.Screen(GameObject.Find("PartBody(Clone)/Group/E").transform.position));
+		Host.Run(0.5f);
+		Assert.Same(builder.saver.root.partsGroup, engine.transform.parent);
 	}
 }

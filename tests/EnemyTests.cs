@@ -232,6 +232,17 @@ public class EnemyTests : SceneTest
 			pause.speedArrows[i].val = 100f * i;
 			pause.accelArrows[i] = Make<TestingArrows>("Accel" + i);
 		}
+		foreach (TestingArrows arrow in new TestingArrows[] { pause.trim, pause.tiltOffset }) Host.Add<GUIText>(arrow.gameObject);
+		foreach (TestingArrows arrow in pause.speedArrows) Host.Add<GUIText>(arrow.gameObject);
+		foreach (TestingArrows arrow in pause.accelArrows) Host.Add<GUIText>(arrow.gameObject);
+		TestingArrows tuned = pause.accelArrows[3];
+		tuned.step = 0.5f;
+		foreach (string press in new string[] { "Up", "Down" }) {
+			ButtonClick button = Make<ButtonClick>(press, tuned.transform);
+			button.master = tuned.transform;
+			button.transform.position = new Vector3(press == "Up" ? 0.2f : 0.4f, 0.5f, 0f);
+			Host.Add<GUITexture>(button.gameObject).pixelInset = new Rect(-20f, -20f, 40f, 40f);
+		}
 		Wire(pause, kit: true);
 
 		Host.Step(1f / 30f);
@@ -247,9 +258,14 @@ public class EnemyTests : SceneTest
 		Assert.True(ship.testing);
 		Assert.True(pause.pauseArrows.activeSelf);
 		Assert.Equal(4f, pause.accelArrows[3].val);
-		pause.accelArrows[3].val = 7f;
+		Host.Click(0.2f * Screen.width, 0.5f * Screen.height);
 		Host.Step(1f / 30f);
-		Assert.Equal(7f, ship.accels[3]);
+		Assert.Equal(4.5f, ship.accels[3]);
+		Assert.Equal("4.5", tuned.GetComponent<GUIText>().text);
+		Host.Click(0.4f * Screen.width, 0.5f * Screen.height);
+		Host.Click(0.4f * Screen.width, 0.5f * Screen.height);
+		Host.Step(1f / 30f);
+		Assert.Equal(3.5f, ship.accels[3]);
 		pause.SendMessage("Pause");
 		Host.Step(1f / 30f);
 		Assert.False(ship.pause);

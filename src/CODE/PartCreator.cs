@@ -12,7 +12,7 @@ public class PartCreator : MonoBehaviour {
 	}
 
 	void CreatePart (int nm) { // Create part in builder
-		
+		PartSelect(nm);
 	}
 	
 	void PartSelect(int num) { // Receive a message, and create a part in the builder
