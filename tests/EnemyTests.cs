@@ -232,9 +232,7 @@ public class EnemyTests : SceneTest
 			pause.speedArrows[i].val = 100f * i;
 			pause.accelArrows[i] = Make<TestingArrows>("Accel" + i);
 		}
-		foreach (TestingArrows arrow in new TestingArrows[] { pause.trim, pause.tiltOffset }) Host.Add<GUIText>(arrow.gameObject);
-		foreach (TestingArrows arrow in pause.speedArrows) Host.Add<GUIText>(arrow.gameObject);
-		foreach (TestingArrows arrow in pause.accelArrows) Host.Add<GUIText>(arrow.gameObject);
+		foreach (TestingArrows arrow in Object.FindObjectsOfType(typeof(TestingArrows))) Host.Add<GUIText>(arrow.gameObject);
 		TestingArrows tuned = pause.accelArrows[3];
 		tuned.step = 0.5f;
 		foreach (string press in new string[] { "Up", "Down" }) {
