@@ -49,6 +49,9 @@ public class LevelTests : SceneTest
 	public void ShipFliesOnTiltBurnsFuelTakesHitsAndDies ()
 	{
 		Level level = new Level("Alenthia2", Level.Ship);
+		MotionBlurEffect blur = Host.Add<MotionBlurEffect>(Make("MotionBlur"));
+		Host.Add<GUITexture>(blur.gameObject);
+		blur.blurOn = true; // it reads the whole screen into its texture each frame
 		level.Land();
 		Transform ship = level.control.transform;
 		Vector3 from = ship.position;

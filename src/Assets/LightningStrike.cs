@@ -119,6 +119,11 @@ public class LightningStrike : MonoBehaviour
 		}
 		else
 		{
+			if (caveLight.enabled)
+			{
+				GetComponent<Light>().intensity = lightInt;
+				RenderSettings.fogEndDistance = fogDist;
+			}
 			caveLight.intensity = 0;
 			caveLight.enabled = false;
 			GetComponent<Light>().enabled = true;

@@ -45,10 +45,10 @@ public class SliderClick : MonoBehaviour {
 			if (GetComponent<GUITexture>().pixelInset.y > 225+ sliderOffset){
 				GetComponent<GUITexture>().pixelInset = new Rect(19, 225+ sliderOffset, 66, 60);
 			}
-			GetComponent<GUITexture>().color = Color.Lerp(GetComponent<GUITexture>().color,new Color(255,255,255,1),Time.deltaTime*5);
+			GetComponent<GUITexture>().color = Color.Lerp(GetComponent<GUITexture>().color,new Color(1,1,1,1),Time.deltaTime*5);
 		}else{
 			initialClick = false;
-			GetComponent<GUITexture>().color = Color.Lerp(GetComponent<GUITexture>().color,new Color(255,255,255,0.2f),Time.deltaTime*5);
+			GetComponent<GUITexture>().color = Color.Lerp(GetComponent<GUITexture>().color,new Color(1,1,1,0.2f),Time.deltaTime*5);
 		}
 		SlideVal = (GetComponent<GUITexture>().pixelInset.y-25-sliderOffset) / 200;
 	}

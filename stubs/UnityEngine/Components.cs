@@ -27,7 +27,10 @@ namespace UnityEngine
 		public void SetPixels (Color[] colors) { System.Array.Copy(colors, pixels, System.Math.Min(colors.Length, pixels.Length)); }
 		public void Apply () {}
 		public void Apply (bool updateMipmaps) {}
-		public void ReadPixels (Rect source, int destX, int destY) {}
+		public void ReadPixels (Rect source, int destX, int destY)
+		{
+			if (destX < 0 || destY < 0 || destX + source.width > width || destY + source.height > height) Debug.LogError("Trying to read pixels out of bounds");
+		}
 		bool Inside (int x, int y) { return x >= 0 && y >= 0 && x < width && y < height; }
 	}
 

@@ -62,6 +62,7 @@ public class EyeDoor : MonoBehaviour {
 			GetComponent<Animation> ().CrossFade ("Hit");
 			if (GetComponent<Animation> () ["Hit"].time >= GetComponent<Animation> () ["Hit"].length) {
 				hit = false;
+				hitAudioPlayed = false;
 			}
 		} else {
 			GetComponent<Animation> ().CrossFade ("Idle");
@@ -72,7 +73,7 @@ public class EyeDoor : MonoBehaviour {
 				dif = final - initial;
 				float len = Vector3.Distance(transform.position, final);
 				if(len != 0){
-					Vector3 add = (len/100)*timerLength*dif;
+					Vector3 add = (len/100)/timerLength*dif;
 					aimer.position = final + add; 
 				}else{
 					aimer.position = final;

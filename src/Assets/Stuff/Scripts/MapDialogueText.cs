@@ -31,7 +31,7 @@ public class MapDialogueText : MonoBehaviour {
 		titleShadows[0].pixelOffset = title.pixelOffset + new Vector2 (2,-2);
 		titleShadows[1].pixelOffset = title.pixelOffset + new Vector2 (2, 2);
 		titleShadows[2].pixelOffset = title.pixelOffset + new Vector2 (-2, 0);
-		titleShadows[3].pixelOffset = title.pixelOffset + new Vector2 (-2, 0);
+		titleShadows[3].pixelOffset = title.pixelOffset + new Vector2 (-2, 2);
 		titleShadows[4].pixelOffset = title.pixelOffset + new Vector2 (3, 0);
 		titleShadows[5].pixelOffset = title.pixelOffset + new Vector2 (-3, 0);
 		titleShadows[6].pixelOffset = title.pixelOffset + new Vector2 (0, 3);

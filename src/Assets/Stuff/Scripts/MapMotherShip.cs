@@ -77,7 +77,7 @@ public class MapMotherShip : MonoBehaviour {
 
 			transform.Rotate(0,1/planetsize * flySpeed * Time.deltaTime,0);
 
-			if ((transform.eulerAngles.y < flyAngle && transform.eulerAngles.y >= flyAngle - 10 && flySpeed >= 300) || launch) {
+			if (((transform.eulerAngles.y - flyAngle + 360) % 360 >= 350 && flySpeed >= 300) || launch) {
 				flySpeed = Mathf.Lerp(flySpeed,0,Time.deltaTime*5);
 				launch = true;
 			} else {

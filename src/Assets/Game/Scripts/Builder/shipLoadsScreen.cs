@@ -87,24 +87,24 @@ public class shipLoadsScreen : MonoBehaviour {
 						//distance 1		
 						Color  borderCol = new Color(1, 1, 1, 0.8f);
 						if(x>0){ if(tex.GetPixel(x-1, y).a<=0.5f ){ tex.SetPixel(x-1, y, borderCol); }}
-						if(x>0 && y>0){ if(tex.GetPixel(x-1, y+1).a<=0.5f ){ tex.SetPixel(x-1, y+1, borderCol); }}
-						if(x>0 && y<texSize){ if(tex.GetPixel(x-1, y-1).a<=0.5f ){ tex.SetPixel(x-1, y-1, borderCol); }}
+						if(x>0 && y<texSize-1){ if(tex.GetPixel(x-1, y+1).a<=0.5f ){ tex.SetPixel(x-1, y+1, borderCol); }}
+						if(x>0 && y>0){ if(tex.GetPixel(x-1, y-1).a<=0.5f ){ tex.SetPixel(x-1, y-1, borderCol); }}
 						if(y>0){ if(tex.GetPixel(x, y-1).a<=0.5f ){ tex.SetPixel(x, y-1, borderCol); }}
-						if(y<texSize){ if(tex.GetPixel(x, y+1).a<=0.5f ){ tex.SetPixel(x, y+1, borderCol); }}
-						if(x<texSize){ if(tex.GetPixel(x+1, y).a<=0.5f ){ tex.SetPixel(x+1, y, borderCol); }}
-						if(x<texSize && y>0){ if(tex.GetPixel(x+1, y+1).a<=0.5f ){ tex.SetPixel(x+1, y+1, borderCol); }}
-						if(x<texSize && y<texSize){ if(tex.GetPixel(x+1, y-1).a<=0.5f ){ tex.SetPixel(x+1, y-1, borderCol); }}
+						if(y<texSize-1){ if(tex.GetPixel(x, y+1).a<=0.5f ){ tex.SetPixel(x, y+1, borderCol); }}
+						if(x<texSize-1){ if(tex.GetPixel(x+1, y).a<=0.5f ){ tex.SetPixel(x+1, y, borderCol); }}
+						if(x<texSize-1 && y<texSize-1){ if(tex.GetPixel(x+1, y+1).a<=0.5f ){ tex.SetPixel(x+1, y+1, borderCol); }}
+						if(x<texSize-1 && y>0){ if(tex.GetPixel(x+1, y-1).a<=0.5f ){ tex.SetPixel(x+1, y-1, borderCol); }}
 
 						//distance 2		
 						borderCol = new Color(1, 1, 1, 0.2f);
 						if(x>1){ if(tex.GetPixel(x-2, y).a<=0.5f ){ tex.SetPixel(x-2, y, borderCol); }}
-						if(x>1 && y>1){ if(tex.GetPixel(x-2, y+2).a<=0.5f ){ tex.SetPixel(x-2, y+2, borderCol); }}
-						if(x>1 && y<texSize-1){ if(tex.GetPixel(x-2, y-2).a<=0.5f ){ tex.SetPixel(x-2, y-2, borderCol); }}
+						if(x>1 && y<texSize-2){ if(tex.GetPixel(x-2, y+2).a<=0.5f ){ tex.SetPixel(x-2, y+2, borderCol); }}
+						if(x>1 && y>1){ if(tex.GetPixel(x-2, y-2).a<=0.5f ){ tex.SetPixel(x-2, y-2, borderCol); }}
 						if(y>1){ if(tex.GetPixel(x, y-2).a<=0.5f ){ tex.SetPixel(x, y-2, borderCol); }}
-						if(y<texSize-1){ if(tex.GetPixel(x, y+2).a<=0.5f ){ tex.SetPixel(x, y+2, borderCol); }}
-						if(x<texSize-1){ if(tex.GetPixel(x+2, y).a<=0.5f ){ tex.SetPixel(x+2, y, borderCol); }}
-						if(x<texSize-1 && y>1){ if(tex.GetPixel(x+2, y+2).a<=0.5f ){ tex.SetPixel(x+2, y+2, borderCol); }}
-						if(x<texSize-1 && y<texSize-1){ if(tex.GetPixel(x+2, y-2).a<=0.5f ){ tex.SetPixel(x+2, y-2, borderCol); }}
+						if(y<texSize-2){ if(tex.GetPixel(x, y+2).a<=0.5f ){ tex.SetPixel(x, y+2, borderCol); }}
+						if(x<texSize-2){ if(tex.GetPixel(x+2, y).a<=0.5f ){ tex.SetPixel(x+2, y, borderCol); }}
+						if(x<texSize-2 && y<texSize-2){ if(tex.GetPixel(x+2, y+2).a<=0.5f ){ tex.SetPixel(x+2, y+2, borderCol); }}
+						if(x<texSize-2 && y>1){ if(tex.GetPixel(x+2, y-2).a<=0.5f ){ tex.SetPixel(x+2, y-2, borderCol); }}
 					}
 				}
 			}
@@ -252,7 +252,7 @@ public class shipLoadsScreen : MonoBehaviour {
 			}
 			hexPositions();
 			if(helpWindow){helpWindow.SetActive(false);
-				float numHel=Screen.height/1024;
+				float numHel=Screen.height/1024f;
 				helpWindow.GetComponent<GUITexture>().pixelInset = 
 					new Rect(-250/numHel, -200/numHel, 500/numHel, 200/numHel);
 			}

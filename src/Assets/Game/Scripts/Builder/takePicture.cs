@@ -73,6 +73,7 @@ public class takePicture : MonoBehaviour {
 		master.takePhoto = false;
 		//Save
 		PlayerPrefs.SetString("ShipPic"+partSaver.shipSaveNum, picText);
+		Destroy(t);
 	}
 
 	void  Update (){

@@ -140,8 +140,8 @@ public class ColorWheel : MonoBehaviour {
 			if (master.partScript.gameObject.GetComponent<PartsMaterial>()) {
 				partM = master.partScript.gameObject.GetComponent<PartsMaterial>();
 				masterPart = master.partScript;
+				SetCol();
 			}
-			SetCol();
 		} else if (partM) {
 			partM.selectColor = finalColor;
 			partM.selected = true;

@@ -22,6 +22,8 @@ public class WarningMessage : MonoBehaviour {
 			WarnText.text = text;
 			alpha = 1;
 			update = false;
+			timeout = 0;
+			exit = false;
 		}
 
 		if (alpha > 0) {
