@@ -246,9 +246,11 @@ public class BuilderTests : SceneTest
 		Assert.Equal(new Color(0.2f, 0.5f, 1f), view.GetComponent<Light>().color);
 		Assert.Equal(0.1f, view.glassM.color.a, 3);
 		float weight = builder.cam.stats.values[0];
+		builder.parts[1].GetComponent<EngineScript>().thrustersMult = 0.25f;
 		builder.Snap(1, "E");
 		Host.Run(0.5f);
 		Assert.Equal(2, builder.cam.function.Engines.Length);
+		Assert.Equal(0.5f, builder.cam.thrusters.z, 3); // the engine and its mirror, each counted once
 		Assert.Equal(Mathf.Sqrt(3f) / 10f, builder.cam.stats.values[0], 0.001f);
 		Assert.True(builder.cam.stats.values[0] > weight);
 		Assert.Equal(builder.cam.stats.lerps[0] * 138f, builder.cam.stats.Bars[0].pixelInset.width, 0.5f);

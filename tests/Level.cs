@@ -141,7 +141,7 @@ public class Level
 		loader.function = Add<ShipFunctions>(loader.boundsBox.gameObject);
 		loader.function.enabled = false;
 		loader.thrustersChecker = Make("ThrustersChecker").transform;
-		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher"), PartFab(5, "PartShieldGen"), PartFab(6, "PartRadar") };
+		parts = new GameObject[] { PartFab(0, "PartHull"), PartFab(1, "PartEngine"), PartFab(2, "PartBasicLaser"), PartFab(3, "PartTank"), PartFab(4, "PartMissileLauncher"), PartFab(5, "PartShieldGen"), PartFab(6, "PartRadar"), PartFab(7, "PartUltimate") };
 		EngineScript engine = Add<EngineScript>(parts[1]);
 		engine.forewards = engine.jet = true;
 		engine.thrustersMult = 1f;
@@ -157,6 +157,7 @@ public class Level
 		SceneTest.Wire(launcher, kit: true);
 		launcher.smokePuff.SetActive(false);
 		SceneTest.Wire(Add<ShiledGen>(parts[5]), kit: true);
+		SceneTest.Wire(Add<Ultimate>(parts[7]), 4, kit: true).enemies = null; // Start finds the level's "Enemies", if it has one
 		foreach (GameObject fab in parts) fab.SetActive(false);
 		loader.partFabs = parts;
 

@@ -126,6 +126,33 @@ public class LevelTests : SceneTest
 	}
 
 	[Fact]
+	public void UltimateChargesWhileHeldAndStrikesWhatIsAheadInALevelWithNoEnemiesGroup ()
+	{
+		Level level = new Level("Alenthia2", Level.Part(0, mid: true) + "A" + Level.Part(7, "500600500") + "X");
+		level.Land();
+		Host.Run(1.5f);
+		Assert.Equal(new int[] { 6 }, level.weapons.available);
+		level.control.GetComponent<Rigidbody>().isKinematic = true;
+		Ultimate ultimate = level.control.functions.Ultimates[0].GetComponent<Ultimate>();
+		BasicEnemyHealth enemy = Make<BasicEnemyHealth>("Enemy");
+		enemy.tag = "Enemy";
+		enemy.maxHealth = 500f;
+		enemy.transform.localScale = Vector3.one * 6f;
+		Host.Add<BoxCollider>(enemy.gameObject);
+		Host.Add<AudioSource>(enemy.gameObject);
+		Wire(enemy, kit: true);
+
+		Host.Button("Fire3", true);
+		Host.Run(1.2f);
+		Assert.Equal(4f, ultimate.chargeTimer);
+		enemy.transform.position = Vector3.Lerp(ultimate.orb.transform.position, level.control.transform.TransformDirection(Vector3.forward) * 200f, 0.2f);
+		Host.Button("Fire3", false);
+		Host.Step(1f / 30f);
+		Assert.True(ultimate.shotPlayed);
+		Assert.Equal(500f - 100f * level.control.functions.Ultimates.Length, enemy.health); // the ultimate and its mirror
+	}
+
+	[Fact]
 	public void RaisedShieldTurnsAHitIntoHealing ()
 	{
 		Level level = new Level("Alenthia2", Level.Part(0, mid: true) + "A" + Level.Part(1, "600500500") + "X" + "A" + Level.Part(5, "500600500") + "X");

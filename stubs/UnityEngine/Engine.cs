@@ -14,13 +14,13 @@ namespace UnityEngine
 
 	static class Engine
 	{
-		// An engine message goes to the enabled behaviours of an active object.
+		// A physics message goes to the behaviours of an active object, enabled or not, as Unity sends it.
 		internal static void Call (GameObject go, string method, object arg = null)
 		{
 			if (go.destroyed || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToArray()) {
 				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && b.enabled && !b.destroyed) b.Call(method, arg, arg != null);
+				if (b != null && !b.destroyed) b.Call(method, arg, arg != null);
 			}
 		}
 

@@ -143,7 +143,7 @@ public class BasicLaserBeam : MonoBehaviour {
 		beamGlow.localScale = Vector3.MoveTowards (beamGlow.localScale, Vector3.one, Time.deltaTime * 5) + Vector3.one * ((Random.value * 0.2f)-0.1f);
 		beamGlow2.localScale = Vector3.one / 2 * (0.9f + (Random.value * 0.2f));
 		
-		glow.material.SetColor ("_TintColor", new Color (1, 0.5f, 0.5f, glowAlpha));
+		glow.material.SetColor ("_TintColor", new Color (1, 0.5f, redBeam ? 0.5f : 0.8f, glowAlpha));
 		
 		GetComponent<AudioSource>().pitch = Mathf.MoveTowards (GetComponent<AudioSource>().pitch, 2.2f + Random.value, Time.deltaTime * 2);
 	}

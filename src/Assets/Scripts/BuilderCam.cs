@@ -698,6 +698,7 @@ public class BuilderCam : MonoBehaviour
             }
             chk.SendMessage("ThrustDir", storageF);
 
+			thrusters = Vector4.zero;
 			for(int i=0; i<function.Engines.Length; i+=1){
 				EngineScript engineScript = function.Engines[i].gameObject.GetComponent<EngineScript>();
 				thrusters += engineScript.thrusters * engineScript.thrustersMult;

@@ -65,9 +65,9 @@ public class CarrierExplode : MonoBehaviour {
 		
 		if (counter < 4) {
 			electrics[0].localScale = electrics[0].localScale * 1.01f;
-			electrics[1].localScale = electrics[0].localScale * 1.01f;	
-			electrics[2].localScale = electrics[0].localScale * 1.01f;	
-			electrics[3].localScale = electrics[0].localScale * 1.01f;	
+			electrics[1].localScale = electrics[1].localScale * 1.01f;	
+			electrics[2].localScale = electrics[2].localScale * 1.01f;	
+			electrics[3].localScale = electrics[3].localScale * 1.01f;	
 			electrics[0].Rotate(0,30,0);
 			electrics[1].Rotate(0,60,0);
 			electrics[2].Rotate(0,30,30);

@@ -23,7 +23,7 @@ public class EyeBeam : MonoBehaviour {
 		if (fire && hit.transform.tag == "Player") {
 			Vector3 hitPoint = (transform.position - hit.transform.position)/Vector3.Distance(hit.transform.position, transform.position) + hit.transform.position;
 
-			hit.transform.SendMessage ("Hit", 20);
+			hit.transform.SendMessage ("Hit", 20f);
 			hit.transform.SendMessage ("BeenHit", hitPoint);
 			
 			GameObject newShock = Instantiate (shock, hit.transform.position, Quaternion.identity) as GameObject;
@@ -31,7 +31,7 @@ public class EyeBeam : MonoBehaviour {
 		}
 		if (fire && hit.transform.tag == "Enemy") {
 			Vector3 hitPoint = (transform.position - hit.transform.position)/Vector3.Distance(hit.transform.position, transform.position) + hit.transform.position;
-			hit.transform.SendMessage ("Hit", 100);
+			hit.transform.SendMessage ("Hit", 100f);
 
 		}
 	}

@@ -29,6 +29,8 @@ public class FollowerTest : MonoBehaviour {
 		playerAngleDif = transform.localEulerAngles.y - playerAngle;
 		if(playerAngleDif >= 180){
 			playerAngleDif -= 360;
+		}else if(playerAngleDif < -180){
+			playerAngleDif += 360;
 		}
 		transform.Rotate(0,-playerAngleDif*Time.deltaTime*2,0);
 	}

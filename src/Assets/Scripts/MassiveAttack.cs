@@ -92,7 +92,7 @@ public class MassiveAttack : MonoBehaviour {
 
 								charge = Mathf.MoveTowards(charge , 1 , Time.deltaTime* 5) ;
 
-									GetComponent<Light>().intensity = Mathf.Lerp(mainLight.intensity , 4 , Time.deltaTime) ;
+									GetComponent<Light>().intensity = Mathf.Lerp(GetComponent<Light>().intensity , 4 , Time.deltaTime) ;
 
 
 
@@ -313,11 +313,11 @@ PlayerLock = false ;
 
 		}else{
 
-		RenderSettings.fogColor = fogCol * (player.position.y - 10) / 10 + fogColUnder * (1 - ((player.position.y - 10) / 10)) ;
+		RenderSettings.fogColor = fogCol * (cam.position.y - 10) / 10 + fogColUnder * (1 - ((cam.position.y - 10) / 10)) ;
 		
-		RenderSettings.ambientLight = ambientCol * (player.position.y - 10) / 10 + ambientColUnder * (1 - ((player.position.y - 10) / 10)) ;
+		RenderSettings.ambientLight = ambientCol * (cam.position.y - 10) / 10 + ambientColUnder * (1 - ((cam.position.y - 10) / 10)) ;
 		
-		RenderSettings.fogEndDistance = 80 * (player.position.y - 10) / 10  + 150 * (1 - ((player.position.y - 10) / 10)) ;
+		RenderSettings.fogEndDistance = 80 * (cam.position.y - 10) / 10  + 150 * (1 - ((cam.position.y - 10) / 10)) ;
 
 		snow.enableEmission = false ;
 		snowBlow.enableEmission = false ;

@@ -151,7 +151,7 @@ public class ShipControl : MonoBehaviour
 			shieldScript					.enabled = true;
 		}
 
-		bounce								= 5000 + 5000 * (1 - weight);
+		bounce								= 5000 + 5000 * (1 - initialWeight);
 		bouncyness							= initialWeight * 60;
 		print("Dimentions: " + shipDim + " Mass: " + functions.mass.ToString("0.0") 
 		+ " Weight: " + initialWeight.ToString("0.0") + " Health: " + maxHealth.ToString("0.0") 
@@ -218,7 +218,7 @@ public class ShipControl : MonoBehaviour
 			}
 			if(!shieldScript.active && activate){
 				GameObject splash		= Instantiate(ShipHit, en.contacts[0].point, Quaternion.identity) as GameObject;
-				transform.SendMessage("Hit", 1);}
+				transform.SendMessage("Hit", 1f);}
 		}
 		else if (en.transform.tag == "Lava" && !landed){
 			hitForce 					= (transform.position - en.contacts[0].point) * bounce;
@@ -232,16 +232,16 @@ public class ShipControl : MonoBehaviour
 			}
 
 			if(!shieldScript.active && activate){
-				transform.SendMessage("Hit", 1);
+				transform.SendMessage("Hit", 1f);
 			}
 			GameObject splash 			= Instantiate(lavaSplash, en.contacts[0].point, Quaternion.identity) as GameObject;
-			splash						.transform.eulerAngles = en.contacts[0].normal;
+			splash						.transform.rotation = Quaternion.FromToRotation(Vector3.up, en.contacts[0].normal);
 				
 		}
 		else if (en.transform.tag == "Water" && !landed){
 			hitForce 					= (transform.position - en.contacts[0].point) * bounce;
 			GameObject waterSplash 		= Instantiate(splash, en.contacts[0].point, Quaternion.identity) as GameObject;
-			waterSplash					.transform.eulerAngles = en.contacts[0].normal;
+			waterSplash					.transform.rotation = Quaternion.FromToRotation(Vector3.up, en.contacts[0].normal);
 			waterSplash					.transform.Rotate(-90,0,0);
 		}
 
@@ -341,6 +341,8 @@ public class ShipControl : MonoBehaviour
 	}
 
 	void DeathCrash(){
+		if(!ShipMesh.gameObject.activeSelf)
+			return;
 		ShipMesh								.gameObject.SetActive(false);
 		GameObject explode						= Instantiate(deathExplode, transform.position, Quaternion.identity) as GameObject;
 		deathSmoke.transform					.rotation = Quaternion.identity;

@@ -216,7 +216,7 @@ public class Ternoka : MonoBehaviour {
 				deathAudioPlayed = true;
 			}
 		}
-		if (blinkRot == 55) {
+		if (blinkRot >= 54.9f) {
 			eye.localEulerAngles = Vector3.zero;
 		}
 		if (blink) {

@@ -77,7 +77,8 @@ public class Ultimate : MonoBehaviour {
         shot.localEulerAngles = Vector3.zero;
         AimPosition = shipControl.transform.TransformDirection(Vector3.forward) * 200;
 
-		checkChildren(enemies);
+		if(enemies)
+			checkChildren(enemies);
 
         if (Application.loadedLevelName == "Alenthia2")
             if (GameObject.Find("Eye"))
@@ -177,8 +178,8 @@ public class Ultimate : MonoBehaviour {
                     && Vector3.Distance(parent.GetChild(i).position, shot.position) < 200)
                     AimPosition = parent.GetChild(i).position;
             }
-            else if (parent.gameObject.activeSelf && parent.GetChild(i).name.Contains("Enemy") 
-                || parent.GetChild(i).tag == "Enemy" || parent.GetChild(i).tag == "Terrain")
+            else if (parent.GetChild(i).gameObject.activeSelf && (parent.GetChild(i).name.Contains("Enemy") 
+                || parent.GetChild(i).tag == "Enemy" || parent.GetChild(i).tag == "Terrain"))
 			{
                 checkChildren(parent.GetChild(i));
 			}
@@ -273,7 +274,7 @@ public class Ultimate : MonoBehaviour {
 					if(hit.transform.tag == "Enemy"){
 						shot.localScale = new Vector3(50,50, hit.distance*10);
 						AimPosition = hit.point;
-						hit.transform.SendMessage("Hit" , 100);
+						hit.transform.SendMessage("Hit" , 100f);
 					}else{
 						shot.localScale = new Vector3(20,20, hit.distance*10);
 					}

@@ -37,7 +37,7 @@ public class fireball : MonoBehaviour {
 			Destroy(gameObject);
 			
 			en.SendMessage("BeenHit", transform.position);
-			en.SendMessage("Hit", 10);
+			en.SendMessage("Hit", 10f);
 			}
 		}
 

@@ -46,7 +46,7 @@ public class ternokSpawner : MonoBehaviour {
 	}
 	void CheckTer () {
 		enemiesActive = 0;
-		for (int i = 0; i < ternokians.Length; i++) {
+		for (int i = ternokians.Length - 1; i >= 0; i--) {
 			if (ternokians [i]) {
 				enemiesActive++;
 			} else {
@@ -54,6 +54,7 @@ public class ternokSpawner : MonoBehaviour {
 				for (int j = i; j < ternokians.Length - 1; j++) {
 					ternokians [j] = ternokians [j + 1];
 				}
+				ternokians [ternokians.Length - 1] = null;
 			}
 		}
 	}

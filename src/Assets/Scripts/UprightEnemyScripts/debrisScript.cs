@@ -9,10 +9,10 @@ public class debrisScript : MonoBehaviour
 	
 	void OnTriggerEnter(Collider en)
 	{
-		if(en.transform.tag == "Player")
+		if(en.transform.tag == "Player" && enabled)
 		{
 			en.transform.SendMessage("BeenHit", transform.position, SendMessageOptions.DontRequireReceiver);
-			en.transform.SendMessage("Hit", 10, SendMessageOptions.DontRequireReceiver);
+			en.transform.SendMessage("Hit", 10f, SendMessageOptions.DontRequireReceiver);
 			GetComponent<debrisScript>().enabled = false;
 		}
 		if(en.transform.tag == "Terrain")

@@ -13,7 +13,7 @@ public class WeaponsCycle : MonoBehaviour {
 	public bool missile;
 	public bool ultimate;
 
-	public int selected;
+	public int selected = 1;
 	public Color assignColor;
 	public Texture assignTex;
 
@@ -49,7 +49,9 @@ public class WeaponsCycle : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Available();
-		assignCircle();
+		if(available.Length > 0){
+			assignCircle();
+		}
 
 	}
 

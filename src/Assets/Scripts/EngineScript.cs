@@ -136,7 +136,7 @@ public class EngineScript : MonoBehaviour
 		glowBall.localScale = Vector3.one * (1 + thrust);
 
 		if (thrust > 0.2f) {
-			glowColor = new Color (0.5f, 1, 1, 255) * (Random.value * 0.25f + 0.75f);
+			glowColor = new Color (0.5f, 1, 1, 1) * (Random.value * 0.25f + 0.75f);
 		} else {
 			glowColor = new Color (0.5f, 1, 1, thrust / 0.2f) * (Random.value * 0.25f + 0.75f);
 		}

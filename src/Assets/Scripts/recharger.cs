@@ -17,8 +17,8 @@ public class recharger : MonoBehaviour {
 	{
 		if(en.tag == "Player")
 		{
-			player.SendMessage("Heal", 10000);
-			player.SendMessage("FuelUp", 10000);
+			player.SendMessage("Heal", 10000f);
+			player.SendMessage("FuelUp", 10000f);
 			GameObject sparkled = Instantiate(sparkle, transform.position, Quaternion.identity) as GameObject;
 			GameObject sparkledf = Instantiate(fuelSparkle, transform.position, Quaternion.identity) as GameObject;
 		}
