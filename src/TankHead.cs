@@ -17,7 +17,7 @@ public class TankHead : MonoBehaviour {
 	void Shoot(){
 		firePos.LookAt(player.position);
 		Rigidbody newLaser = Instantiate(laser, firePos.position, firePos.rotation) as Rigidbody;
-		newLaser.velocity = transform.TransformDirection(Vector3.forward*50);
+		newLaser.velocity = firePos.TransformDirection(Vector3.forward*50);
 	}
 	
 	void Update () {

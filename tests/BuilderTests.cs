@@ -126,6 +126,28 @@ public class BuilderTests : SceneTest
 	}
 
 	[Fact]
+	public void PartBeyondTheSavedOffsetsReachKeepsTheSaveInStep ()
+	{
+		Builder builder = new Builder();
+		Host.Run(0.5f);
+		GameObject.Find("PartBody(Clone)/Group/E").transform.localPosition = new Vector3(0.07f, 0f, -0.03f); // a wide hull
+		PartScript engine = builder.Snap(1, "E");
+		Assert.True(engine.relativePosition.x > 0.05f);
+		builder.cam.SendMessage("ColorApplyAll", new Color(0.5f, 0.25f, 0.75f));
+		builder.cam.SendMessage("Save", 2);
+		Host.Run(0.2f);
+		Assert.Equal(1 + 37 + 37 + 1, PlayerPrefs.GetString("ShipSave2").Length);
+
+		builder.cam.SendMessage("Load", 2);
+		Host.Run(2f);
+		PartScript loaded = null;
+		foreach (Transform child in builder.saver.root.partsGroup) if (child.GetComponent<PartScript>() && child.localPosition.x > 0f) loaded = child.GetComponent<PartScript>();
+		Assert.Equal(0.05f, loaded.transform.localPosition.x, 0.001f); // as far out as the save holds
+		Assert.Equal(engine.relativePosition.z, loaded.transform.localPosition.z, 0.005f);
+		Assert.Equal(0.75f, loaded.GetComponent<PartsMaterial>().selectColor.b, 0.005f);
+	}
+
+	[Fact]
 	public void StarsUnlockPartsTheShelfCreatesThemAndAHullBecomesTheRoot ()
 	{
 		PlayerPrefs.SetString("AStars", "AAA00");

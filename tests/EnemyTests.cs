@@ -546,6 +546,10 @@ public class EnemyTests : SceneTest
 		Assert.True(ship.activate);
 
 		stars.SendMessage("Collected", 2);
+		FactoryBossWeakPoint hurt = health.shockers[4];
+		hurt.SendMessage("Hit", 10f);
+		Host.Run(1.5f);
+		Assert.Same(hurt.mat, hurt.GetComponent<Renderer>().material); // after the flash it shows its laser charge again
 		FactoryBossWeakPoint weak = health.shockers[3];
 		weak.SendMessage("Hit", 40f);
 		Host.Run(0.2f);

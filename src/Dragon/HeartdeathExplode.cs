@@ -17,7 +17,7 @@ public class HeartdeathExplode : MonoBehaviour {
 			
 			
 			child.localEulerAngles = new Vector3 (Random.value * 360, Random.value * 360, Random.value * 360);
-			child.Translate(child.TransformDirection(Vector3.forward) * 3);
+			child.Translate(Vector3.forward * 3);
 			
 		}
 		
@@ -49,7 +49,7 @@ public class HeartdeathExplode : MonoBehaviour {
 		foreach (Transform child in transform) {
 			
 			if(child.name == "Ghost"){
-				child.Translate(child.TransformDirection(Vector3.forward) * Time.deltaTime * 40);
+				child.Translate(Vector3.forward * Time.deltaTime * 40);
 				child.Rotate(0,Time.deltaTime * 80,Time.deltaTime * 50);
 				
 			}else if(child.name == "Explode" && !ter){

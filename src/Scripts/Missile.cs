@@ -55,7 +55,7 @@ public class Missile : MonoBehaviour {
 		}
 		
 		if (en.GetComponent<Collider>().tag == "Enemy" && !catching && !thrown && !hit) {
-			en.SendMessage("Hit",15);
+			en.SendMessage("Hit",15f);
 			hit = true;
 		}
 		
@@ -63,7 +63,7 @@ public class Missile : MonoBehaviour {
 			hit = true;
 		
 			en.transform.SendMessage("BeenHit", transform.position);
-			en.transform.SendMessage("Hit",10);
+			en.transform.SendMessage("Hit",10f);
 		}
 		
 		if (en.GetComponent<Collider>().tag == "Shield" && thrown && !hit) {
@@ -94,7 +94,7 @@ public class Missile : MonoBehaviour {
 				
 				target.SendMessage("BeenHit", transform.position, SendMessageOptions.DontRequireReceiver);
 				
-				target.SendMessage("Hit", 25);
+				target.SendMessage("Hit", 25f);
 				
 			}
 		} else {

@@ -96,7 +96,7 @@ public class Shelf : MonoBehaviour {
 		for (int i = 0; i < 7; i++)
 		{
 			float tabWidth = -tabs[i].pixelInset.width/2 + tabs[i].pixelInset.width*(i-3) + (Screen.width/7-tabs[i].pixelInset.width)*(i-3);
-			tabs[i].pixelInset = new Rect(tabWidth, GetComponent<GUITexture>().pixelInset.y-70, tabs[i].pixelInset.width, tabs[i].pixelInset.height);
+			tabs[i].pixelInset = new Rect(tabWidth, i == selectedShelf && !closed ? tabs[i].pixelInset.y : GetComponent<GUITexture>().pixelInset.y-70, tabs[i].pixelInset.width, tabs[i].pixelInset.height);
 		}
 	}
 

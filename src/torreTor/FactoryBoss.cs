@@ -183,7 +183,7 @@ public class FactoryBoss : MonoBehaviour {
 					rotationLerp = 0;
 				}
 			}else{
-				if(rotation < 360){
+				if(rotation < 350){
 					rotationLerp = 1;
 				}else{
 					rotationLerp = Mathf.MoveTowards(rotationLerp, 0.1f, Time.deltaTime / 2);

@@ -47,6 +47,7 @@ public class FactoryBossWeakPoint : MonoBehaviour {
 
 		mat = Instantiate(GetComponent<Renderer>().material) as Material;
 		GetComponent<Renderer>().material = mat;
+		shockerM = mat;
 
 		GameObject ringAim = Instantiate(ringFab, transform.position, transform.rotation) as GameObject;
 		ring = ringAim.transform as Transform;
@@ -91,7 +92,7 @@ public class FactoryBossWeakPoint : MonoBehaviour {
 				}
 				hitChange = 0;
 			}
-			if(hitF < 0){ 
+			if(hitF <= 0){ 
 				pillar.material = shockerM;
 			}
 			transform.GetComponent<Renderer>().material = pillar.material;

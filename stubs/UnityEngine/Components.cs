@@ -39,6 +39,7 @@ namespace UnityEngine
 		public int width { get { return 16; } }
 		public int height { get { return 16; } }
 		public void Play () {}
+		public void Stop () {}
 		public Color GetPixel (int x, int y) { return Color.black; }
 	}
 

@@ -19,6 +19,7 @@ namespace UnityEngine
 		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		internal static float Clamp01 (float t) { return t < 0f ? 0f : (t > 1f ? 1f : t); }
+		public static float Clamp (float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
 		public static float MoveTowards (float current, float target, float maxDelta)

@@ -8,6 +8,7 @@ public class Extra : MonoBehaviour {
 	public GUIText info;
 	
 	private WebCamTexture webTxt;
+	private Texture2D madeTex;
 	
 	public float timer;public float timout;
 	
@@ -41,7 +42,12 @@ public class Extra : MonoBehaviour {
 		txt.texture = tex2;
 	}
 	
+	void OnDestroy () {
+		webTxt.Stop();
+	}
+	
 	void Averagebright(){
+		avg = Vector3.zero;
 		for(int i=0;i<webTxt.width;i++) {
 			for(int j=0;j<webTxt.height;j++) {
 				Color pixel = webTxt.GetPixel(i,j);
@@ -52,7 +58,9 @@ public class Extra : MonoBehaviour {
 	}
 	
 	void ChangeTexture () {
+		if(madeTex) Destroy(madeTex);
 		tex2 = new Texture2D(webTxt.width,webTxt.height,TextureFormat.ARGB32,false);
+		madeTex = tex2;
 		
 		Averagebright();
 		
@@ -66,7 +74,7 @@ public class Extra : MonoBehaviour {
 					tex2.SetPixel(i,j,col);
 				}
 				else {
-					tex2.SetPixel(webTxt.width-i,j,newColor * pixelCutoff);
+					tex2.SetPixel(webTxt.width-1-i,j,newColor * pixelCutoff);
 				}
 				
 				

@@ -9,6 +9,7 @@ public class PlanetRotatingTest : MonoBehaviour {
 		if(GameObject.Find("Planetoid")) {
 			planetoid = GameObject.Find("Planetoid").transform;}
 		else {
+			enabled = false;
 			Destroy (this);}
 		}
 	

@@ -54,9 +54,9 @@ public class PartSaverScript : MonoBehaviour {
 	//this will be saveChar + position	+ rotation
 	string save = "";
 	save += ps.partNum.ToString("00");
-	save += (5 +ps.relativePosition.x *100).ToString("0.00");
-	save += (5 +ps.relativePosition.y *100).ToString("0.00");
-	save += (5 +ps.relativePosition.z *100).ToString("0.00");
+	save += Mathf.Clamp(5 +ps.relativePosition.x *100, 0, 9.99f).ToString("0.00");
+	save += Mathf.Clamp(5 +ps.relativePosition.y *100, 0, 9.99f).ToString("0.00");
+	save += Mathf.Clamp(5 +ps.relativePosition.z *100, 0, 9.99f).ToString("0.00");
 	save += ps.scale.x.ToString("0.00");
 	save += ps.scale.y.ToString("0.00");
 	save += ps.scale.z.ToString("0.00");

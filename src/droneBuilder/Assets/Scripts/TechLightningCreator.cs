@@ -39,7 +39,7 @@ public class TechLightningCreator : MonoBehaviour {
 			timer = 0;
 		}
 
-		glowPulse = Mathf.Sin(Time.time*pulseSpeed);
+		glowPulse = (Mathf.Sin(Time.time*pulseSpeed)+1)/2;
 		
 		planetGlow.localScale = Vector3.one*scaleLower+Vector3.one*((scaleUpper-scaleLower)*glowPulse);
 	}

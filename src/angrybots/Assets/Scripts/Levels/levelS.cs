@@ -71,12 +71,15 @@ public class levelS : MonoBehaviour {
 
 	
 	
-	void FixedUpdate () 
+	void Update () 
 	{
 		if(Input.GetMouseButtonDown(0) && shipMesh.GetComponent<Animation>()["Land"].time>0.2 && shipMesh.GetComponent<Animation>()["Land"].time<shipMesh.GetComponent<Animation>()["Land"].length-3){
 			skip = true;
 		}
-		
+	}
+	
+	void FixedUpdate () 
+	{
 		if(land){
 			shipMesh.GetComponent<Animation>().CrossFade("Land", 0.1f);
 			
