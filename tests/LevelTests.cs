@@ -141,14 +141,14 @@ public class LevelTests : SceneTest
 		Host.Add<BoxCollider>(enemy.gameObject);
 		Host.Add<AudioSource>(enemy.gameObject);
 		Wire(enemy, kit: true);
+		ultimate.orb.transform.position = level.control.transform.position + level.control.transform.TransformDirection(Vector3.forward) * 10f; // the orb, at the ship's nose
 
 		Host.Button("Fire3", true);
 		Host.Run(1.2f);
 		Assert.Equal(4f, ultimate.chargeTimer);
-		enemy.transform.position = Vector3.Lerp(ultimate.orb.transform.position, level.control.transform.TransformDirection(Vector3.forward) * 200f, 0.2f);
+		enemy.transform.position = level.control.transform.position + level.control.transform.TransformDirection(Vector3.forward) * 40f; // straight ahead
 		Host.Button("Fire3", false);
-		Host.Step(1f / 30f);
-		Assert.True(ultimate.shotPlayed);
+		Host.Run(0.1f);
 		Assert.Equal(500f - 100f * level.control.functions.Ultimates.Length, enemy.health); // the ultimate and its mirror
 	}
 

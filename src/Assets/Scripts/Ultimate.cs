@@ -75,7 +75,7 @@ public class Ultimate : MonoBehaviour {
 	void ClosesEnemy(){
         
         shot.localEulerAngles = Vector3.zero;
-        AimPosition = shipControl.transform.TransformDirection(Vector3.forward) * 200;
+        AimPosition = shipControl.transform.position + shipControl.transform.TransformDirection(Vector3.forward) * 200;
 
 		if(enemies)
 			checkChildren(enemies);
