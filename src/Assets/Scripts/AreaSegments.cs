@@ -32,8 +32,8 @@ public class AreaSegments : MonoBehaviour {
 		if (areaGroup2) { 
 			foreach (Transform segment in areaGroup2) 
 			{
-				float distr = Vector2.Distance (new Vector2(player.position.x,player.position.z), new Vector2(segment.position.x,segment.position.z));
-				if(distr>=maxDist)
+				float dist = Vector2.Distance (new Vector2(player.position.x,player.position.z), new Vector2(segment.position.x,segment.position.z));
+				if(dist>=maxDist)
 					{segment.gameObject.SetActive(false);}
 				else
 					{segment.gameObject.SetActive(true);}

@@ -110,7 +110,7 @@ public class BasicLaserBeam : MonoBehaviour {
 				beamGlow2.position = hit.point;
 				
 				if (hitExplodeTimeout == 0) {
-					GameObject hitLaser = Instantiate (laserHit, hit.point, Quaternion.identity) as GameObject;
+					Instantiate (laserHit, hit.point, Quaternion.identity);
 					playerHit = true;
 					hitExplodeTimeout = 0.05f;
 				}

@@ -111,9 +111,9 @@ public class BuilderCam : MonoBehaviour
 		camRotate = false;
         moveMin = true;
         nullSelect = false;
-		GameObject a = Instantiate(prt, transform.position, Quaternion.identity) as GameObject;
-		snapPart = a.transform;
-		partScript = a.GetComponent<PartScript>();
+		GameObject newPart = Instantiate(prt, transform.position, Quaternion.identity) as GameObject;
+		snapPart = newPart.transform;
+		partScript = newPart.GetComponent<PartScript>();
 		partScript.parentScale = Vector3.one;
 		snapPart.localScale = new Vector3(10,10,10);
 		DisableCollider(snapPart);
@@ -622,7 +622,7 @@ public class BuilderCam : MonoBehaviour
 			function.Engines = newchk;
 			
 			thrustersChecker.rotation = chk.gameObject.GetComponent<PartScript>().partsGroup.rotation;
-			Vector3 nolar = Vector3.zero;
+			Vector3 thrustDirection = Vector3.zero;
                 bool mirrored = false;
                 if (chk.gameObject.GetComponent<PartScript>().partsGroup.lossyScale.z < 0)
                 {
@@ -634,46 +634,46 @@ public class BuilderCam : MonoBehaviour
 			if(mirrored){
                 if (engines.forewards)
                 {
-                    nolar = thrustersChecker.TransformDirection(Vector3.back);
+                    thrustDirection = thrustersChecker.TransformDirection(Vector3.back);
                 }
                 else if (engines.backwards)
                 {
-                    nolar = thrustersChecker.TransformDirection(Vector3.forward);
+                    thrustDirection = thrustersChecker.TransformDirection(Vector3.forward);
                 }
                 else if (engines.downwards)
                 {
-                    nolar = thrustersChecker.TransformDirection(Vector3.down);
+                    thrustDirection = thrustersChecker.TransformDirection(Vector3.down);
                 }
 			}else{
                 if (engines.forewards)
                 {
-                    nolar = thrustersChecker.TransformDirection(Vector3.forward);
+                    thrustDirection = thrustersChecker.TransformDirection(Vector3.forward);
                 }
                 else if (engines.backwards)
                 {
-                    nolar = thrustersChecker.TransformDirection(Vector3.back);
+                    thrustDirection = thrustersChecker.TransformDirection(Vector3.back);
                 }
                 else if (engines.downwards)
                 {
-                    nolar = thrustersChecker.TransformDirection(Vector3.down);
+                    thrustDirection = thrustersChecker.TransformDirection(Vector3.down);
                 }
 			}
-            if (nolar.z < -0.2)
+            if (thrustDirection.z < -0.2)
             {
                 chk.SendMessage("Direction", 1);
-            } else if (nolar.z > 0.2)
+            } else if (thrustDirection.z > 0.2)
             {
                 chk.SendMessage("Direction", 2);
             }
-            else if (nolar.x > 0.2)
+            else if (thrustDirection.x > 0.2)
             {
                 chk.SendMessage("Direction", 3);
             }
-            else if (nolar.x < -0.2)
+            else if (thrustDirection.x < -0.2)
             {
                 chk.SendMessage("Direction", 4);
             }
-            else if (nolar.y < -0.2)
+            else if (thrustDirection.y < -0.2)
             {
                 chk.SendMessage("Direction", 5);
             }
@@ -683,18 +683,18 @@ public class BuilderCam : MonoBehaviour
             }
 
             Vector4 storageF = Vector4.zero;
-            storageF += new Vector4(Mathf.Abs(nolar.x) / 2, 0, 0, 0);
-            if (nolar.y < 0)
+            storageF += new Vector4(Mathf.Abs(thrustDirection.x) / 2, 0, 0, 0);
+            if (thrustDirection.y < 0)
             {
-                storageF += new Vector4(0, -nolar.y, 0, 0);
+                storageF += new Vector4(0, -thrustDirection.y, 0, 0);
             }
-            if (nolar.z < 0)
+            if (thrustDirection.z < 0)
             {
-                storageF += new Vector4(0, 0, -nolar.z, 0);
+                storageF += new Vector4(0, 0, -thrustDirection.z, 0);
             }
             else
             {
-                storageF += new Vector4(0, 0, 0, nolar.z);
+                storageF += new Vector4(0, 0, 0, thrustDirection.z);
             }
             chk.SendMessage("ThrustDir", storageF);
 
@@ -842,7 +842,7 @@ public class BuilderCam : MonoBehaviour
                     }
 				Destroy(partScript.mirror.gameObject);
 				}if(!partScript.root){
-				GameObject particl = Instantiate(partdestroy, snapPart.position, Quaternion.identity) as GameObject;
+				Instantiate(partdestroy, snapPart.position, Quaternion.identity);
 					if(Vector3.Distance(snapPart.position, zapPoints[0].position) < Vector3.Distance(snapPart.position, zapPoints[1].position)){
                         GameObject zapper = Instantiate(zap, zapPoints[0].position, Quaternion.identity) as GameObject;
                         zapper.GetComponent<BuilderStrike>().aimPos = snapPart.position;
@@ -868,7 +868,7 @@ public class BuilderCam : MonoBehaviour
 					partScript.mirrorScript.relativePosition = partScript.relativePosition;
 				}
 				}else if(snapPart != root){
-				GameObject particl = Instantiate(partdestroy, snapPart.position, Quaternion.identity) as GameObject;
+				Instantiate(partdestroy, snapPart.position, Quaternion.identity);
 					if(Vector3.Distance(snapPart.position, zapPoints[0].position) < Vector3.Distance(snapPart.position, zapPoints[1].position)){
                         GameObject zapper = Instantiate(zap, zapPoints[0].position, Quaternion.identity) as GameObject;
                         zapper.GetComponent<BuilderStrike>().aimPos = snapPart.position;

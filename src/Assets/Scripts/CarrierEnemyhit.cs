@@ -24,7 +24,7 @@ public class CarrierEnemyhit : MonoBehaviour {
 		}
 		if (health <= 0) {
 			health = maxHealth;
-			GameObject boom = Instantiate (explode, transform.position, Quaternion.identity) as GameObject;
+			Instantiate (explode, transform.position, Quaternion.identity);
 			gameObject.SetActive (false);
 			
 		}

@@ -469,7 +469,7 @@ public class DargonMove : MonoBehaviour {
 		}
 		
 		if (GetComponent<Animation>()["Death"].time >= 5.0f && !heartExploded){
-			GameObject boom = Instantiate(HeartExplode,heart.position,Quaternion.identity) as GameObject;
+			Instantiate(HeartExplode,heart.position,Quaternion.identity);
 			heartExploded = true;
 			heart.gameObject.SetActive(false);
 			

@@ -53,8 +53,7 @@ public class EnemySpawner : MonoBehaviour {
 				}
 				
 				if (dist <= maxDist) {
-					GameObject temp = Instantiate(eneymFab, transform.position, transform.rotation) as GameObject;
-					enemy = temp;
+					enemy = Instantiate(eneymFab, transform.position, transform.rotation) as GameObject;
 					enemy.transform.parent = transform;
 					left = false;
 

@@ -121,10 +121,10 @@ public class EngineScript : MonoBehaviour
 		}
 
 		if (pauseScreen && thrust > 0.01 && mainCam && shipControl.activate && !pauseScreen.pause) {
-			AudioSource a = gameObject.GetComponent<AudioSource> ();
-			a.enabled = true;
-			a.pitch = Mathf.MoveTowards (a.pitch, thrust * 0.8f, Time.deltaTime * 10);
-			a.volume = a.pitch / 5;
+			AudioSource engineAudio = gameObject.GetComponent<AudioSource> ();
+			engineAudio.enabled = true;
+			engineAudio.pitch = Mathf.MoveTowards (engineAudio.pitch, thrust * 0.8f, Time.deltaTime * 10);
+			engineAudio.volume = engineAudio.pitch / 5;
 		} else {
 			gameObject.GetComponent<AudioSource> ().enabled = false;
 		}

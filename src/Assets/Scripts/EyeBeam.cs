@@ -30,7 +30,6 @@ public class EyeBeam : MonoBehaviour {
 			newShock.transform.GetChild (0).GetComponent<ParticleSystem> ().startColor = (beamColor/2) + (Color.white/2);
 		}
 		if (fire && hit.transform.tag == "Enemy") {
-			Vector3 hitPoint = (transform.position - hit.transform.position)/Vector3.Distance(hit.transform.position, transform.position) + hit.transform.position;
 			hit.transform.SendMessage ("Hit", 100f);
 
 		}

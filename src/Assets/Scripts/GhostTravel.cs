@@ -25,7 +25,7 @@ public class GhostTravel : MonoBehaviour {
 			Destroy(gameObject);
 		}
 		if(Vector3.Distance(transform.position, Player.position) <= 3){
-			GameObject spark = Instantiate(sparkle,Player.position, Quaternion.identity) as GameObject;
+			Instantiate(sparkle,Player.position, Quaternion.identity);
 			Destroy(gameObject);
 		}
 		timeout += Time.deltaTime;

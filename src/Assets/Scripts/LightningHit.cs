@@ -14,13 +14,13 @@ public class LightningHit : MonoBehaviour {
 
 		if (hit.transform.tag == "Player" || hit.tag == "Player"){
 
-			Vector3 ext = ((transform.parent.position - hit.transform.position) / Vector3.Distance(hit.transform.position , transform.parent.position)) + hit.transform.position ;
+			Vector3 hitPoint = ((transform.parent.position - hit.transform.position) / Vector3.Distance(hit.transform.position , transform.parent.position)) + hit.transform.position ;
 
-			hit.transform.SendMessage("BeenHit" , ext , SendMessageOptions.DontRequireReceiver) ;
+			hit.transform.SendMessage("BeenHit" , hitPoint , SendMessageOptions.DontRequireReceiver) ;
 
 			hit.transform.SendMessage("Hit" , damage , SendMessageOptions.DontRequireReceiver) ;
 
-		GameObject instance = Instantiate(lightningEx , hit.transform.position , Quaternion.identity) as GameObject ;
+		Instantiate(lightningEx , hit.transform.position , Quaternion.identity);
 
 		}
 

@@ -114,8 +114,8 @@ public class PickupScript : MonoBehaviour {
 		if(timer >=10)
 		{
 			//disappear partciles instantiated
-		GameObject bb = Instantiate(destruct, transform.position, Quaternion.identity) as GameObject;
-		bb.transform.localScale = Vector3.one*10;
+		GameObject disappear = Instantiate(destruct, transform.position, Quaternion.identity) as GameObject;
+		disappear.transform.localScale = Vector3.one*10;
 			Destroy(gameObject);
 		}
 	}

@@ -156,7 +156,7 @@ public class RadarScript : MonoBehaviour {
 				angle -= master.transform.localEulerAngles.y;
 			}
 
-			angle /= 57.29578f;
+			angle /= Mathf.Rad2Deg;
 
 			//player/enemy distance
 			if (Vector2.Distance(distance, Vector2.zero) >= radarDist) {
@@ -227,7 +227,7 @@ public class RadarScript : MonoBehaviour {
 				angle -= master.transform.localEulerAngles.y;
 			}
 			
-			angle /= 57.29578f;
+			angle /= Mathf.Rad2Deg;
 			
 			//player/enemy distance
 			if (Vector2.Distance(distance, Vector2.zero) >= radarDist) {
@@ -275,7 +275,7 @@ public class RadarScript : MonoBehaviour {
 
 			radarFollower.LookAt(cScript.masterPosW, radarFollower.parent.TransformDirection(Vector3.up));
 			angle = radarFollower.localEulerAngles.y;
-			angle /= 57.29578f;
+			angle /= Mathf.Rad2Deg;
 
 
 			//player/enemy distance

@@ -103,7 +103,7 @@ public class SeaMoCutscenes : MonoBehaviour {
 			cam.rotation = camFollows[0].rotation;
 			cam.Rotate(0,180,0);
 			if(GetComponent<Animation>()["Death"].time >=1 && !exploded){
-				GameObject copy = Instantiate(explode, eye.position, Quaternion.identity) as GameObject;
+				Instantiate(explode, eye.position, Quaternion.identity);
 				eye.SendMessage("SetBasic");
 				eye.gameObject.SetActive(false);
 				exploded = true;

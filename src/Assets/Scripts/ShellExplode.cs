@@ -26,7 +26,7 @@ public class ShellExplode : MonoBehaviour {
 			for (int i = 0; i < extraColliders.Length; i++) {
 				extraColliders[i].SetActive (true);
 			}
-			GameObject newEx = Instantiate (shellEx, transform.position, transform.rotation) as GameObject;
+			Instantiate (shellEx, transform.position, transform.rotation);
 			Destroy (gameObject);
 			Destroy (shell.gameObject);
 		}

@@ -217,7 +217,7 @@ public class ShipControl : MonoBehaviour
 				DeathCrash();
 			}
 			if(!shieldScript.active && activate){
-				GameObject splash		= Instantiate(ShipHit, en.contacts[0].point, Quaternion.identity) as GameObject;
+				Instantiate(ShipHit, en.contacts[0].point, Quaternion.identity);
 				transform.SendMessage("Hit", 1f);}
 		}
 		else if (en.transform.tag == "Lava" && !landed){
@@ -344,7 +344,7 @@ public class ShipControl : MonoBehaviour
 		if(!ShipMesh.gameObject.activeSelf)
 			return;
 		ShipMesh								.gameObject.SetActive(false);
-		GameObject explode						= Instantiate(deathExplode, transform.position, Quaternion.identity) as GameObject;
+		Instantiate(deathExplode, transform.position, Quaternion.identity);
 		deathSmoke.transform					.rotation = Quaternion.identity;
 		deathSmoke.transform					.Rotate(-90,0,0);
 		deathSmoke.startSpeed					= 1;

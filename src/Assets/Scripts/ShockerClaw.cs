@@ -18,7 +18,7 @@ public class ShockerClaw : MonoBehaviour {
 	
 		if (!weakPoints[0] && !weakPoints[1] && !weakPoints[2]){
 
-				GameObject instance = Instantiate(explode , transform.position + new Vector3(0,30,0) , Quaternion.identity) as GameObject ;
+				Instantiate(explode , transform.position + new Vector3(0,30,0) , Quaternion.identity);
 
 				if (destroyed){
 

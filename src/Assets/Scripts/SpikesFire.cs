@@ -41,7 +41,7 @@ public class SpikesFire : MonoBehaviour {
 		laserCenter2.material.SetTextureOffset("_MainTex", laserTexOffest);
 	}
 	void FireLaser () {
-		GameObject copy = Instantiate(laserShot, transform.position, Quaternion.identity) as GameObject;
+		Instantiate(laserShot, transform.position, Quaternion.identity);
 	}
 	void FixedUpdate(){
 		if(fire && charge < 1){

@@ -116,47 +116,47 @@ public class Ultimate : MonoBehaviour {
 
         if (Application.loadedLevelName == "Keplar2")
         {
-            var weakp = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+            var allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 
-            for (int i = 0; i < weakp.Length; i++)
+            for (int i = 0; i < allObjects.Length; i++)
             {
-                if (weakp[i].name.Contains("WeakPoint") && weakp[i].tag == "Enemy")
-                    if (Vector3.Distance(weakp[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
-                        && Vector3.Distance(weakp[i].transform.position, shot.position) < 200)
-                        AimPosition = weakp[i].transform.position;
+                if (allObjects[i].name.Contains("WeakPoint") && allObjects[i].tag == "Enemy")
+                    if (Vector3.Distance(allObjects[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
+                        && Vector3.Distance(allObjects[i].transform.position, shot.position) < 200)
+                        AimPosition = allObjects[i].transform.position;
 
-                if (weakp[i].name.Contains("Orb") && weakp[i].tag == "Enemy")
-                    if (Vector3.Distance(weakp[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
-                        && Vector3.Distance(weakp[i].transform.position, shot.position) < 200)
-                        AimPosition = weakp[i].transform.position;
+                if (allObjects[i].name.Contains("Orb") && allObjects[i].tag == "Enemy")
+                    if (Vector3.Distance(allObjects[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
+                        && Vector3.Distance(allObjects[i].transform.position, shot.position) < 200)
+                        AimPosition = allObjects[i].transform.position;
             }
 
         }
 
         if (Application.loadedLevelName == "Veloni")
         {
-            var veloni = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+            var allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 
-            for (int i = 0; i < veloni.Length; i++)
+            for (int i = 0; i < allObjects.Length; i++)
             {
-                if (veloni[i].tag == "Enemy")
-                    if (Vector3.Distance(veloni[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
-                        && Vector3.Distance(veloni[i].transform.position, shot.position) < 200)
-                        AimPosition = veloni[i].transform.position;
+                if (allObjects[i].tag == "Enemy")
+                    if (Vector3.Distance(allObjects[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
+                        && Vector3.Distance(allObjects[i].transform.position, shot.position) < 200)
+                        AimPosition = allObjects[i].transform.position;
             }
 
         }
 
         if (Application.loadedLevelName == "Ternok")
         {
-            var weakp = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+            var allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 
-            for (int i = 0; i < weakp.Length; i++)
+            for (int i = 0; i < allObjects.Length; i++)
             {
-                if (weakp[i].name.Contains("TentacleCollide"))
-                    if (Vector3.Distance(weakp[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
-                        && Vector3.Distance(weakp[i].transform.position, shot.position) < 200)
-                        AimPosition = weakp[i].transform.position;
+                if (allObjects[i].name.Contains("TentacleCollide"))
+                    if (Vector3.Distance(allObjects[i].transform.position, shot.position) < Vector3.Distance(AimPosition, shot.position)
+                        && Vector3.Distance(allObjects[i].transform.position, shot.position) < 200)
+                        AimPosition = allObjects[i].transform.position;
             }
 
             if (GameObject.Find("Eye"))

@@ -415,7 +415,7 @@ public class UprightEnemy : MonoBehaviour
 			transform.SendMessage("Death");
 			GameObject StarPickup = Instantiate(pickup, transform.position, Quaternion.identity) as GameObject;
 			StarPickup.GetComponent<PickupScript>().pickupSize = 1;
-			GameObject Explode = Instantiate(deathExplode, transform.position, transform.rotation) as GameObject;
+			Instantiate(deathExplode, transform.position, transform.rotation);
 			Destroy(transform.parent.gameObject);
 		}
 	}

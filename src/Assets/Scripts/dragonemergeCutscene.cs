@@ -239,7 +239,7 @@ public class dragonemergeCutscene : MonoBehaviour {
 				GameObject temp = Instantiate(splash, splashPos.position, Quaternion.identity) as GameObject;
 				splashes++;
 			} else if (GetComponent<Animation>()["Emerge"].time >= 25 && splashes == 2) {
-				GameObject temp = Instantiate(splash, splashPos.position, Quaternion.identity) as GameObject;
+				Instantiate(splash, splashPos.position, Quaternion.identity);
 				splashes++;
 			}
 

@@ -193,7 +193,7 @@ whiteAlpha=Mathf.MoveTowards(whiteAlpha, 0, Time.deltaTime) ;
 
 				if (!orbExploded && GetComponent<Animation>()["Ending"].time > 6.5f){
 
-						GameObject instance = Instantiate(orbExplode , orb.transform.position , Quaternion.identity) as GameObject ;
+						Instantiate(orbExplode , orb.transform.position , Quaternion.identity);
 
 						orbExploded = true ;
 
@@ -241,7 +241,7 @@ whiteAlpha=Mathf.MoveTowards(whiteAlpha, 0, Time.deltaTime) ;
 
 				if (GetComponent<Animation>()["Ending"].time >= 12.5f && !factoryExploded){
 
-						GameObject instance = Instantiate(factoryExplode , factoryBase.position , factoryBase.rotation) as GameObject ;
+						Instantiate(factoryExplode , factoryBase.position , factoryBase.rotation);
 
 					exitFlames.SetActive(false) ;
 

@@ -62,7 +62,7 @@ public class fireball : MonoBehaviour {
 	}
 
 	void Explode () {
-		GameObject temp = Instantiate(fireExplode, transform.position, Quaternion.identity) as GameObject;
+		Instantiate(fireExplode, transform.position, Quaternion.identity);
 	}
 	
 	// Update is called once per frame

@@ -19,8 +19,8 @@ public class recharger : MonoBehaviour {
 		{
 			player.SendMessage("Heal", 10000f);
 			player.SendMessage("FuelUp", 10000f);
-			GameObject sparkled = Instantiate(sparkle, transform.position, Quaternion.identity) as GameObject;
-			GameObject sparkledf = Instantiate(fuelSparkle, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(sparkle, transform.position, Quaternion.identity);
+			Instantiate(fuelSparkle, transform.position, Quaternion.identity);
 		}
 	}
 	void Update () {

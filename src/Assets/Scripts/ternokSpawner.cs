@@ -99,7 +99,7 @@ public class ternokSpawner : MonoBehaviour {
 			anim ["Idle"].speed = (0.2f + (deathTimer * 5));
 			if (deathTimer >= 2) {
 				transform.SendMessage ("Destruct");
-				GameObject newEx = Instantiate (explode, transform.position, transform.rotation) as GameObject;
+				Instantiate (explode, transform.position, transform.rotation);
 				Destroy (spawnBase);
 				Destroy(mesh.gameObject);
 				spawnDestroyed.SetActive (true);

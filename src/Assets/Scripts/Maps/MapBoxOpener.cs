@@ -37,9 +37,9 @@ public class MapBoxOpener : MonoBehaviour
     {
         for(int i = 0; i < 4; i++)
         {
-            GUITexture newat = Instantiate(icons[2]) as GUITexture;
-            newat.transform.parent = icons[2].transform.parent;
-            icons[3+i] = newat;
+            GUITexture newIcon = Instantiate(icons[2]) as GUITexture;
+            newIcon.transform.parent = icons[2].transform.parent;
+            icons[3+i] = newIcon;
         }
         for(int i = 0; i < icons.Length; i++)
         {
@@ -57,59 +57,59 @@ public class MapBoxOpener : MonoBehaviour
         {
             sSColor -= 12;
         }
-        Color a = Color.white;
+        Color glowColor = Color.white;
         // progress through color spectrum
         if (sSColor <= 1)
         {
-            a = new Color(0, sSColor, 1);
+            glowColor = new Color(0, sSColor, 1);
         }
         else if (sSColor <= 2)
         {
-            a = new Color(0, 1, 1);
+            glowColor = new Color(0, 1, 1);
         }
         else if (sSColor <= 3)
         {
-            a = new Color(0, 1, 3-sSColor);
+            glowColor = new Color(0, 1, 3-sSColor);
         }
         else if (sSColor <= 4)
         {
-            a = new Color(0, 1, 0);
+            glowColor = new Color(0, 1, 0);
         }
         else if (sSColor <= 5)
         {
-            a = new Color(sSColor-4, 1, 0);
+            glowColor = new Color(sSColor-4, 1, 0);
         }
         else if (sSColor <= 6)
         {
-            a = new Color(1, 1, 0);
+            glowColor = new Color(1, 1, 0);
         }
         else if (sSColor <= 7)
         {
-            a = new Color(1, 7-sSColor, 0);
+            glowColor = new Color(1, 7-sSColor, 0);
         }
         else if (sSColor <= 8)
         {
-            a = new Color(1, 0, 0);
+            glowColor = new Color(1, 0, 0);
         }
         else if (sSColor <= 9)
         {
-            a = new Color(1, 0, sSColor-8);
+            glowColor = new Color(1, 0, sSColor-8);
         }
         else if (sSColor <= 10)
         {
-            a = new Color(1, 0, 1);
+            glowColor = new Color(1, 0, 1);
         }
         else if (sSColor <= 11)
         {
-            a = new Color(11-sSColor, 0, 1);
+            glowColor = new Color(11-sSColor, 0, 1);
         }
         else if (sSColor <= 12)
         {
-            a = new Color(0, 0, 1);
+            glowColor = new Color(0, 0, 1);
         }
 
         // pastel it
-        a = (a / 2) + (Color.white / 3);
+        glowColor = (glowColor / 2) + (Color.white / 3);
 
         starGrow = Mathf.Sin(Time.time*5);
         for(int i = 0; i < 5; i++)
@@ -123,15 +123,15 @@ public class MapBoxOpener : MonoBehaviour
             }
             else
             {
-                icons[i+2].color = a;
+                icons[i+2].color = glowColor;
                 icons[i + 2].pixelInset = new Rect(((GetComponent<GUITexture>().pixelInset.width / 100) * positions[i + 2].x) - icons[i + 2].pixelInset.width / 2, ((GetComponent<GUITexture>().pixelInset.height / 100) * positions[i + 2].y) - icons[i + 2].pixelInset.height / 2, 40 + (5 * starGrow), 40 + (5 * starGrow));
                 checks[i].enabled = false;
             }
         }
-        float holdMe = Mathf.Sin(Time.time * 2);
-        float sun2 = +(((holdMe + 1) / 4) + 0.25f);
-        icons[0].color = new Color(sun2, sun2, sun2, 1);
-        icons[0].pixelInset = new Rect((GetComponent<GUITexture>().pixelInset.width / 100) * positions[0].x - icons[0].pixelInset.width / 2, ((GetComponent<GUITexture>().pixelInset.height / 100) * positions[0].y) - icons[0].pixelInset.height / 2, 50 + (5 * holdMe), 50 + (5 * holdMe));
+        float pulse = Mathf.Sin(Time.time * 2);
+        float sunShade = (pulse + 1) / 4 + 0.25f;
+        icons[0].color = new Color(sunShade, sunShade, sunShade, 1);
+        icons[0].pixelInset = new Rect((GetComponent<GUITexture>().pixelInset.width / 100) * positions[0].x - icons[0].pixelInset.width / 2, ((GetComponent<GUITexture>().pixelInset.height / 100) * positions[0].y) - icons[0].pixelInset.height / 2, 50 + (5 * pulse), 50 + (5 * pulse));
     }
     void Static()
     {

@@ -13,11 +13,11 @@ public class debrisScript : MonoBehaviour
 		{
 			en.transform.SendMessage("BeenHit", transform.position, SendMessageOptions.DontRequireReceiver);
 			en.transform.SendMessage("Hit", 10f, SendMessageOptions.DontRequireReceiver);
-			GetComponent<debrisScript>().enabled = false;
+			enabled = false;
 		}
 		if(en.transform.tag == "Terrain")
 		{
-			GetComponent<debrisScript>().enabled = false;	
+			enabled = false;	
 		}
 		if(en.transform.tag == "Water")
 		{

@@ -21,9 +21,7 @@ public class ShieldGUI : MonoBehaviour {
 	void Update () {
 		shielding = false;
 		if(Input.touchCount > 0 && shield.enabled && shipControl.activate){
-						Touch touch = Input.GetTouch (0);
 						Touch[] myTouches = Input.touches;
-						bool notshield = false;
 						
 						for (int i = 0; i < Input.touchCount; i++) {
 								

@@ -183,7 +183,6 @@ public class WeaponsCycle : MonoBehaviour {
 
 
 		if(Input.touchCount > 0){
-			Touch touch = Input.GetTouch (0);
 			Touch[] myTouches = Input.touches;
 			bool notshield = false;
 			

@@ -22,20 +22,20 @@ public class SeekerL : MonoBehaviour { // Seeker Laser Script
 	{
 		if(en.GetComponent<Collider>().tag == "Player")
 		{
-			GameObject clone = Instantiate(explode,transform.position,Quaternion.identity) as GameObject;
+			Instantiate(explode,transform.position,Quaternion.identity);
 			Destroy(gameObject);
 			en.SendMessage("BeenHit",transform.position,SendMessageOptions.DontRequireReceiver);
 			en.SendMessage("Hit",damage,SendMessageOptions.DontRequireReceiver);
 		}
 		if(en.GetComponent<Collider>().tag == "Terrain" || en.GetComponent<Collider>().tag == "EnemyLaser")
 		{
-			GameObject clone = Instantiate(explode,transform.position,Quaternion.identity) as GameObject;
+			Instantiate(explode,transform.position,Quaternion.identity);
 			Destroy(gameObject);
 		}
 	}
 	void BeenHit()
 	{
-		GameObject clone = Instantiate(explode,transform.position,Quaternion.identity) as GameObject;
+		Instantiate(explode,transform.position,Quaternion.identity);
 		Destroy(gameObject);
 	}
 	

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TernokianHit : MonoBehaviour { // Main logic for health and isplay
+public class TernokianHit : MonoBehaviour { // Main logic for health and display
 
 	//Health
 	//Death
@@ -40,10 +40,10 @@ public class TernokianHit : MonoBehaviour { // Main logic for health and isplay
 		if(health <= 0)
 		{
 			transform.SendMessage("Destruct");
-			GameObject clone = Instantiate(ex, transform.position, transform.rotation) as GameObject;
-			GameObject clone2 = Instantiate(pickup, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(ex, transform.position, transform.rotation);
+			GameObject newPickup = Instantiate(pickup, transform.position, Quaternion.identity) as GameObject;
 			
-			clone2.GetComponent<PickupScript>().pickupSize = 1;
+			newPickup.GetComponent<PickupScript>().pickupSize = 1;
 			Destroy(transform.parent.parent.gameObject);
 		}
 		
