@@ -12,7 +12,7 @@ public class SandWorm : MonoBehaviour {
 	public bool initEm;
 	public bool jump;
 	public float jumpTimeout;
-	private bool initalJump;
+	private bool initialJump;
 	public SandWormMovement wormChain;
 	public bool walk;
 	public bool dive;
@@ -69,8 +69,8 @@ public class SandWorm : MonoBehaviour {
 				GetComponent<Animation>().Stop();
 				GetComponent<Animation>()["Jump"].time = 0;
 			}
-			if(!initalJump){
-				initalJump = true;
+			if(!initialJump){
+				initialJump = true;
 				transform.localEulerAngles = player.eulerAngles - new Vector3(0, 90, 0);
 				emergeInt++;
 				RaycastHit hit;
@@ -90,7 +90,7 @@ public class SandWorm : MonoBehaviour {
 				jumpTimeout = 0;
 			}
 		}else{
-			initalJump = false;
+			initialJump = false;
 			jumpTimeout = 0;
 		}
 		if(dive){

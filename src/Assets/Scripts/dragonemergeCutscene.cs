@@ -14,7 +14,7 @@ public class dragonemergeCutscene : MonoBehaviour {
 	public Transform[] camPositions;
 	public Transform shipPos;
 	public int cameraPos;
-	bool actiaveRocks;
+	bool activateRocks;
 	bool rocksActivated;
 
 	public GameObject dragon;
@@ -137,7 +137,7 @@ public class dragonemergeCutscene : MonoBehaviour {
 				cameraPos = 0;
 			} else if (GetComponent<Animation>()["Emerge"].time <= 30.5) {
 				cameraPos = 1;
-				actiaveRocks = true;
+				activateRocks = true;
 			} else {
 				cameraPos = 0;
 				camera.GetComponent<Camera>().fieldOfView = Mathf.MoveTowards(camera.GetComponent<Camera>().fieldOfView, 82.5f, Time.deltaTime * 12);
@@ -180,7 +180,7 @@ public class dragonemergeCutscene : MonoBehaviour {
 				mesh.material.SetTexture("_MainTex", illumOn);
 			}
 
-			if (actiaveRocks && !rocksActivated) {
+			if (activateRocks && !rocksActivated) {
 				for (int i = 0; i < rocks.Length; i++) {
 					rocks[i].GetComponent<Renderer>().enabled = true;
 				}

@@ -53,8 +53,8 @@ public class SeamoHealth : MonoBehaviour { // Throw this script on Seamo's Body
 	void Update () {
 		if(this.transform.position.y <= water.position.y && !splashedB)
 		{
-			GameObject splash1 = Instantiate(splash,new Vector3(this.transform.position.x,water.position.y,this.transform.position.z),Quaternion.identity) as GameObject;
-			splash1.transform.eulerAngles = new Vector3(-90,0,0);
+			GameObject newSplash = Instantiate(splash,new Vector3(this.transform.position.x,water.position.y,this.transform.position.z),Quaternion.identity) as GameObject;
+			newSplash.transform.eulerAngles = new Vector3(-90,0,0);
 			splashedB = true;
 			splashedU = false;
 			drip.emissionRate = 0;
@@ -62,8 +62,8 @@ public class SeamoHealth : MonoBehaviour { // Throw this script on Seamo's Body
 		
 		if(this.transform.position.y >= water.position.y && !splashedU)
 		{
-			GameObject splash1 = Instantiate(splash,new Vector3(this.transform.position.x,water.position.y,this.transform.position.z),Quaternion.identity) as GameObject;
-			splash1.transform.eulerAngles = new Vector3(-90,0,0);
+			GameObject newSplash = Instantiate(splash,new Vector3(this.transform.position.x,water.position.y,this.transform.position.z),Quaternion.identity) as GameObject;
+			newSplash.transform.eulerAngles = new Vector3(-90,0,0);
 			splashedB = false;
 			splashedU = true;
 			drip.emissionRate = 100;
