@@ -830,7 +830,7 @@ public class BuilderCam : MonoBehaviour
 			
 			if(deleteSelect || gunAttachFail){
 				if(partScript.mirror){
-				GameObject particl = Instantiate(partdestroy, partScript.mirror.position, Quaternion.identity) as GameObject;
+				Instantiate(partdestroy, partScript.mirror.position, Quaternion.identity);
 					if(Vector3.Distance(partScript.mirror.position, zapPoints[0].position) < Vector3.Distance(partScript.mirror.position, zapPoints[1].position)){
                         GameObject zapper = Instantiate(zap, zapPoints[0].position, Quaternion.identity) as GameObject;
                         zapper.GetComponent<BuilderStrike>().aimPos = partScript.mirror.position;

@@ -233,10 +233,10 @@ public class dragonemergeCutscene : MonoBehaviour {
 			} 
 
 			if (GetComponent<Animation>()["Emerge"].time >= 20.7f && splashes == 0) {
-				GameObject temp = Instantiate(splash, splashPos.position, Quaternion.identity) as GameObject;
+				Instantiate(splash, splashPos.position, Quaternion.identity);
 				splashes++;
 			} else if (GetComponent<Animation>()["Emerge"].time >= 23.2f && splashes == 1) {
-				GameObject temp = Instantiate(splash, splashPos.position, Quaternion.identity) as GameObject;
+				Instantiate(splash, splashPos.position, Quaternion.identity);
 				splashes++;
 			} else if (GetComponent<Animation>()["Emerge"].time >= 25 && splashes == 2) {
 				Instantiate(splash, splashPos.position, Quaternion.identity);
