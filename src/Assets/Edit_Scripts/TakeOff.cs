@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class TakeOff : MonoBehaviour
@@ -45,98 +44,98 @@ public class TakeOff : MonoBehaviour
 
 	private void Start()
 	{
-		this.level = PlayerPrefs.GetInt("CurrentLevel");
+		level = PlayerPrefs.GetInt("CurrentLevel");
 	}
 
 	private void OnTriggerEnter(Collider en)
 	{
 		if (en.tag == "Player")
 		{
-			this.land = true;
-			base.GetComponent<Collider>().enabled = false;
+			land = true;
+			GetComponent<Collider>().enabled = false;
 		}
 	}
 
 	private void FixedUpdate()
 	{
-		if (this.land)
+		if (land)
 		{
-			if (!this.initLand)
+			if (!initLand)
 			{
-				this.anim.SetActive(true);
-				this.master.GetComponent<ConstantForce>().enabled = false;
-				this.master.GetComponent<Collider>().enabled = false;
-				this.master.enabled = false;
-				this.master.GetComponent<Rigidbody>().isKinematic = true;
-				if (base.transform.localEulerAngles.y >= 180f)
+				anim.SetActive(true);
+				master.GetComponent<ConstantForce>().enabled = false;
+				master.GetComponent<Collider>().enabled = false;
+				master.enabled = false;
+				master.GetComponent<Rigidbody>().isKinematic = true;
+				if (transform.localEulerAngles.y >= 180f)
 				{
-					base.transform.localEulerAngles -= new Vector3(0f, 180f, 0f);
+					transform.localEulerAngles -= new Vector3(0f, 180f, 0f);
 				}
-				this.initLand = true;
-				this.cameraAim.position = this.cam.position + this.cam.TransformDirection(Vector3.forward) * 3f;
-				this.anim.GetComponent<Animation>().Play("Fly");
-				this.cloudPlanes.SetActive(false);
+				initLand = true;
+				cameraAim.position = cam.position + cam.TransformDirection(Vector3.forward) * 3f;
+				anim.GetComponent<Animation>().Play("Fly");
+				cloudPlanes.SetActive(false);
 			}
-			this.master.ShipMesh.localEulerAngles = Vector3.Lerp(this.master.ShipMesh.localEulerAngles, new Vector3(0f, 0f, 180f), Time.deltaTime * 2f);
-			if (this.anim.GetComponent<Animation>()["Fly"].time >= 7f)
+			master.ShipMesh.localEulerAngles = Vector3.Lerp(master.ShipMesh.localEulerAngles, new Vector3(0f, 0f, 180f), Time.deltaTime * 2f);
+			if (anim.GetComponent<Animation>()["Fly"].time >= 7f)
 			{
-				this.peopleGroup.SetActive(false);
+				peopleGroup.SetActive(false);
 			}
-			if ((double)this.anim.GetComponent<Animation>()["Fly"].time >= 17.5)
+			if (anim.GetComponent<Animation>()["Fly"].time >= 17.5)
 			{
-				this.peopleGroup.SetActive(false);
+				peopleGroup.SetActive(false);
 			}
-			if (this.anim.GetComponent<Animation>()["Fly"].time >= 20f || this.skip)
+			if (anim.GetComponent<Animation>()["Fly"].time >= 20f || skip)
 			{
-				this.black.fade = true;
-				this.black.fadeSpeed = 0.5f;
-				if (this.black.alpha >= 1f)
+				black.fade = true;
+				black.fadeSpeed = 0.5f;
+				if (black.alpha >= 1f)
 				{
-					this.record.checkRating = true;
-					this.record.levelComplete = true;
-					this.record.level = this.level;
-					this.record.inLevel = false;
-					UnityEngine.Object.DontDestroyOnLoad(this.record.gameObject);
-					PlayerPrefs.SetInt("CurrentLevel", this.record.level);
+					record.checkRating = true;
+					record.levelComplete = true;
+					record.level = level;
+					record.inLevel = false;
+					DontDestroyOnLoad(record.gameObject);
+					PlayerPrefs.SetInt("CurrentLevel", record.level);
 					Application.LoadLevel("MapSystem");
 				}
 			}
-			this.camFollowIncrease += Time.deltaTime * 20f;
-			if (!this.shipLock)
+			camFollowIncrease += Time.deltaTime * 20f;
+			if (!shipLock)
 			{
-				this.master.transform.position = Vector3.MoveTowards(this.master.transform.position, this.shipAimer.position, Time.deltaTime * 10f);
-				if (Vector3.Distance(this.master.transform.position, this.shipAimer.position) <= 0.2f)
+				master.transform.position = Vector3.MoveTowards(master.transform.position, shipAimer.position, Time.deltaTime * 10f);
+				if (Vector3.Distance(master.transform.position, shipAimer.position) <= 0.2f)
 				{
-					this.shipLock = true;
+					shipLock = true;
 				}
 			}
 			else
 			{
-				this.master.transform.position = this.shipAimer.position;
+				master.transform.position = shipAimer.position;
 			}
-			this.master.transform.rotation = this.shipAimer.rotation;
-			this.master.transform.Rotate(0f, 90f, 0f);
-			base.transform.localEulerAngles = Vector3.MoveTowards(base.transform.localEulerAngles, new Vector3(0f, this.targetRotation, 0f), Time.deltaTime * 100f);
-			if (!this.camLock && (double)Vector3.Distance(this.cam.position, this.cameraAimer.position) <= 0.1)
+			master.transform.rotation = shipAimer.rotation;
+			master.transform.Rotate(0f, 90f, 0f);
+			transform.localEulerAngles = Vector3.MoveTowards(transform.localEulerAngles, new Vector3(0f, targetRotation, 0f), Time.deltaTime * 100f);
+			if (!camLock && Vector3.Distance(cam.position, cameraAimer.position) <= 0.1)
 			{
-				this.camLock = true;
+				camLock = true;
 			}
 			else
 			{
-				this.cam.position = Vector3.MoveTowards(this.cam.position, this.cameraAimer.position, Time.deltaTime * this.camFollowIncrease);
+				cam.position = Vector3.MoveTowards(cam.position, cameraAimer.position, Time.deltaTime * camFollowIncrease);
 			}
-			if (this.camLock)
+			if (camLock)
 			{
-				this.cam.position = this.cameraAimer.position;
+				cam.position = cameraAimer.position;
 			}
-			this.cameraAim.position = Vector3.MoveTowards(this.cameraAim.position, this.cameraAimGoal.position, Time.deltaTime * 100f);
-			this.cam.LookAt(this.cameraAim);
+			cameraAim.position = Vector3.MoveTowards(cameraAim.position, cameraAimGoal.position, Time.deltaTime * 100f);
+			cam.LookAt(cameraAim);
 			RenderSettings.fogEndDistance = Mathf.Lerp(RenderSettings.fogEndDistance, 150f, Time.deltaTime / 2f);
 		}
 		else
 		{
-			base.transform.localEulerAngles = new Vector3(0f, this.master.transform.localEulerAngles.y - 90f, 0f);
-			this.anim.SetActive(false);
+			transform.localEulerAngles = new Vector3(0f, master.transform.localEulerAngles.y - 90f, 0f);
+			anim.SetActive(false);
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class TotalStarsWindow : MonoBehaviour
@@ -41,20 +40,20 @@ public class TotalStarsWindow : MonoBehaviour
 
 	private void Start()
 	{
-		this.levelCompleted = PlayerPrefs.GetInt("CompleteLevel");
-		this.starHolders = new GUITexture[this.levelCompleted * 5];
-		for (int i = 0; i < this.levelCompleted; i++)
+		levelCompleted = PlayerPrefs.GetInt("CompleteLevel");
+		starHolders = new GUITexture[levelCompleted * 5];
+		for (int i = 0; i < levelCompleted; i++)
 		{
 			for (int j = 0; j < 5; j++)
 			{
-				GUITexture gUITexture = (GUITexture)UnityEngine.Object.Instantiate(this.starHolderTemp);
-				gUITexture.transform.parent = base.transform;
-				gUITexture.transform.position = new Vector3(0f, 1f, 10f);
-				gUITexture.pixelInset = new Rect(this.starHolderTemp.pixelInset.x + this.starHolderTemp.pixelInset.width * (float)j, this.starHolderTemp.pixelInset.y - this.starHolderTemp.pixelInset.width * 3f * (float)i, this.starHolderTemp.pixelInset.width, this.starHolderTemp.pixelInset.height);
-				this.starHolders[i * 5 + j] = gUITexture;
-				if (this.stars.allStars[i * 5 + j].ToString() == "A")
+				GUITexture holder = (GUITexture)Instantiate(starHolderTemp);
+				holder.transform.parent = transform;
+				holder.transform.position = new Vector3(0f, 1f, 10f);
+				holder.pixelInset = new Rect(starHolderTemp.pixelInset.x + starHolderTemp.pixelInset.width * j, starHolderTemp.pixelInset.y - starHolderTemp.pixelInset.width * 3f * i, starHolderTemp.pixelInset.width, starHolderTemp.pixelInset.height);
+				starHolders[i * 5 + j] = holder;
+				if (stars.allStars[i * 5 + j].ToString() == "A")
 				{
-					this.starHolders[i * 5 + j].color = this.starColors[i];
+					starHolders[i * 5 + j].color = starColors[i];
 				}
 			}
 		}
@@ -64,19 +63,19 @@ public class TotalStarsWindow : MonoBehaviour
 	{
 		for (int i = 0; i < 20; i++)
 		{
-			if (this.stars.allStars[i].ToString() == "A")
+			if (stars.allStars[i].ToString() == "A")
 			{
-				this.starVals[0]++;
+				starVals[0]++;
 			}
 		}
-		this.starCountText.text = " = " + this.starVals[0];
-		base.GetComponent<GUITexture>().pixelInset = new Rect(base.GetComponent<GUITexture>().pixelInset.x, base.GetComponent<GUITexture>().pixelInset.y, base.GetComponent<GUITexture>().pixelInset.width, -75f * (float)this.levelCompleted);
-		if (this.levelCompleted > 0 && this.levelCompleted <= 4)
+		starCountText.text = " = " + starVals[0];
+		GetComponent<GUITexture>().pixelInset = new Rect(GetComponent<GUITexture>().pixelInset.x, GetComponent<GUITexture>().pixelInset.y, GetComponent<GUITexture>().pixelInset.width, -75f * levelCompleted);
+		if (levelCompleted > 0 && levelCompleted <= 4)
 		{
 			int i = 0;
-			while (i < this.levelCompleted)
+			while (i < levelCompleted)
 			{
-				this.starsText.text = this.starsText.text + this.levelsText[i] + "\r\n\r\n\r\n";
+				starsText.text = starsText.text + levelsText[i] + "\r\n\r\n\r\n";
 				i++;
 			}
 		}
@@ -84,125 +83,125 @@ public class TotalStarsWindow : MonoBehaviour
 
 	private void Openable()
 	{
-		if (this.open && !this.opened)
+		if (open && !opened)
 		{
-			this.openLerp = Mathf.Lerp(this.openLerp, 0f, Time.deltaTime * 20f);
-			if ((double)this.openLerp <= 0.01)
+			openLerp = Mathf.Lerp(openLerp, 0f, Time.deltaTime * 20f);
+			if (openLerp <= 0.01)
 			{
-				for (int i = 0; i < this.starHolders.Length; i++)
+				for (int i = 0; i < starHolders.Length; i++)
 				{
-					this.starHolders[i].enabled = true;
+					starHolders[i].enabled = true;
 				}
-				this.starsText.enabled = true;
-				this.opened = true;
-				this.openLerp = 0f;
+				starsText.enabled = true;
+				opened = true;
+				openLerp = 0f;
 			}
-			if (!this.audioPlayed)
+			if (!audioPlayed)
 			{
-				base.GetComponent<AudioSource>().Play();
-				base.GetComponent<AudioSource>().pitch = 0.8f;
-				this.audioPlayed = true;
+				GetComponent<AudioSource>().Play();
+				GetComponent<AudioSource>().pitch = 0.8f;
+				audioPlayed = true;
 			}
 		}
-		if (!this.open && this.opened)
+		if (!open && opened)
 		{
-			this.openLerp = Mathf.Lerp(this.openLerp, 1f, Time.deltaTime * 20f);
-			if ((double)this.openLerp >= 0.99)
+			openLerp = Mathf.Lerp(openLerp, 1f, Time.deltaTime * 20f);
+			if (openLerp >= 0.99)
 			{
-				this.opened = false;
-				this.openLerp = 1f;
+				opened = false;
+				openLerp = 1f;
 			}
-			for (int i = 0; i < this.starHolders.Length; i++)
+			for (int i = 0; i < starHolders.Length; i++)
 			{
-				this.starHolders[i].enabled = false;
+				starHolders[i].enabled = false;
 			}
-			this.starsText.enabled = false;
-			if (!this.audioPlayed)
+			starsText.enabled = false;
+			if (!audioPlayed)
 			{
-				base.GetComponent<AudioSource>().Play();
-				base.GetComponent<AudioSource>().pitch = 0.6f;
-				this.audioPlayed = true;
+				GetComponent<AudioSource>().Play();
+				GetComponent<AudioSource>().pitch = 0.6f;
+				audioPlayed = true;
 			}
 		}
-		if ((this.open && this.opened) || (!this.open && !this.opened))
+		if ((open && opened) || (!open && !opened))
 		{
 			if (Input.GetMouseButtonDown(0))
 			{
-				if (Input.mousePosition.x > base.GetComponent<GUITexture>().pixelInset.x + base.GetComponent<GUITexture>().pixelInset.width && Input.mousePosition.x < base.GetComponent<GUITexture>().pixelInset.x + base.GetComponent<GUITexture>().pixelInset.width + 50f && Input.mousePosition.y > (float)Screen.height + base.GetComponent<GUITexture>().pixelInset.y + base.GetComponent<GUITexture>().pixelInset.height / 2f - 30f - (float)Screen.height * 0.15f && Input.mousePosition.y < (float)Screen.height + base.GetComponent<GUITexture>().pixelInset.y + base.GetComponent<GUITexture>().pixelInset.height / 2f + 30f - (float)Screen.height * 0.15f)
+				if (Input.mousePosition.x > GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width && Input.mousePosition.x < GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width + 50f && Input.mousePosition.y > Screen.height + GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height / 2f - 30f - Screen.height * 0.15f && Input.mousePosition.y < Screen.height + GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height / 2f + 30f - Screen.height * 0.15f)
 				{
-					if (this.open)
+					if (open)
 					{
-						this.open = false;
+						open = false;
 					}
 					else
 					{
-						this.open = true;
+						open = true;
 					}
 				}
 			}
-			if (Input.GetMouseButtonDown(0) && this.open && this.opened && Input.mousePosition.x < base.GetComponent<GUITexture>().pixelInset.x + base.GetComponent<GUITexture>().pixelInset.width && Input.mousePosition.y > base.GetComponent<GUITexture>().pixelInset.y + base.GetComponent<GUITexture>().pixelInset.height + base.transform.position.y * (float)Screen.height && Input.mousePosition.y < base.GetComponent<GUITexture>().pixelInset.y + base.transform.position.y * (float)Screen.height)
+			if (Input.GetMouseButtonDown(0) && open && opened && Input.mousePosition.x < GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width && Input.mousePosition.y > GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height + transform.position.y * Screen.height && Input.mousePosition.y < GetComponent<GUITexture>().pixelInset.y + transform.position.y * Screen.height)
 			{
-				this.open = false;
+				open = false;
 			}
-			this.audioPlayed = false;
+			audioPlayed = false;
 		}
-		if (!this.open)
+		if (!open)
 		{
-			this.openArrow.pixelInset = new Rect(base.GetComponent<GUITexture>().pixelInset.x + base.GetComponent<GUITexture>().pixelInset.width + 5f, base.GetComponent<GUITexture>().pixelInset.y + base.GetComponent<GUITexture>().pixelInset.height / 2f - 50f, 50f, 100f);
-			this.openArrowStar.pixelInset = new Rect(this.openArrow.pixelInset.x, this.openArrow.pixelInset.y + 30f, 40f, 40f);
+			openArrow.pixelInset = new Rect(GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width + 5f, GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height / 2f - 50f, 50f, 100f);
+			openArrowStar.pixelInset = new Rect(openArrow.pixelInset.x, openArrow.pixelInset.y + 30f, 40f, 40f);
 		}
 		else
 		{
-			this.openArrow.pixelInset = new Rect(base.GetComponent<GUITexture>().pixelInset.x + base.GetComponent<GUITexture>().pixelInset.width + 50f, base.GetComponent<GUITexture>().pixelInset.y + base.GetComponent<GUITexture>().pixelInset.height / 2f - 50f, -50f, 100f);
-			this.openArrowStar.pixelInset = new Rect(this.openArrow.pixelInset.x - 40f, this.openArrow.pixelInset.y + 30f, 40f, 40f);
+			openArrow.pixelInset = new Rect(GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width + 50f, GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height / 2f - 50f, -50f, 100f);
+			openArrowStar.pixelInset = new Rect(openArrow.pixelInset.x - 40f, openArrow.pixelInset.y + 30f, 40f, 40f);
 		}
-		base.GetComponent<GUITexture>().pixelInset = new Rect(-230f - 170f * this.openLerp, base.GetComponent<GUITexture>().pixelInset.y, base.GetComponent<GUITexture>().pixelInset.width, base.GetComponent<GUITexture>().pixelInset.height);
+		GetComponent<GUITexture>().pixelInset = new Rect(-230f - 170f * openLerp, GetComponent<GUITexture>().pixelInset.y, GetComponent<GUITexture>().pixelInset.width, GetComponent<GUITexture>().pixelInset.height);
 	}
 
 	private void Update()
 	{
-		if (this.stars.enabled && !this.checkedStars)
+		if (stars.enabled && !checkedStars)
 		{
-			this.Check();
-			this.checkedStars = true;
+			Check();
+			checkedStars = true;
 		}
-		if (this.titles.activeSelf)
+		if (titles.activeSelf)
 		{
-			if (this.levelCompleted > 0)
+			if (levelCompleted > 0)
 			{
-				this.Openable();
-				base.GetComponent<GUITexture>().enabled = true;
-				this.openArrow.enabled = true;
-				this.openArrowStar.enabled = true;
-				this.starsText.gameObject.SetActive(true);
-				this.starCountText.gameObject.SetActive(true);
+				Openable();
+				GetComponent<GUITexture>().enabled = true;
+				openArrow.enabled = true;
+				openArrowStar.enabled = true;
+				starsText.gameObject.SetActive(true);
+				starCountText.gameObject.SetActive(true);
 			}
 			else
 			{
-				base.GetComponent<GUITexture>().enabled = false;
-				this.openArrow.enabled = false;
-				this.openArrowStar.enabled = false;
-				this.starsText.gameObject.SetActive(false);
-				this.starCountText.gameObject.SetActive(false);
+				GetComponent<GUITexture>().enabled = false;
+				openArrow.enabled = false;
+				openArrowStar.enabled = false;
+				starsText.gameObject.SetActive(false);
+				starCountText.gameObject.SetActive(false);
 			}
 		}
 		else
 		{
-			for (int i = 0; i < this.starHolders.Length; i++)
+			for (int i = 0; i < starHolders.Length; i++)
 			{
-				this.starHolders[i].enabled = false;
+				starHolders[i].enabled = false;
 			}
-			base.GetComponent<GUITexture>().enabled = false;
-			this.starsText.enabled = false;
-			this.starsText.gameObject.SetActive(false);
-			this.starCountText.gameObject.SetActive(false);
-			this.openLerp = 1f;
-			this.open = false;
-			this.opened = false;
-			this.openArrow.enabled = false;
-			this.openArrowStar.enabled = false;
-			base.GetComponent<GUITexture>().pixelInset = new Rect(-230f - 170f * this.openLerp, base.GetComponent<GUITexture>().pixelInset.y, base.GetComponent<GUITexture>().pixelInset.width, base.GetComponent<GUITexture>().pixelInset.height);
-			this.audioPlayed = false;
+			GetComponent<GUITexture>().enabled = false;
+			starsText.enabled = false;
+			starsText.gameObject.SetActive(false);
+			starCountText.gameObject.SetActive(false);
+			openLerp = 1f;
+			open = false;
+			opened = false;
+			openArrow.enabled = false;
+			openArrowStar.enabled = false;
+			GetComponent<GUITexture>().pixelInset = new Rect(-230f - 170f * openLerp, GetComponent<GUITexture>().pixelInset.y, GetComponent<GUITexture>().pixelInset.width, GetComponent<GUITexture>().pixelInset.height);
+			audioPlayed = false;
 		}
 	}
 }

@@ -12,9 +12,9 @@ public class LavaSplash : MonoBehaviour
 	private void Update()
 	{
 		lavaEndTimer += Time.deltaTime;
-		if ((double)lavaEndTimer >= 2.0)
+		if (lavaEndTimer >= 2f)
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }
