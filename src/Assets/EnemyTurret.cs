@@ -302,7 +302,7 @@ using UnityEngine;
 			Destroy(this);
 			transform.tag = "Terrain";
 			Destroy(transform.gameObject.GetComponent<EnemyRadar>());
-			GameObject death = Instantiate(deathEx, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(deathEx, transform.position, Quaternion.identity);
 			Destroy(fireBurst.gameObject);
 		}
 			

@@ -149,15 +149,15 @@ public class Shooting : MonoBehaviour {
 	
 	void LaserBeam(){
 		for (int i = 0; i < functions.Beams.Length; i++){
-			LaserBeamGun _beam = functions.Beams[i].gameObject.GetComponent<LaserBeamGun>();
-			_beam.actvate = true;
+			LaserBeamGun beam = functions.Beams[i].gameObject.GetComponent<LaserBeamGun>();
+			beam.actvate = true;
 			
 			Ray ray = Camera.main.ScreenPointToRay (new Vector3((Screen.width/2) + (aimOffset.x*Screen.width), Screen.height *0.75f + (aimOffset.y*Screen.height),0) + new Vector3(targetAimer.values.x *Screen.width ,targetAimer.values.y * Screen.height,0) * aimerMult);
-			if(_beam.laserBeam.transform.lossyScale.x < 0){
-				_beam.laserBeam.transform.LookAt(ray.GetPoint(5000000f));
-				_beam.laserBeam.transform.rotation = new Quaternion(_beam.laserBeam.transform.rotation.x, _beam.laserBeam.transform.rotation.y, -_beam.laserBeam.transform.rotation.z, -_beam.laserBeam.transform.rotation.w);
+			if(beam.laserBeam.transform.lossyScale.x < 0){
+				beam.laserBeam.transform.LookAt(ray.GetPoint(5000000f));
+				beam.laserBeam.transform.rotation = new Quaternion(beam.laserBeam.transform.rotation.x, beam.laserBeam.transform.rotation.y, -beam.laserBeam.transform.rotation.z, -beam.laserBeam.transform.rotation.w);
 			}else{
-				_beam.laserBeam.transform.LookAt(ray.GetPoint(5000000f));
+				beam.laserBeam.transform.LookAt(ray.GetPoint(5000000f));
 			}
 			
 		}

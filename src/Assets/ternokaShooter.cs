@@ -41,7 +41,6 @@ public class ternokaShooter : MonoBehaviour {
 
 	public float autoTimer;
 
-	bool itit;
 
 	// Use this for initialization
 	void Start () {

@@ -52,8 +52,8 @@ public class CarrierHitPoint : MonoBehaviour {
 			}
 		}
 		GameObject ex = Instantiate (explode, transform.parent.position, transform.parent.rotation) as GameObject;
-		GameObject pi = Instantiate (pickup, transform.parent.position, Quaternion.identity) as GameObject;
-		pi.GetComponent<PickupScript> ().pickupSize = 3;
+		GameObject newPickup = Instantiate (pickup, transform.parent.position, Quaternion.identity) as GameObject;
+		newPickup.GetComponent<PickupScript> ().pickupSize = 3;
 		Destroy (transform.parent.gameObject);
 		ex.transform.parent = master.parent;
 	}

@@ -14,10 +14,10 @@ public class CarrierParsHit : MonoBehaviour {
 		RaycastHit hit;
 		if (Physics.Raycast (transform.position, -Vector3.up, out hit, 20)) {
 			if (hit.transform.tag == "Water") {
-				GameObject spl = Instantiate (splash, transform.position, Quaternion.identity) as GameObject;
+				Instantiate (splash, transform.position, Quaternion.identity);
 				Destroy(gameObject);
 			}else if(hit.transform.tag == "Lava"){
-				GameObject spl = Instantiate (lavaSplash, transform.position, Quaternion.identity) as GameObject;
+				Instantiate (lavaSplash, transform.position, Quaternion.identity);
 				Destroy(gameObject);
 			}
 		}

@@ -35,18 +35,18 @@ public class EnemyCarrier : MonoBehaviour {
 	}
 
 	void MakeEnemy(int pos){
-		GameObject mk = Instantiate (EnemyFab, enemiesSpots [pos].position, enemiesSpots [pos].rotation) as GameObject;
-		mk.transform.parent = enemies;
+		GameObject newEnemy = Instantiate (EnemyFab, enemiesSpots [pos].position, enemiesSpots [pos].rotation) as GameObject;
+		newEnemy.transform.parent = enemies;
 		if (pos == 2 || pos == 4 || pos == 5 || pos == 0) {
-			mk.transform.Rotate (0, 180, 0);
+			newEnemy.transform.Rotate (0, 180, 0);
 		}
-		GameObject bs = mk.transform.GetChild (1).gameObject;
-		bs.GetComponent<BasicEnemy>().enabled = false; 
-		bs.GetComponent<Rigidbody> ().AddForce (mk.transform.TransformDirection (Vector3.forward) * 1000);
+		GameObject body = newEnemy.transform.GetChild (1).gameObject;
+		body.GetComponent<BasicEnemy>().enabled = false; 
+		body.GetComponent<Rigidbody> ().AddForce (newEnemy.transform.TransformDirection (Vector3.forward) * 1000);
 		enemiesSpots[pos].gameObject.SetActive(false);
 		enemiesSpots[pos].gameObject.GetComponent<CarrierEnemyhit>().disabled = true;
-		bs.GetComponent<BasicEnemy> ().collisionCube.gameObject.SetActive (false);
-		enemiesActive [pos] = mk.transform;
+		body.GetComponent<BasicEnemy> ().collisionCube.gameObject.SetActive (false);
+		enemiesActive [pos] = newEnemy.transform;
 		makeEnemyTimout = 0.2f;
 		enemyDisTimer = 5f;
 	}
@@ -113,7 +113,7 @@ public class EnemyCarrier : MonoBehaviour {
 	}
 
 	void CheckEnemies(){
-		int old = enemyCount;
+		int oldCount = enemyCount;
 		enemyCount = 0;
 		for (int i = 0; i < enemiesActive.Length; i++) {
 			if(enemiesActive[i]){
@@ -122,7 +122,7 @@ public class EnemyCarrier : MonoBehaviour {
 				enemiesActive[i] = null;
 			}
 		}
-		if (old > enemyCount) {
+		if (oldCount > enemyCount) {
 			enemyDisTimer = 5f;
 		}
 		if (enemyCount < 2 && enemyDisTimer == 0f) {
@@ -135,14 +135,14 @@ public class EnemyCarrier : MonoBehaviour {
 			}
 		}
 		if (enemyDisTimer == 0) {
-			bool cont = true;
+			bool allSpotsOut = true;
 			for (int i = 0; i < 8; i++) {
 				if( 	enemiesSpots[i].gameObject.activeSelf){
-					cont = false;
+					allSpotsOut = false;
 					break;
 				}
 			}
-			if(cont){
+			if(allSpotsOut){
 				closingDoors = true;
 				openDoors = false;
 				enemiesRecharge = 10F;
@@ -157,9 +157,9 @@ public class EnemyCarrier : MonoBehaviour {
 		if (makeEnemyTimout > 0f) {
 			makeEnemyTimout -= Time.deltaTime;
 			if(makeEnemyTimout <= 0f){
-				GameObject bs = enemiesActive [enemyPos].GetChild (1).gameObject;
-				bs.GetComponent<BasicEnemy> ().enabled = true;
-				bs.GetComponent<BasicEnemy> ().collisionCube.gameObject.SetActive (true);
+				GameObject body = enemiesActive [enemyPos].GetChild (1).gameObject;
+				body.GetComponent<BasicEnemy> ().enabled = true;
+				body.GetComponent<BasicEnemy> ().collisionCube.gameObject.SetActive (true);
 				makeEnemyTimout = 0f;
 			}
 		}

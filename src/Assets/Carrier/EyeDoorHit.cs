@@ -39,7 +39,7 @@ public class EyeDoorHit : MonoBehaviour {
 		mat.color = new Color (1, hp, hp, 1);
 		if (health <= 0) {
 			SendMessage("Destruct");
-			GameObject ex = Instantiate (explode, transform.position, transform.rotation) as GameObject;
+			Instantiate (explode, transform.position, transform.rotation);
 			SetM (mat);
 			master.death = true;
 			Destroy (this);

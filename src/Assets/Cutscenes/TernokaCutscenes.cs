@@ -172,13 +172,13 @@ public class TernokaCutscenes : MonoBehaviour {
 			cam.Rotate (0, 180, 0);
 			
 			if (GetComponent<Animation> ()["Ending"].time >= GetComponent<Animation> ()["Ending"].length - 2) {
-				float diff2 = 2 - (GetComponent<Animation> ()["Ending"].length - GetComponent<Animation> ()["Ending"].time);
-				white.color = new Color (1, 1, 1, diff2 / 2);
+				float whiteFade = 2 - (GetComponent<Animation> ()["Ending"].length - GetComponent<Animation> ()["Ending"].time);
+				white.color = new Color (1, 1, 1, whiteFade / 2);
 				
 				if (ternoka) {
 					ternoka.transform.localPosition = Vector3.zero;
 					ternoka.transform.localEulerAngles = Vector3.zero;
-					GameObject temp = Instantiate (finalDeath, transform.position, Quaternion.identity) as GameObject;
+					Instantiate (finalDeath, transform.position, Quaternion.identity);
 					Destroy (ternoka.beam.gameObject);
 					Destroy (ternoka.gameObject);
 				}

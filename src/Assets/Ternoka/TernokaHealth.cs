@@ -34,13 +34,13 @@ public class TernokaHealth : MonoBehaviour {
 			health = 0;
 		}
 		
-		float transHealth = 0;
+		float totalHealth = 0;
 		for (int i = 0; i < tentacles.Length; i++) {
-			transHealth += tentacles[i].health / tentacles[i].maxHealth / tentacles.Length / 2f;
+			totalHealth += tentacles[i].health / tentacles[i].maxHealth / tentacles.Length / 2f;
 		}
-		transHealth += health / maxHealth / 2f;
+		totalHealth += health / maxHealth / 2f;
 		
-		meter.health = transHealth;
+		meter.health = totalHealth;
 		
 		if (health <= 0) {
 			hitTimr = 1;
@@ -71,8 +71,8 @@ public class TernokaHealth : MonoBehaviour {
 			} else {
 				body.material = hurtM;
 			}
-			float diff = health / maxHealth;
-			bodyM.color = new Color (0.5f + diff / 2, diff, diff);
+			float hp = health / maxHealth;
+			bodyM.color = new Color (0.5f + hp / 2, hp, hp);
 			hurtM.color = bodyM.color;
 		} else {
 			body.material = bodyM;

@@ -27,43 +27,43 @@ public class TernokaSpawn : MonoBehaviour {
 	}
 	
 	void Spawn () {
-		int posInt = 0;
+		int nearest = 0;
 		for (int i = 0; i < maxSpawns; i++) {
-			if (Vector3.Distance (spawnPos[i].position, player.position) < Vector3.Distance (spawnPos[posInt].position, player.position)) {
-				posInt = i;
+			if (Vector3.Distance (spawnPos[i].position, player.position) < Vector3.Distance (spawnPos[nearest].position, player.position)) {
+				nearest = i;
 			}
 		}
 		
-		GameObject temp = Instantiate (spawn, spawnPos[posInt].position, spawnPos[posInt].rotation) as GameObject;
-		temp.transform.GetChild (1).gameObject.GetComponent<Ternokian> ().collide.enabled = false;
-		temp.transform.GetChild (1).gameObject.GetComponent<Ternokian> ().swim = true;
-		temp.transform.GetChild (1).gameObject.GetComponent<Ternokian> ().laserTimer = 0;
-		temp.transform.GetChild (1).GetComponent<Rigidbody> ().AddForce (spawnPos[posInt].TransformDirection (Vector3.up) * 5000);
-		temp.transform.Rotate (-90, 0, 0);
+		GameObject newTernokian = Instantiate (spawn, spawnPos[nearest].position, spawnPos[nearest].rotation) as GameObject;
+		newTernokian.transform.GetChild (1).gameObject.GetComponent<Ternokian> ().collide.enabled = false;
+		newTernokian.transform.GetChild (1).gameObject.GetComponent<Ternokian> ().swim = true;
+		newTernokian.transform.GetChild (1).gameObject.GetComponent<Ternokian> ().laserTimer = 0;
+		newTernokian.transform.GetChild (1).GetComponent<Rigidbody> ().AddForce (spawnPos[nearest].TransformDirection (Vector3.up) * 5000);
+		newTernokian.transform.Rotate (-90, 0, 0);
 		
 		if (!GameObject.Find ("Enemies")) {
 			GameObject newObj = new GameObject ();
 			newObj.name = "Enemies";
 		}
-		temp.transform.parent = GameObject.Find ("Enemies").transform;
+		newTernokian.transform.parent = GameObject.Find ("Enemies").transform;
 		spawnTimer = 0;
 		
 		for (int i = 0; i < maxSpawns; i++) {
 			if (!spawns[i]) {
-				spawns[i] = temp;
+				spawns[i] = newTernokian;
 				break;
 			}
 		}
 	}
 	
 	void CheckTer () {
-		int transAct = 0;
+		int alive = 0;
 		for (int i = 0; i < maxSpawns; i++) {
 			if (spawns[i]) {
-				transAct += 1;
+				alive += 1;
 			}
 		}
-		activeTer = transAct;
+		activeTer = alive;
 	}
 	
 	void Update () {

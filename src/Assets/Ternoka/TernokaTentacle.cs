@@ -16,7 +16,7 @@ public class TernokaTentacle : MonoBehaviour {
 	void Update () {
 		if (master.health <= 0) {
 			if (explode) {
-				GameObject temp = Instantiate (explode, transform.position, transform.rotation) as GameObject;
+				Instantiate (explode, transform.position, transform.rotation);
 			}
 			Destroy (gameObject);
 			master.tentacleDes = true;

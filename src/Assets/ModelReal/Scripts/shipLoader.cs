@@ -66,11 +66,11 @@ float zScaleLoad=float.Parse(strLoad) /100f;
 
 
 strLoad=loaded[checker+20].ToString()+loaded[checker+21].ToString()+loaded[checker+22].ToString();
-float strLoadX=float.Parse(strLoad)-360f;
+float xAngleLoad=float.Parse(strLoad)-360f;
 strLoad=loaded[checker+23].ToString()+loaded[checker+24].ToString()+loaded[checker+25].ToString();
-float strLoadY=float.Parse(strLoad)-360f;
+float yAngleLoad=float.Parse(strLoad)-360f;
 strLoad=loaded[checker+26].ToString()+loaded[checker+27].ToString()+loaded[checker+28].ToString();
-float strLoadZ=float.Parse(strLoad)-360f;
+float zAngleLoad=float.Parse(strLoad)-360f;
 
 strLoad=loaded[checker+29].ToString()+loaded[checker+30].ToString()+loaded[checker+31].ToString();
 float rotLoad=float.Parse(strLoad);
@@ -95,7 +95,7 @@ GameObject ob = Instantiate(partFabs[numLoad],Vector3.zero,Quaternion.identity) 
 PartScript partParent = ob.GetComponent<PartScript>();
 
 ob.transform.parent = toParent;
-partParent.transform.localEulerAngles = new Vector3(strLoadX,strLoadY,strLoadZ);
+partParent.transform.localEulerAngles = new Vector3(xAngleLoad,yAngleLoad,zAngleLoad);
 partParent.rotation=rotLoad;
 partParent.relativePosition = new Vector3(xLoad,yLoad,zLoad)/100f;
 partParent.transform.localPosition = new Vector3(xLoad,yLoad,zLoad)/100f;

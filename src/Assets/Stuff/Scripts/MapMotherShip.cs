@@ -64,12 +64,12 @@ public class MapMotherShip : MonoBehaviour {
 			if (!flyAngleCal) {
 
 				Vector2 dirCalc = new Vector2(target.x, target.z) - new Vector2(transform.position.x, transform.position.z);
-				float minus = Vector2.Distance(Vector2.zero,dirCalc);
+				float dist = Vector2.Distance(Vector2.zero,dirCalc);
 				
 				if (target.x > transform.position.x) {
-					flyAngle = Mathf.Acos(dirCalc.y/minus)/Mathf.PI * 180;
+					flyAngle = Mathf.Acos(dirCalc.y/dist)/Mathf.PI * 180;
 				} else {
-					flyAngle = 360 - Mathf.Acos(dirCalc.y/minus)/Mathf.PI * 180;
+					flyAngle = 360 - Mathf.Acos(dirCalc.y/dist)/Mathf.PI * 180;
 				}
 
 				flyAngleCal = true;

@@ -14,15 +14,15 @@ public class PauseScreen : MonoBehaviour {
 	public GUITexture selectGlow;//button Glow
 	public GUITexture yes;
 	public GUITexture no;
-	public bool pressYes;//按下图标选择时为true
+	public bool pressYes;//true while the YES icon is pressed
 	public bool pressNo;
-	public bool pressedYes;//为true是确认退出
+	public bool pressedYes;//true once leaving is confirmed
 	public bool pressedNo;
 		
 	private bool clickAudioPlayed;
 	public float fade;
 	
-	public AudioSource music;//暂停后关掉音乐
+	public AudioSource music;//turned down while paused
 
 	// Use this for initialization
 	void Start () {
@@ -147,9 +147,7 @@ public class PauseScreen : MonoBehaviour {
 	void Update () {
 		
 		if(Input.touchCount > 0 && master.activate && !pause){
-			Touch touch = Input.GetTouch(0);
 			Touch[] touches = Input.touches;
-			bool touchCheck = false;
 			// Check each touch to see if the touch happens within the graphics bounds
 			for (int i = 0; i < Input.touchCount; i++)
 			{

@@ -58,10 +58,10 @@ public class Direction : MonoBehaviour {
 	void UpdateDirection() {		
 		targetPos = new Vector2(player.position.x, player.position.z) - new Vector2(target.position.x, target.position.z);
 		
-		float tempTargetPos = Vector2.Distance(targetPos, Vector2.zero);
+		float targetDist = Vector2.Distance(targetPos, Vector2.zero);
 			if(targetPos.x > 0){
-				targetDir = Mathf.Acos(targetPos.y/tempTargetPos)/3.1415927f*360/2;
-			}else{targetDir = 360-Mathf.Acos(targetPos.y/tempTargetPos)/3.1415927f*360/2;}
+				targetDir = Mathf.Acos(targetPos.y/targetDist)/Mathf.PI*360/2;
+			}else{targetDir = 360-Mathf.Acos(targetPos.y/targetDist)/Mathf.PI*360/2;}
 		
 		dir = targetDir+180 - player.localEulerAngles.y;
 				
@@ -71,14 +71,14 @@ public class Direction : MonoBehaviour {
 		point = (int)(dir/15);
 		TexAssign();
 		
-		float tempPoint = point/Mathf.Rad2Deg*15;
+		float radians = point/Mathf.Rad2Deg*15;
 		
-		offset = new Vector2(Mathf.Sin(tempPoint),Mathf.Cos(tempPoint))*(master.GetComponent<GUITexture>().pixelInset.width/2-25)+flipMults*pointerSize;
+		offset = new Vector2(Mathf.Sin(radians),Mathf.Cos(radians))*(master.pixelInset.width/2-25)+flipMults*pointerSize;
 		
-		pointer.pixelInset =  new Rect(master.GetComponent<GUITexture>().pixelInset.x+master.GetComponent<GUITexture>().pixelInset.width/2-pointerSize/2+offset.x, master.GetComponent<GUITexture>().pixelInset.y+master.GetComponent<GUITexture>().pixelInset.height/2-pointerSize/2+offset.y,  pointerSize*mults.x, pointerSize*mults.y);
+		pointer.pixelInset =  new Rect(master.pixelInset.x+master.pixelInset.width/2-pointerSize/2+offset.x, master.pixelInset.y+master.pixelInset.height/2-pointerSize/2+offset.y,  pointerSize*mults.x, pointerSize*mults.y);
 	}
 	
-	void regularPointer(){//方向标定算法
+	void regularPointer(){//the pointer shows the way when a scan passes
 		
 		if(masterScript.scanning >= 0.1f && !updated){
 			updateDir = true;
@@ -91,7 +91,7 @@ public class Direction : MonoBehaviour {
 			UpdateDirection();
 			updated = true;
 		}
-		pointer.color = new Color(1,1,1, Mathf.Sin(alpha*3.1415927f*2));
+		pointer.color = new Color(1,1,1, Mathf.Sin(alpha*Mathf.PI*2));
 	
 		if(alpha > 0){
 			alpha -= Time.deltaTime/2;
@@ -107,10 +107,10 @@ public class Direction : MonoBehaviour {
 	void TernokDirection(){
 		targetPos = masterScript.shipPos-ternokPosition;
 		
-		float tempTargetPos = Vector2.Distance(targetPos, Vector2.zero);
+		float targetDist = Vector2.Distance(targetPos, Vector2.zero);
 		if(targetPos.x > 0){
-			targetDir = Mathf.Acos(targetPos.y/tempTargetPos)/3.1415927f*360/2;
-		}else{targetDir = 360-Mathf.Acos(targetPos.y/tempTargetPos)/3.1415927f*360/2;}
+			targetDir = Mathf.Acos(targetPos.y/targetDist)/Mathf.PI*360/2;
+		}else{targetDir = 360-Mathf.Acos(targetPos.y/targetDist)/Mathf.PI*360/2;}
 		
 		playerFollower.LookAt(entrance);
 		
@@ -122,11 +122,11 @@ public class Direction : MonoBehaviour {
 		point = (int)(dir/15);
 		TexAssign();
 		
-		float tempPoint = point/Mathf.Rad2Deg*15;
+		float radians = point/Mathf.Rad2Deg*15;
 		
-		offset = new Vector2(Mathf.Sin(tempPoint),Mathf.Cos(tempPoint))*(master.GetComponent<GUITexture>().pixelInset.width/2-25)+flipMults*pointerSize;
+		offset = new Vector2(Mathf.Sin(radians),Mathf.Cos(radians))*(master.pixelInset.width/2-25)+flipMults*pointerSize;
 		
-		pointer.pixelInset =  new Rect(master.GetComponent<GUITexture>().pixelInset.x+master.GetComponent<GUITexture>().pixelInset.width/2-pointerSize/2+offset.x, master.GetComponent<GUITexture>().pixelInset.y+master.GetComponent<GUITexture>().pixelInset.height/2-pointerSize/2+offset.y,  pointerSize*mults.x, pointerSize*mults.y);
+		pointer.pixelInset =  new Rect(master.pixelInset.x+master.pixelInset.width/2-pointerSize/2+offset.x, master.pixelInset.y+master.pixelInset.height/2-pointerSize/2+offset.y,  pointerSize*mults.x, pointerSize*mults.y);
 	}
 	
 	// Update is called once per frame

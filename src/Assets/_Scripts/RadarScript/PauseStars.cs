@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PauseStars : MonoBehaviour {
 
-	public StarCollects stars;//获取星星数值控制图标显示
+	public StarCollects stars;//the stars collected light their icons
 	public GUITexture[] starIcons;	
 	public PauseScreen pauseScreen;
 
@@ -36,7 +36,7 @@ public class PauseStars : MonoBehaviour {
 		
 		if(pauseScreen.pause){
 			starGlow += 0.1f;
-			if(starGlow >= 3.1415927f*2) starGlow -= 3.1415927f*2;
+			if(starGlow >= Mathf.PI*2) starGlow -= Mathf.PI*2;
 			
 			float glow = Mathf.Sin(starGlow)/4+0.75f;
 			for(int i = 0; i < 5; i++){

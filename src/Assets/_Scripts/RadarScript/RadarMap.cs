@@ -34,7 +34,7 @@ public class RadarMap : MonoBehaviour {
 		mapQuad.transform.localEulerAngles = new Vector3(0, 0, player.localEulerAngles.y);
 		for(int i = 0; i < size; ++i){
 			for(int t = 0; t < size; ++t){
-				if(Vector2.Distance(new Vector2(i, t), new Vector2(size/2, size/2)) <= 100/2-8){
+				if(Vector2.Distance(new Vector2(i, t), new Vector2(size/2, size/2)) <= size/2-8){
 					colors[t*size+i] = map.GetPixel(i*multiplyer+(int)offest.x+(int)offestInitial.x, t*multiplyer+(int)offest.y+(int)offestInitial.y);
 				}else{colors[t*size+i] = new Color(0,0,0, 0);}
 			}

@@ -68,7 +68,7 @@ public class shipLoadsScreen : MonoBehaviour {
 					}else if(outCol.r>=0.2f){
 						tex.SetPixel(x, y, new Color(outCol.r, outCol.r, outCol.r, outCol.r));
 					}else{
-						string  nums = ((float)(picText[x*texSize+y] - (int)161)).ToString("000");
+						string  nums = ((float)(picText[x*texSize+y] - 161)).ToString("000");
 						int  red = int.Parse(nums[2].ToString());
 						int  green = int.Parse(nums[1].ToString());
 						int  blue = int.Parse(nums[0].ToString());
@@ -252,9 +252,9 @@ public class shipLoadsScreen : MonoBehaviour {
 			}
 			hexPositions();
 			if(helpWindow){helpWindow.SetActive(false);
-				float numHel=Screen.height/1024f;
+				float heightScale=Screen.height/1024f;
 				helpWindow.GetComponent<GUITexture>().pixelInset = 
-					new Rect(-250/numHel, -200/numHel, 500/numHel, 200/numHel);
+					new Rect(-250/heightScale, -200/heightScale, 500/heightScale, 200/heightScale);
 			}
 		}
 		//Image fan animation
@@ -262,21 +262,21 @@ public class shipLoadsScreen : MonoBehaviour {
 			imagesTimer+=Time.deltaTime*6;
 			for(int i=0; i<6; i++ ){
 				hexGlows[i].enabled = true;
-				float mulTim = 0;
-				if(SaveNames[i]==string.Empty){ mulTim = 0.2f;}else{ mulTim = 1;}
+				float slotShade = 0;
+				if(SaveNames[i]==string.Empty){ slotShade = 0.2f;}else{ slotShade = 1;}
 				if(imagesTimer >= i && imagesTimer < i+2 ){
 					if(imagesTimer >= i+0.4 && imagesTimer < i+1 || imagesTimer >= i+1.2 && imagesTimer < i+1.6){
 						hexs[i].GetComponent<GUIText>().enabled = false;
-						hexs[i].color = new Color(1, 1, 1, 0.5f)*mulTim;
+						hexs[i].color = new Color(1, 1, 1, 0.5f)*slotShade;
 						hexs[i].GetComponent<GUIText>().color = hexs[i].color;
 					}else{
 						hexs[i].GetComponent<GUIText>().enabled = true;
-						hexs[i].color = Color.white*0.5f*(imagesTimer-i)*mulTim/2;
-						hexs[i].GetComponent<GUIText>().color = hexs[i].color*2/mulTim/2;
+						hexs[i].color = Color.white*0.5f*(imagesTimer-i)*slotShade/2;
+						hexs[i].GetComponent<GUIText>().color = hexs[i].color*2/slotShade/2;
 					}
 					hexs[i].enabled =  true;
 				}else{
-					if(imagesTimer >= i+1){hexs[i].color = Color.white*0.5f*mulTim; hexs[i].GetComponent<GUIText>().color = Color.white;}
+					if(imagesTimer >= i+1){hexs[i].color = Color.white*0.5f*slotShade; hexs[i].GetComponent<GUIText>().color = Color.white;}
 				}
 				if(imagesTimer >= hexAudioPlayed && hexAudioPlayed<6){
 					hexAudioPlayed++;
@@ -292,9 +292,9 @@ public class shipLoadsScreen : MonoBehaviour {
 		//Turn on/off new ship backgrounds
 		if(newLoad){menu.enabled = false; midGlow.enabled = false; gameObject.GetComponent<GUITexture>().enabled = false;}
 		if(helpWindow && helpWindow.activeSelf){
-			float numHeight=Screen.height/1024f;
+			float heightScale=Screen.height/1024f;
 			helpWindow.GetComponent<GUITexture>().pixelInset = 
-				new Rect(-250*numHeight, -200*numHeight, 500*numHeight, 200*numHeight);
+				new Rect(-250*heightScale, -200*heightScale, 500*heightScale, 200*heightScale);
 			helpText.pixelOffset = new Vector2( 0, helpWindow.GetComponent<GUITexture>().pixelInset.y/2);
 			helpText.fontSize = Screen.height/ 25;
 		}

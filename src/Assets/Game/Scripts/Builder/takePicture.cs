@@ -58,7 +58,7 @@ public class takePicture : MonoBehaviour {
 							Color col;
 							col = hit.transform.parent.parent.gameObject.GetComponent<PartsMaterial>().selectColor*0.9f + Color.white*0.1f;
 							int num = (int)(col.r*8  + 1) + (int)(col.g*8  + 1)*10 + (int)(col.b*8  + 1)*100;
-							picText+=(char)(num+(int)(161));
+							picText+=(char)(num+161);
 						}else{
 							picText+=(char)(161);//Blank
 						}
@@ -99,7 +99,7 @@ public class takePicture : MonoBehaviour {
 					}else if(outCol.r>=0.2f){
 						tex.SetPixel(x, y, new Color(outCol.r, outCol.r, outCol.r, outCol.r));
 					}else{
-						string nums = ((float)(picText[x*texSize+y] - (int)161)).ToString("000");
+						string nums = ((float)(picText[x*texSize+y] - 161)).ToString("000");
 						int red = int.Parse(nums[2].ToString());
 						int green = int.Parse(nums[1].ToString());
 						int blue = int.Parse(nums[0].ToString());
