@@ -103,7 +103,7 @@ public ShipControl Ship;
 
 		Levels();
 
-		start.pixelInset = new Rect(GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width/2 - start.pixelInset.width/2, GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height/15.5f - start.pixelInset.height/2 - (1-startShrink)*GetComponent<GUITexture>().pixelInset.height*0.03f, GetComponent<GUITexture>().pixelInset.width*0.82f*Mathf.Sin(startShrink*10/6.2831855f), -(GetComponent<GUITexture>().pixelInset.height/10.3f*startShrink));
+		start.pixelInset = new Rect(GetComponent<GUITexture>().pixelInset.x + GetComponent<GUITexture>().pixelInset.width/2 - start.pixelInset.width/2, GetComponent<GUITexture>().pixelInset.y + GetComponent<GUITexture>().pixelInset.height/15.5f - start.pixelInset.height/2 - (1-startShrink)*GetComponent<GUITexture>().pixelInset.height*0.03f, GetComponent<GUITexture>().pixelInset.width*0.82f*Mathf.Sin(startShrink*10/(Mathf.PI*2)), -(GetComponent<GUITexture>().pixelInset.height/10.3f*startShrink));
 		mid.pixelInset = new Rect(start.pixelInset.x, start.pixelInset.y, start.pixelInset.width, midHeight*GetComponent<GUITexture>().pixelInset.height/1.3f);
 		end.pixelInset = new Rect(start.pixelInset.x, start.pixelInset.y + midHeight*GetComponent<GUITexture>().pixelInset.height/1.3f, start.pixelInset.width, (endHeight*(GetComponent<GUITexture>().pixelInset.height*0.07f))*startShrink);
 		top.pixelInset = new Rect(end.pixelInset.x, end.pixelInset.y-5, end.pixelInset.width, end.pixelInset.height);

@@ -22,6 +22,6 @@ public class ExtenderArm : MonoBehaviour {
 		arm1.localEulerAngles = new Vector3 (0, armRotations, 0);
 		arm2.localEulerAngles = new Vector3 (0, -armRotations * 2, 0);
 		dist = dist2;
-		armRotations = Mathf.Asin(dist / Mathf.Sqrt(1 + dist * dist)) * 360 / 3.1415927f;
+		armRotations = Mathf.Asin(dist / Mathf.Sqrt(1 + dist * dist)) * 360 / Mathf.PI;
 	}
 }

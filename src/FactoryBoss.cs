@@ -265,7 +265,7 @@ public class FactoryBoss : MonoBehaviour {
 			}	
 
 			if(!coreExploded && coreExplodeFloat >= 2){
-				GameObject coreExp = Instantiate(coreExplode, Generatorhead.position, Quaternion.identity) as GameObject;
+				Instantiate(coreExplode, Generatorhead.position, Quaternion.identity);
 				Generatorhead.GetComponent<Renderer>().enabled = false;
 				GeneratorBase.GetComponent<Renderer>().enabled = false;
 				Generatorhead.GetComponent<Collider>().enabled = false;

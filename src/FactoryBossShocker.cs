@@ -37,8 +37,8 @@ public class FactoryBossShocker : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(weakPoint == null){
-			GameObject explo = Instantiate(explode, transform.position + transform.TransformDirection(Vector3.up) * 10, Quaternion.identity)as GameObject;
-			GameObject debre = Instantiate(debris, transform.position + transform.TransformDirection(Vector3.up) * 10, transform.rotation) as GameObject;
+			Instantiate(explode, transform.position + transform.TransformDirection(Vector3.up) * 10, Quaternion.identity);
+			Instantiate(debris, transform.position + transform.TransformDirection(Vector3.up) * 10, transform.rotation);
 			damaged.transform.rotation = transform.rotation;
 			damaged.SetActive(true);
 			Destroy(this.gameObject);

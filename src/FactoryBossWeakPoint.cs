@@ -102,7 +102,7 @@ public class FactoryBossWeakPoint : MonoBehaviour {
 			GameObject pick = Instantiate(pickup, transform.position, Quaternion.identity) as GameObject;
 			pick.GetComponent<PickupScript>().pickupSize = 2;
 
-			GameObject explo = Instantiate(explode, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(explode, transform.position, Quaternion.identity);
 			Destroy (this.gameObject);
 			pillar.material = shockerM;
 			transform.GetComponent<Renderer>().material = pillar.material;

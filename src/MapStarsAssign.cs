@@ -194,14 +194,14 @@ public class MapStarsAssign : MonoBehaviour {
 			startPoint += partsInts[i];
 		}
 		
-		string test = string.Empty;
+		string partList = string.Empty;
 		
 		for(int i = 0; i < (partsGet); i ++)
 		{
-			test += "#"+partNumInts[i+startPoint]+", ";
+			partList += "#"+partNumInts[i+startPoint]+", ";
 		}
 		
-		print(test);
+		print(partList);
 		
 		if(saveOver)
 		{
@@ -353,58 +353,58 @@ public class MapStarsAssign : MonoBehaviour {
 			sSColor -= 12;
 		}
 		
-		Color sSC = Color.white;
+		Color glowColor = Color.white;
 		
 		if(sSColor <= 1)
 		{
-			sSC = new Color(0,Mathf.Lerp(0,1,sSColor), 1);
+			glowColor = new Color(0,Mathf.Lerp(0,1,sSColor), 1);
 		}
 		else if(sSColor <= 2)
 		{
-			sSC = new Color(0,1,1);
+			glowColor = new Color(0,1,1);
 		}
 		else if(sSColor <= 3)
 		{
-			sSC = new Color(0,1, Mathf.Lerp(1,0,sSColor-2));
+			glowColor = new Color(0,1, Mathf.Lerp(1,0,sSColor-2));
 		}
 		else if(sSColor <= 4)
 		{
-			sSC = new Color(0,1,0);
+			glowColor = new Color(0,1,0);
 		}
 		else if(sSColor <= 5)
 		{
-			sSC = new Color(Mathf.Lerp(0,1,sSColor-4), 1,0);
+			glowColor = new Color(Mathf.Lerp(0,1,sSColor-4), 1,0);
 		}
 		else if(sSColor <= 6)
 		{
-			sSC = new Color(1,1,0);
+			glowColor = new Color(1,1,0);
 		}
 		else if(sSColor <= 7)
 		{
-			sSC = new Color(1, Mathf.Lerp(1,0,sSColor-6), 0);
+			glowColor = new Color(1, Mathf.Lerp(1,0,sSColor-6), 0);
 		}
 		else if(sSColor <= 8)
 		{
-			sSC = new Color(1,0,0);
+			glowColor = new Color(1,0,0);
 		}
 		else if(sSColor <= 9)
 		{
-			sSC = new Color(1,0, Mathf.Lerp(0,1,sSColor-8));
+			glowColor = new Color(1,0, Mathf.Lerp(0,1,sSColor-8));
 		}
 		else if(sSColor <= 10)
 		{
-			sSC = new Color(1,0,1);
+			glowColor = new Color(1,0,1);
 		}
 		else if(sSColor <= 11)
 		{
-			sSC = new Color(Mathf.Lerp(1,0,sSColor-10), 0,1);
+			glowColor = new Color(Mathf.Lerp(1,0,sSColor-10), 0,1);
 		}
 		else if(sSColor <= 12)
 		{
-			sSC = new Color(0,0,1);
+			glowColor = new Color(0,0,1);
 		}
 		
-		sSC = sSC/2+Color.white/3;
+		glowColor = glowColor/2+Color.white/3;
 		
 		if(starsAppear < partsGet)
 		{
@@ -421,16 +421,16 @@ public class MapStarsAssign : MonoBehaviour {
 			{
 				sSAlps[i] = Mathf.Lerp(sSAlps[i], 1, Time.deltaTime);
 				
-				AudioSource salTemp = specialStars[i].gameObject.GetComponent<AudioSource>();
+				AudioSource starAudio = specialStars[i].gameObject.GetComponent<AudioSource>();
 		
-				if(!salTemp.enabled)
-				salTemp.enabled = true;
+				if(!starAudio.enabled)
+				starAudio.enabled = true;
 			}
 		}
 		
 		for(int i = 0; i < specialStars.Length; i ++)
 		{
-			specialStars[i].color = new Color(sSC.r, sSC.g, sSC.b, sSAlps[i]*0.7f);
+			specialStars[i].color = new Color(glowColor.r, glowColor.g, glowColor.b, sSAlps[i]*0.7f);
 		}
 	}
 	

@@ -38,7 +38,7 @@ public class PartScript : MonoBehaviour {
 	public PartScript mirrorScript;
 	public bool mirrored;
 	public bool flip;
-	bool mirrorSnapDiable;
+	bool mirrorSnapDisable;
 	bool mirrorSnapReturn;
 	public bool midSnap;
 	public bool exMirror;
@@ -178,10 +178,10 @@ public class PartScript : MonoBehaviour {
 	void MirrorMidUpdate (){
 		foreach (Transform child in partsGroup){
 			if (child.name.Contains("Part")){
-				PartScript cpS = child.gameObject.GetComponent<PartScript>();
-				if (cpS.mirror){
-				Destroy(cpS.mirror.gameObject); cpS.mirror = null;}
-				cpS.redoMirror = true;
+				PartScript childPart = child.gameObject.GetComponent<PartScript>();
+				if (childPart.mirror){
+				Destroy(childPart.mirror.gameObject); childPart.mirror = null;}
+				childPart.redoMirror = true;
 			}
 		}
 	}
@@ -264,11 +264,11 @@ public class PartScript : MonoBehaviour {
 	if (!snapping){
 		transform.localPosition = Vector3.Scale(relativePosition, parentScale);
 		if (mirrorSnapReturn && mirror){EnableCollider(mirror); mirrorSnapReturn = false;}
-		mirrorSnapDiable = true;
+		mirrorSnapDisable = true;
 	}
 	else {
 		if (mirror){
-		if (mirrorSnapDiable){ DisableCollider(mirror); mirrorSnapDiable = false;}
+		if (mirrorSnapDisable){ DisableCollider(mirror); mirrorSnapDisable = false;}
 			MirrorSnapping(); mirrorSnapReturn = true;
 			}
 	}

@@ -203,7 +203,7 @@ public bool saved;
 			if (!eyeExploded && GetComponent<Animation>()["Ending"].time >= 0.72) {
 				eye.SetActive(false);
 				deathFlames.SetActive(true);
-				GameObject b = Instantiate(deathExplode, eye.transform.position, Quaternion.identity) as GameObject;
+				Instantiate(deathExplode, eye.transform.position, Quaternion.identity);
 				eyeExploded = true;
 				health.enabled = false;
 				health.OotM.SetTexture("_Illum", health.blackTex);
@@ -211,7 +211,7 @@ public bool saved;
 
 			if (!bodyExplode && GetComponent<Animation>()["Ending"].time >= 1.3) {
 				OotM.mainTexture = off;
-				GameObject b = Instantiate(bodyExplosion, rootPosition.position, Quaternion.identity) as GameObject;
+				Instantiate(bodyExplosion, rootPosition.position, Quaternion.identity);
 				bodyExplode = true;
 				fireball.gameObject.SetActive(true);
 				fireball.transform.position = rootPosition.position;

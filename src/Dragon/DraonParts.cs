@@ -40,7 +40,7 @@ public class DraonParts : MonoBehaviour {
 			part.enabled = false;
 
 			if(!exploded){
-				GameObject partExplodeIns = Instantiate(partExplode, transform.position, Quaternion.identity) as GameObject;
+				Instantiate(partExplode, transform.position, Quaternion.identity);
 				exploded = true;
 				transform.localScale = transform.localScale / scaleFactor;
 				if(!dragonDeath){
@@ -70,9 +70,9 @@ public class DraonParts : MonoBehaviour {
 			exploded = false;
 		}
 		if (!materialMaster.LavaHarden && health < MaxHealth) {
-			float tMah = health / MaxHealth;
+			float healthRatio = health / MaxHealth;
 
-			part.material.SetColor("_Color", Color.white * tMah);
+			part.material.SetColor("_Color", Color.white * healthRatio);
 
 		} else {
 			part.material = dragonM;

@@ -13,11 +13,11 @@ public class DstructionSqhere : MonoBehaviour {
 
 	void OnTriggerEnter(Collider en){
 		if(en.tag == "Water" && hit == false){
-			GameObject exp = Instantiate(splash, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(splash, transform.position, Quaternion.identity);
 			hit = true;
 		}
 		if(en.tag == "Terrain" && hit == false){
-			GameObject exp = Instantiate(explode, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(explode, transform.position, Quaternion.identity);
 			hit = true;
 		}
 	}

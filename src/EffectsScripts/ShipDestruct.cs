@@ -56,7 +56,7 @@ public class ShipDestruct : MonoBehaviour {
 			
 			if(!exploded)
 			{
-				GameObject exp = Instantiate(explode, transform.position, Quaternion.identity) as GameObject;
+				Instantiate(explode, transform.position, Quaternion.identity);
 				exploded = true;
 				for(int i = 0; i < 6; i++){
 					Rigidbody clone = Instantiate(destroyFab, transform.position + new Vector3(Random.value, Random.value, Random.value), Quaternion.identity) as Rigidbody;
@@ -73,7 +73,7 @@ public class ShipDestruct : MonoBehaviour {
 
 			if(!exploded)
 			{
-				GameObject exp = Instantiate(explode, transform.position, Quaternion.identity) as GameObject;
+				Instantiate(explode, transform.position, Quaternion.identity);
 				exploded = true;
 				control.ShipMesh.gameObject.SetActive (false);
 			}

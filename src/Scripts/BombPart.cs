@@ -74,13 +74,13 @@ public class BombPart : MonoBehaviour {
 		claw1.localEulerAngles = new Vector3(0,-clawExtend * 100,0);
 		claw2.localEulerAngles = new Vector3(0,clawExtend * 100,0);
 		
-		float superrandomodd = (Random.value * 0.2f) + 0.8f;
+		float sizeJitter = (Random.value * 0.2f) + 0.8f;
 		if (chargeSize < 20) {
 			ball.localScale = Vector3.zero;
 			ball.GetComponent<Light>().range = 0;
 		} else {
-			ball.localScale = Vector3.one * chargeSize / 50 * superrandomodd;
-			ball.GetComponent<Light>().range = chargeSize / 50 / 2 * superrandomodd;
+			ball.localScale = Vector3.one * chargeSize / 50 * sizeJitter;
+			ball.GetComponent<Light>().range = chargeSize / 50 / 2 * sizeJitter;
 			
 			if (!ballAudioPlayed) {
 				ballAudioPlayed = true;

@@ -156,7 +156,7 @@ public class Missile : MonoBehaviour {
 					clone.transform.Rotate(-90,0,0);
 					exploded = true;
 				} else {
-					GameObject clone = Instantiate(Explode,missileMesh.position, Quaternion.identity) as GameObject;
+					Instantiate(Explode,missileMesh.position, Quaternion.identity);
 			
 					if (hitLava) {
 						GameObject lavaClone = Instantiate(LavaSplash,missileMesh.position, Quaternion.identity) as GameObject;

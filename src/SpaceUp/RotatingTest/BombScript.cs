@@ -34,34 +34,34 @@ public class BombScript : MonoBehaviour {
 	void OnTriggerEnter (Collider en) {
 		
 		if(en.GetComponent<Collider>().tag == "Bomb" && !hit) {
-			GameObject b2 = Instantiate(bombEx,transform.position,Quaternion.identity) as GameObject;
+			Instantiate(bombEx,transform.position,Quaternion.identity);
 			hit = true;
 			en.SendMessage("BeenHit",transform.position,SendMessageOptions.DontRequireReceiver);
 			}
 		if(en.tag == "Water" && !hit) {
-			GameObject wsp = Instantiate(WaterSplash,transform.position + new Vector3(0,2,0),Quaternion.identity) as GameObject;
-			wsp.transform.Rotate(-90,0,0);
+			GameObject waterSplash = Instantiate(WaterSplash,transform.position + new Vector3(0,2,0),Quaternion.identity) as GameObject;
+			waterSplash.transform.Rotate(-90,0,0);
 			hit = true;
 			}
 		if(en.tag == "Lava" && !hit) {
-			GameObject b2 = Instantiate(bombEx,transform.position,Quaternion.identity) as GameObject;
-			GameObject lsp = Instantiate(LavaSplash,transform.position,transform.rotation) as GameObject;
-			lsp.transform.Rotate(-90,0,0);
+			Instantiate(bombEx,transform.position,Quaternion.identity);
+			GameObject lavaSplash = Instantiate(LavaSplash,transform.position,transform.rotation) as GameObject;
+			lavaSplash.transform.Rotate(-90,0,0);
 			hit = true;
 			}
 		if(en.tag == "Terrain" && !hit) {
-			GameObject b2 = Instantiate(bombEx,transform.position,Quaternion.identity) as GameObject;
+			Instantiate(bombEx,transform.position,Quaternion.identity);
 			hit = true;
 			}
 		if(en.tag == "Enemy" && !hit && !thrown) {
-			GameObject b2 = Instantiate(bombEx,transform.position,transform.rotation) as GameObject;
+			Instantiate(bombEx,transform.position,transform.rotation);
 			hit = true;
 			en.transform.SendMessage("Hit",damage,SendMessageOptions.DontRequireReceiver);
 			}
 		if(en.tag == "Player" && !hit && thrown) {
 						Shield shieldScript = GameObject.Find("ShieldCircle").GetComponent<Shield>();
 			if(shieldScript.active){
-				GameObject hp = Instantiate(heal,transform.position,Quaternion.identity) as GameObject;
+				Instantiate(heal,transform.position,Quaternion.identity);
 				if(shieldScript.health){en.transform.SendMessage("HealH",damage/10,SendMessageOptions.DontRequireReceiver);}
 				if(shieldScript.fuel){en.transform.SendMessage("HealF",damage/10,SendMessageOptions.DontRequireReceiver);}
 				Destroy(gameObject);
@@ -69,7 +69,7 @@ public class BombScript : MonoBehaviour {
 			else{
 			en.SendMessage("BeenHit",transform.position-transform.TransformDirection(Vector3.right));
 			en.transform.SendMessage("Hit",damage,SendMessageOptions.DontRequireReceiver);
-			GameObject b2 = Instantiate(bombEx,transform.position,transform.rotation) as GameObject;
+			Instantiate(bombEx,transform.position,transform.rotation);
 			hit = true;
 			Destroy(gameObject);
 			}
@@ -83,7 +83,7 @@ public class BombScript : MonoBehaviour {
 			else {
 				en.SendMessage("BeenHit",transform.position);
 				en.transform.SendMessage("Hit",damage,SendMessageOptions.DontRequireReceiver);
-				GameObject b2 = Instantiate(bombEx,transform.position,transform.rotation) as GameObject;
+				Instantiate(bombEx,transform.position,transform.rotation);
 				hit = true;
 				}
 			Destroy(gameObject);
@@ -92,7 +92,7 @@ public class BombScript : MonoBehaviour {
 		
 		
 		void BeenHit(Vector3 pos) {
-		GameObject b2 = Instantiate(bombEx,transform.position,transform.rotation) as GameObject;
+		Instantiate(bombEx,transform.position,transform.rotation);
 		hitTimer = 1;
 		hit = true;
 		}

@@ -23,20 +23,20 @@ public class EnemyLaser : MonoBehaviour {
 	void OnCollisionEnter (Collision en) {
 		if(en.transform.tag == "Player") {
 			if(shieldScript.active){
-				GameObject hp = Instantiate(heal,en.contacts[0].point,Quaternion.identity) as GameObject;
+				Instantiate(heal,en.contacts[0].point,Quaternion.identity);
 				if(shieldScript.health){en.transform.SendMessage("HealH",damage/10);}
 				if(shieldScript.fuel){en.transform.SendMessage("HealF",damage/10);}
 				Destroy(gameObject);
 				}
 			else {
-				GameObject b = Instantiate(explode,en.contacts[0].point,Quaternion.identity) as GameObject;
+				Instantiate(explode,en.contacts[0].point,Quaternion.identity);
 				Destroy(gameObject);
 				en.transform.SendMessage("BeenHit",en.contacts[0].point,SendMessageOptions.DontRequireReceiver);
 				en.transform.SendMessage("Hit",damage,SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		if(en.transform.tag == "Terrain" || en.transform.tag == "EnemyLaser" || en.transform.tag == "Water" || en.transform.tag == "Lava") {
-			GameObject b = Instantiate(explode,en.contacts[0].point,Quaternion.identity) as GameObject;
+			Instantiate(explode,en.contacts[0].point,Quaternion.identity);
 			Destroy(gameObject);
 			}
 		}

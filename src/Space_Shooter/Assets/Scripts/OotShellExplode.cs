@@ -27,13 +27,13 @@ public class OotShellExplode : MonoBehaviour {
 				{
 				if ((int)shellExplodeTimer>=sh && shells[sh])
 							{
-						GameObject shEx = Instantiate(smallShellEx, shells[sh].position, shells[sh].rotation) as GameObject;
+						Instantiate(smallShellEx, shells[sh].position, shells[sh].rotation);
 						Destroy (shells[sh].gameObject);
 						}
 		}
 			if (shellExplodeTimer>=8)
 					{
-				GameObject shEx = Instantiate(shellEx, mainShell.transform.position, mainShell.transform.rotation) as GameObject;
+				Instantiate(shellEx, mainShell.transform.position, mainShell.transform.rotation);
 				Destroy (mainShell);
 				explode = false;
 				health.phase2 = true;

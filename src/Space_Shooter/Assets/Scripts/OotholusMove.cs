@@ -69,16 +69,16 @@ public class OotholusMove : MonoBehaviour {
 	}
 	
 	void Lightning(){
-		GameObject lighty = Instantiate(lightningStrike, head.position+new Vector3(0,100,0), Quaternion.identity) as GameObject;
+		GameObject lightning = Instantiate(lightningStrike, head.position+new Vector3(0,100,0), Quaternion.identity) as GameObject;
 				
-		lighty.transform.position=lighty.transform.position+new Vector3(Random.value*40-20,0,Random.value*40-20);
-		lighty.transform.Rotate (90,0,0);
-		lighty.GetComponent<AudioSource>().pitch = chargeInt*.01f+.5f;
+		lightning.transform.position=lightning.transform.position+new Vector3(Random.value*40-20,0,Random.value*40-20);
+		lightning.transform.Rotate (90,0,0);
+		lightning.GetComponent<AudioSource>().pitch = chargeInt*.01f+.5f;
 		}
 	void ShootLaser(){
-		Rigidbody lasery = Instantiate (laser, firePos.position, firePos.rotation) as Rigidbody;
-		lasery.velocity = firePos.TransformDirection (Vector3.forward*100);
-		lasery.name = "EnemyLaser";
+		Rigidbody newLaser = Instantiate (laser, firePos.position, firePos.rotation) as Rigidbody;
+		newLaser.velocity = firePos.TransformDirection (Vector3.forward*100);
+		newLaser.name = "EnemyLaser";
 		}
 	void Update () {
 	if (position==toPos || (rest && position==0))

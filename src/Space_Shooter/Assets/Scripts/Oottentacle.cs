@@ -151,7 +151,7 @@ public class Oottentacle : MonoBehaviour {
 			}
 		if (masterHealth.health<=0 && health<=0)
 				{
-				GameObject exped = Instantiate (explode, transform.position, Quaternion.identity) as GameObject;
+				Instantiate (explode, transform.position, Quaternion.identity);
 				Destroy(parts[0].gameObject);
 				death = true;
 				enabled = false;
