@@ -408,79 +408,79 @@ public class BuilderCam : MonoBehaviour
         snapPart.gameObject.GetComponent<PartScript>().snapping = true;
 		Ray ray = Camera.main.ScreenPointToRay(mousePos);
 		if(moveMin){
-			RaycastHit rotateHit;
-			if (Physics.Raycast(ray, out rotateHit)) {
+			RaycastHit snapHit;
+			if (Physics.Raycast(ray, out snapHit)) {
 				
 				int countChildren = 0;
-				PartScript partScript = null;
-				if(rotateHit.transform.parent && rotateHit.transform.parent.parent && rotateHit.transform.parent.parent.gameObject.GetComponent<PartScript>()){
-					partScript = rotateHit.transform.parent.parent.gameObject.GetComponent<PartScript>();
-					foreach(Transform child in partScript.partsGroup){
+				PartScript hitPart = null;
+				if(snapHit.transform.parent && snapHit.transform.parent.parent && snapHit.transform.parent.parent.gameObject.GetComponent<PartScript>()){
+					hitPart = snapHit.transform.parent.parent.gameObject.GetComponent<PartScript>();
+					foreach(Transform child in hitPart.partsGroup){
 					if(child.name.Contains("Part")){countChildren +=1;
 						
 					}
 					}
 				}
 				
-				if(partScript != null && partScript.chainInt > 2){
+				if(hitPart != null && hitPart.chainInt > 2){
 					snapPart.position = ray.GetPoint(Vector3.Distance(transform.position, Vector3.zero));
 						deleteSelect = true;
 					print("Overflow Stack");
 					message.update = true;
 					message.text = "WARNING: PART SNAP FAILED - STACK OVERFLOW";
 				}else
-				if(partScript != null && boundsBox.localScale.x >= 1 && rotateHit.point.x > 1 || (partScript != null && boundsBox.localScale.x >= 1 && rotateHit.point.x < -1 ||  (partScript != null && boundsBox.localScale.y >= 1 && rotateHit.point.y > boundsBox.position.y + 0.5) ||  (partScript != null && boundsBox.localScale.y >= 1 && rotateHit.point.y < boundsBox.position.y - 0.5) ||  (partScript != null && boundsBox.localScale.z >= 1 && rotateHit.point.z > boundsBox.position.z + 0.5) ||  (partScript != null && boundsBox.localScale.z >= 1 && rotateHit.point.z < boundsBox.position.z - 0.5))){
+				if(hitPart != null && boundsBox.localScale.x >= 1 && snapHit.point.x > 1 || (hitPart != null && boundsBox.localScale.x >= 1 && snapHit.point.x < -1 ||  (hitPart != null && boundsBox.localScale.y >= 1 && snapHit.point.y > boundsBox.position.y + 0.5) ||  (hitPart != null && boundsBox.localScale.y >= 1 && snapHit.point.y < boundsBox.position.y - 0.5) ||  (hitPart != null && boundsBox.localScale.z >= 1 && snapHit.point.z > boundsBox.position.z + 0.5) ||  (hitPart != null && boundsBox.localScale.z >= 1 && snapHit.point.z < boundsBox.position.z - 0.5))){
 					snapPart.position = ray.GetPoint(Vector3.Distance(transform.position, Vector3.zero));
 						deleteSelect = true;
 					print("Overflow Size");
 					message.update = true;
 					message.text = "WARNING: PART SNAP FAILED - SIZE OVERFLOW";
 				}else
-				if(partScript != null && totalParts > 20){
+				if(hitPart != null && totalParts > 20){
 					snapPart.position = ray.GetPoint(Vector3.Distance(transform.position, Vector3.zero));
 						deleteSelect = true;
 					print("Overflow Total");
 					message.update = true;
 					message.text = "WARNING: PART SNAP FAILED - TOO MANY PARTS";
 				}else
-				if(partScript != null && totalWeight > 1){
+				if(hitPart != null && totalWeight > 1){
 					snapPart.position = ray.GetPoint(Vector3.Distance(transform.position, Vector3.zero));
 						deleteSelect = true;
 					print("Overflow Weight");
 					message.update = true;
 					message.text = "WARNING: PART SNAP FAILED - WEIGHT OVERFLOW";
 				}else
-				if(partScript != null && partScript.root && countChildren > 8f  && partScript.midSnap || (partScript != null && !partScript.root && countChildren > 6f  && partScript.midSnap || partScript != null && !partScript.root && countChildren > 3f  && !partScript.midSnap)){
+				if(hitPart != null && hitPart.root && countChildren > 8f  && hitPart.midSnap || (hitPart != null && !hitPart.root && countChildren > 6f  && hitPart.midSnap || hitPart != null && !hitPart.root && countChildren > 3f  && !hitPart.midSnap)){
 					snapPart.position = ray.GetPoint(Vector3.Distance(transform.position, Vector3.zero));
 						deleteSelect = true;
 					print("Overflow Children");
 					message.update = true;
 					message.text = "WARNING: PART SNAP FAILED - GROUP OVERFLOW";
-				}else if (snapPart.name.Contains("Wing") && rotateHit.transform.name.Contains("W")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Wing") && snapHit.transform.name.Contains("W")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
-				}else if (snapPart.name.Contains("Gun") && rotateHit.transform.name.Contains("G")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Gun") && snapHit.transform.name.Contains("G")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
-				}else if (snapPart.name.Contains("Cockpit") && rotateHit.transform.name.Contains("C")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Cockpit") && snapHit.transform.name.Contains("C")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
-				}else if (snapPart.name.Contains("Body") && rotateHit.transform.name.Contains("B")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Body") && snapHit.transform.name.Contains("B")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
-				}else if (snapPart.name.Contains("Engine") && rotateHit.transform.name.Contains("E")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Engine") && snapHit.transform.name.Contains("E")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
-				}else if (snapPart.name.Contains("Tank") && rotateHit.transform.name.Contains("T")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Tank") && snapHit.transform.name.Contains("T")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
-				}else if (snapPart.name.Contains("Radar") && rotateHit.transform.name.Contains("B")){
-					HitSnapping(rotateHit);
+				}else if (snapPart.name.Contains("Radar") && snapHit.transform.name.Contains("B")){
+					HitSnapping(snapHit);
 					deleteSelect = false;
 				}
-                else if(snapPart.name.Contains("Shield") && rotateHit.transform.name.Contains("B"))
+                else if(snapPart.name.Contains("Shield") && snapHit.transform.name.Contains("B"))
                 {
-                    HitSnapping(rotateHit);
+                    HitSnapping(snapHit);
                     deleteSelect = false;
                 }
 				else {
@@ -488,7 +488,7 @@ public class BuilderCam : MonoBehaviour
 					snapPart.position = ray.GetPoint(Vector3.Distance(transform.position, Vector3.zero));
 					deleteSelect = true;
 				}
-				this.partScript.selected = false;
+				partScript.selected = false;
 
             } else {
                 snapPart.parent = null;
@@ -862,8 +862,8 @@ public class BuilderCam : MonoBehaviour
 			if(snapPart){
 				
 				if(snapPart.parent){
-					PartScript parentScale = snapPart.parent.parent.gameObject.GetComponent<PartScript>();
-					partScript.relativePosition = new Vector3(snapPart.localPosition.x/parentScale.scale.x,snapPart.localPosition.y/parentScale.scale.y,snapPart.localPosition.z/parentScale.scale.z);
+					PartScript parentPart = snapPart.parent.parent.gameObject.GetComponent<PartScript>();
+					partScript.relativePosition = new Vector3(snapPart.localPosition.x/parentPart.scale.x,snapPart.localPosition.y/parentPart.scale.y,snapPart.localPosition.z/parentPart.scale.z);
 				if(partScript.mirror && snapPart.parent != partScript.mirror.parent){partScript.mirror.localPosition = snapPart.localPosition;
 					partScript.mirrorScript.relativePosition = partScript.relativePosition;
 				}

@@ -234,8 +234,8 @@ public class ShipControl : MonoBehaviour
 			if(!shieldScript.active && activate){
 				transform.SendMessage("Hit", 1f);
 			}
-			GameObject splash 			= Instantiate(lavaSplash, en.contacts[0].point, Quaternion.identity) as GameObject;
-			splash						.transform.rotation = Quaternion.FromToRotation(Vector3.up, en.contacts[0].normal);
+			GameObject newSplash 		= Instantiate(lavaSplash, en.contacts[0].point, Quaternion.identity) as GameObject;
+			newSplash					.transform.rotation = Quaternion.FromToRotation(Vector3.up, en.contacts[0].normal);
 				
 		}
 		else if (en.transform.tag == "Water" && !landed){
