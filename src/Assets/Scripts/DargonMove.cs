@@ -69,10 +69,10 @@ public class DargonMove : MonoBehaviour {
 		else{
 			firePos.GetComponent<AudioSource>().pitch = Random.value * 0.5f + 1.0f;
 		}
-		Rigidbody fire = Instantiate(fireBall,firePos.position, firePos.rotation) as Rigidbody;
-		fire.transform.LookAt(aimer);
-		fire.velocity = fire.transform.TransformDirection(Vector3.forward * 100);
-		fire.name = "FireBall";
+		Rigidbody fireBallClone = Instantiate(fireBall,firePos.position, firePos.rotation) as Rigidbody;
+		fireBallClone.transform.LookAt(aimer);
+		fireBallClone.velocity = fireBallClone.transform.TransformDirection(Vector3.forward * 100);
+		fireBallClone.name = "FireBall";
 	}
 	
 	void LargeFire(){
