@@ -73,11 +73,11 @@ public class BodySelector : MonoBehaviour {
 	}
 	
 	void SelectPart(int sel) {
-		GameObject part = Instantiate(Bodies[sel].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject body = Instantiate(Bodies[sel].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
 		selecting = false;
-		part.GetComponent<PartScript>().root = true;
-		buildCam.root = part.transform;
-		saver.root = part.GetComponent<PartScript>();
+		body.GetComponent<PartScript>().root = true;
+		buildCam.root = body.transform;
+		saver.root = body.GetComponent<PartScript>();
 		selected = true;
 		Close ();
 	}
