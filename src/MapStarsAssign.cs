@@ -75,32 +75,32 @@ public class MapStarsAssign : MonoBehaviour {
 		
 		level = PlayerPrefs.GetInt("SelectedLevel")-1;
 		
-		GameObject planetTemp = Instantiate(planets[level], Vector3.zero, Quaternion.identity) as GameObject;
-		planet = planetTemp.gameObject.GetComponent<PlanetRotate>();
+		GameObject newPlanet = Instantiate(planets[level], Vector3.zero, Quaternion.identity) as GameObject;
+		planet = newPlanet.gameObject.GetComponent<PlanetRotate>();
 		
-		GameObject planet2Temp = Instantiate(planets[level+1], Vector3.zero, Quaternion.identity) as GameObject;
-		planet2Temp.transform.parent = extraPlanet;
-		planet2Temp.transform.localPosition = Vector3.zero;
-		planet2Temp.transform.localScale = Vector3.one;
+		GameObject nextPlanet = Instantiate(planets[level+1], Vector3.zero, Quaternion.identity) as GameObject;
+		nextPlanet.transform.parent = extraPlanet;
+		nextPlanet.transform.localPosition = Vector3.zero;
+		nextPlanet.transform.localScale = Vector3.one;
 		
 		planet.rot = 1;
 		
 		planet.transform.localScale = Vector3.one*400f;
 		planet.transform.GetChild(0).localScale = Vector3.one*2f;
 		
-		string tempStar = PlayerPrefs.GetString(levelCodes[level]+"Stars");
-		int tempStarNum = 0;
-		int tempStarNumNew = tempStarNum;
+		string oldStarCode = PlayerPrefs.GetString(levelCodes[level]+"Stars");
+		int oldStarCount = 0;
+		int newStarCount = oldStarCount;
 		
-		if(tempStar.Length > 0)
+		if(oldStarCode.Length > 0)
 		{
 			for(int i = 0; i < 5; i ++)
 			{
-				char stringToCheck = tempStar[i];
+				char starChar = oldStarCode[i];
 				
-				if (stringToCheck.ToString() == "A")
+				if (starChar.ToString() == "A")
 				{
-					tempStarNum++;
+					oldStarCount++;
 					oldStars[i] = true;
 					stars[i].enabled = true;
 				}
@@ -118,17 +118,17 @@ public class MapStarsAssign : MonoBehaviour {
 			}
 		}
 		
-		string tempStarNew = PlayerPrefs.GetString(levelCodes[level]+"StarsNEW");
+		string newStarCode = PlayerPrefs.GetString(levelCodes[level]+"StarsNEW");
 		
-		if(tempStarNew.Length > 0)
+		if(newStarCode.Length > 0)
 		{
 			for(int i = 0; i < 5; i ++)
 			{
-				char stringToCheck = tempStarNew[i];
+				char starChar = newStarCode[i];
 				
-				if (stringToCheck.ToString() == "A")
+				if (starChar.ToString() == "A")
 				{
-					tempStarNumNew++;
+					newStarCount++;
 					newStars[i] = true;
 				}
 				else
@@ -145,7 +145,7 @@ public class MapStarsAssign : MonoBehaviour {
 			}
 		}
 		
-		specialStars = new GUITexture[tempStarNumNew-tempStarNum];
+		specialStars = new GUITexture[newStarCount-oldStarCount];
 		
 		int j = 0;
 		
@@ -164,15 +164,15 @@ public class MapStarsAssign : MonoBehaviour {
 		
 		for(int i = 0; i < levelCodes.Length; i ++)
 		{
-			string tempLevelStar = PlayerPrefs.GetString(levelCodes[i]+"Stars");
+			string levelStarCode = PlayerPrefs.GetString(levelCodes[i]+"Stars");
 			
-			if(tempLevelStar.Length > 0)
+			if(levelStarCode.Length > 0)
 			{
-				for(int k = 0; k < tempLevelStar.Length; k ++)
+				for(int k = 0; k < levelStarCode.Length; k ++)
 				{
-					char stringToCheck = tempLevelStar[k];
+					char starChar = levelStarCode[k];
 				
-					if (stringToCheck.ToString() == "A")
+					if (starChar.ToString() == "A")
 					{
 						allStars++;
 					}
@@ -182,7 +182,7 @@ public class MapStarsAssign : MonoBehaviour {
 		
 		partsGet = 0;
 		
-		for(int i = 0; i < (tempStarNumNew-tempStarNum); i ++)
+		for(int i = 0; i < (newStarCount-oldStarCount); i ++)
 		{
 			partsGet += partsInts[i+allStars];
 		}
@@ -256,48 +256,48 @@ public class MapStarsAssign : MonoBehaviour {
 				shelf2.enabled = true;
 			}
 			
-			float tempSize = Screen.width/768f*80f;
+			float boxSize = Screen.width/768f*80f;
 			
 			partBox.enabled = true;
 			
-			partBox.pixelInset = new Rect(0,0,tempSize,tempSize);
+			partBox.pixelInset = new Rect(0,0,boxSize,boxSize);
 			
 			if(partsGet <= 9)
-			partBox.pixelInset = new Rect(-(partBox.pixelInset.width*(partsGet-1))/2-(partsGet-1)*2-partBox.pixelInset.width/2, -430, tempSize, tempSize);
+			partBox.pixelInset = new Rect(-(partBox.pixelInset.width*(partsGet-1))/2-(partsGet-1)*2-partBox.pixelInset.width/2, -430, boxSize, boxSize);
 			else
-			partBox.pixelInset = new Rect(-(partBox.pixelInset.width*8)/2-8*2-partBox.pixelInset.width/2, -430, tempSize, tempSize);
+			partBox.pixelInset = new Rect(-(partBox.pixelInset.width*8)/2-8*2-partBox.pixelInset.width/2, -430, boxSize, boxSize);
 		
 			partsHolders = new GUITexture[partsGet];
 			partsHolders[0] = partBox;
 			
 			for(int i = 1; i < partsGet; i ++)
 			{
-				GUITexture temp = Instantiate(partBox);
+				GUITexture holder = Instantiate(partBox);
 				
-				temp.transform.parent = partBox.transform.parent;
-				temp.transform.localPosition = partBox.transform.localPosition;
+				holder.transform.parent = partBox.transform.parent;
+				holder.transform.localPosition = partBox.transform.localPosition;
 				
 				if(partsGet <= 9)
 				{
-					temp.pixelInset = new Rect(partBox.pixelInset.x+partBox.pixelInset.width*i+4*i, partBox.pixelInset.y, partBox.pixelInset.width, partBox.pixelInset.height);
+					holder.pixelInset = new Rect(partBox.pixelInset.x+partBox.pixelInset.width*i+4*i, partBox.pixelInset.y, partBox.pixelInset.width, partBox.pixelInset.height);
 				}
 				else
 				{
 					if(i < 9)
 					{
-						temp.pixelInset = new Rect(partBox.pixelInset.x+partBox.pixelInset.width*i+4*i, partBox.pixelInset.y, partBox.pixelInset.width, partBox.pixelInset.height);
+						holder.pixelInset = new Rect(partBox.pixelInset.x+partBox.pixelInset.width*i+4*i, partBox.pixelInset.y, partBox.pixelInset.width, partBox.pixelInset.height);
 					}
 					else if(i == 9)
 					{
-						temp.pixelInset = new Rect(-(temp.pixelInset.width*(partsGet-10))/2-(partsGet-10)*2-temp.pixelInset.width/2, -530, tempSize, tempSize);
+						holder.pixelInset = new Rect(-(holder.pixelInset.width*(partsGet-10))/2-(partsGet-10)*2-holder.pixelInset.width/2, -530, boxSize, boxSize);
 					}
 					else
 					{
-						temp.pixelInset = new Rect(partsHolders[9].pixelInset.x+partBox.pixelInset.width*(i-9)+4*(i-9), partBox.pixelInset.y-100, partBox.pixelInset.width, partBox.pixelInset.height);
+						holder.pixelInset = new Rect(partsHolders[9].pixelInset.x+partBox.pixelInset.width*(i-9)+4*(i-9), partBox.pixelInset.y-100, partBox.pixelInset.width, partBox.pixelInset.height);
 					}
 				}
 				
-				partsHolders[i] = temp;
+				partsHolders[i] = holder;
 			}
 			
 			if(partsGet <= 9)

@@ -74,11 +74,11 @@ public class PartSaverScript : MonoBehaviour {
 	save = save.Replace("-", "");
 	
 	//Color saving
-	Color psC = ps.gameObject.GetComponent<PartsMaterial>().selectColor;
+	Color partColor = ps.gameObject.GetComponent<PartsMaterial>().selectColor;
 	int t = 0;
-	t = (int)(psC.r*256); save += (char)(t+161);
-	t = (int)(psC.g*256); save += (char)(t+161);
-	t = (int)(psC.b*256); save += (char)(t+161);
+	t = (int)(partColor.r*256); save += (char)(t+161);
+	t = (int)(partColor.g*256); save += (char)(t+161);
+	t = (int)(partColor.b*256); save += (char)(t+161);
 	
 	newSave += save;
 		foreach (Transform child in ps.partsGroup){
@@ -93,29 +93,29 @@ public class PartSaverScript : MonoBehaviour {
 		}
 	}
 	void LoadSaveState (){ 
-	string intS;
+	string digits;
 	
 	int num = int.Parse(save1[checker].ToString() + save1[checker+1].ToString());
 	
-		intS = save1[2+checker].ToString()+ save1[3+checker].ToString()+ save1[4+checker].ToString();
-		float r = float.Parse(intS);r = r/100 - 5;
-		intS = save1[5+checker].ToString()+ save1[6+checker].ToString()+ save1[7+checker].ToString();
-		float u = float.Parse(intS);u = u/100 - 5;
-		intS = save1[8+checker].ToString()+ save1[9+checker].ToString()+ save1[10+checker].ToString();
-		float f = float.Parse(intS);f = f/100 - 5;
-		intS = save1[11+checker].ToString()+ save1[12+checker].ToString()+ save1[13+checker].ToString();
-		float scaleX = float.Parse(intS);scaleX = scaleX/100;
-		intS = save1[14+checker].ToString()+ save1[15+checker].ToString()+ save1[16+checker].ToString();
-		float scaleY = float.Parse(intS);scaleY = scaleY/100;
-		intS = save1[17+checker].ToString()+ save1[18+checker].ToString()+ save1[19+checker].ToString();
-		float scaleZ = float.Parse(intS);scaleZ = scaleZ/100;
+		digits = save1[2+checker].ToString()+ save1[3+checker].ToString()+ save1[4+checker].ToString();
+		float r = float.Parse(digits);r = r/100 - 5;
+		digits = save1[5+checker].ToString()+ save1[6+checker].ToString()+ save1[7+checker].ToString();
+		float u = float.Parse(digits);u = u/100 - 5;
+		digits = save1[8+checker].ToString()+ save1[9+checker].ToString()+ save1[10+checker].ToString();
+		float f = float.Parse(digits);f = f/100 - 5;
+		digits = save1[11+checker].ToString()+ save1[12+checker].ToString()+ save1[13+checker].ToString();
+		float scaleX = float.Parse(digits);scaleX = scaleX/100;
+		digits = save1[14+checker].ToString()+ save1[15+checker].ToString()+ save1[16+checker].ToString();
+		float scaleY = float.Parse(digits);scaleY = scaleY/100;
+		digits = save1[17+checker].ToString()+ save1[18+checker].ToString()+ save1[19+checker].ToString();
+		float scaleZ = float.Parse(digits);scaleZ = scaleZ/100;
 		
-		intS = save1[20+checker].ToString()+ save1[21+checker].ToString()+ save1[22+checker].ToString();
-		float rotX = float.Parse(intS); rotX = rotX - 360;
-		intS = save1[23+checker].ToString()+ save1[24+checker].ToString()+ save1[25+checker].ToString();
-		float rotY = float.Parse(intS); rotY = rotY - 360;
-		intS = save1[26+checker].ToString()+ save1[27+checker].ToString()+ save1[28+checker].ToString();
-		float rotZ = float.Parse(intS); rotZ = rotZ - 360;
+		digits = save1[20+checker].ToString()+ save1[21+checker].ToString()+ save1[22+checker].ToString();
+		float rotX = float.Parse(digits); rotX = rotX - 360;
+		digits = save1[23+checker].ToString()+ save1[24+checker].ToString()+ save1[25+checker].ToString();
+		float rotY = float.Parse(digits); rotY = rotY - 360;
+		digits = save1[26+checker].ToString()+ save1[27+checker].ToString()+ save1[28+checker].ToString();
+		float rotZ = float.Parse(digits); rotZ = rotZ - 360;
 		float rot = float.Parse(save1[29+checker].ToString()+ save1[30+checker].ToString()+ save1[31+checker].ToString());
 		bool mirror; 
 		if (save1[32+checker].ToString() == "1"){ mirror  = true;}
@@ -123,7 +123,7 @@ public class PartSaverScript : MonoBehaviour {
 		bool mid;
 		if (save1[33+checker].ToString() == "1"){ mid = true;}
 		else{ mid  = false;}
-		Color newC = new Color((save1[34+checker]- 161f)/256, (save1[35+checker]- 161)/256f, (save1[36+checker]-161)/256f);  
+		Color partColor = new Color((save1[34+checker]- 161f)/256, (save1[35+checker]- 161)/256f, (save1[36+checker]-161)/256f);  
 		GameObject partObj = Instantiate(partCreator.parts[num], Vector3.zero, Quaternion.identity) as GameObject;
 		PartScript part = partObj.GetComponent<PartScript>();
 		partObj.transform.parent = toParent;
@@ -135,7 +135,7 @@ public class PartSaverScript : MonoBehaviour {
 		part.mirrored = mirror;
 		part.midSnap = mid;
 		toParent = part.partsGroup;
-		part.gameObject.GetComponent<PartsMaterial>().selectColor = newC;
+		part.gameObject.GetComponent<PartsMaterial>().selectColor = partColor;
 		beamer.SendMessage("QuickFollow", partObj.transform.position);
 		if (!root){root = part; part.root = true;}
 	}

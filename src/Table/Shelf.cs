@@ -31,8 +31,8 @@ public class Shelf : MonoBehaviour {
 		tabs[0] = tab;
 		tabs[0].enabled = true;
 
-		float tabWidth = -Screen.width/2;
-		tabs[0].pixelInset = new Rect(tabWidth, GetComponent<GUITexture>().pixelInset.y-70, 
+		float tabX = -Screen.width/2;
+		tabs[0].pixelInset = new Rect(tabX, GetComponent<GUITexture>().pixelInset.y-70, 
 		                              tabs[0].pixelInset.width, tabs[0].pixelInset.height);
 
 		for (int i = 1; i < 7; i++)
@@ -95,8 +95,8 @@ public class Shelf : MonoBehaviour {
 	{
 		for (int i = 0; i < 7; i++)
 		{
-			float tabWidth = -tabs[i].pixelInset.width/2 + tabs[i].pixelInset.width*(i-3) + (Screen.width/7-tabs[i].pixelInset.width)*(i-3);
-			tabs[i].pixelInset = new Rect(tabWidth, i == selectedShelf && !closed ? tabs[i].pixelInset.y : GetComponent<GUITexture>().pixelInset.y-70, tabs[i].pixelInset.width, tabs[i].pixelInset.height);
+			float tabX = -tabs[i].pixelInset.width/2 + tabs[i].pixelInset.width*(i-3) + (Screen.width/7-tabs[i].pixelInset.width)*(i-3);
+			tabs[i].pixelInset = new Rect(tabX, i == selectedShelf && !closed ? tabs[i].pixelInset.y : GetComponent<GUITexture>().pixelInset.y-70, tabs[i].pixelInset.width, tabs[i].pixelInset.height);
 		}
 	}
 
@@ -203,42 +203,42 @@ public class Shelf : MonoBehaviour {
 			}
 		}
 
-		int numCap = 0;
-		bool[] bools = new bool[0];
+		int firstPart = 0;
+		bool[] unlocked = new bool[0];
 		if (selectedShelf == 0)
 		{
-			bools = partCreator.weapons;
-			numCap = 0;
+			unlocked = partCreator.weapons;
+			firstPart = 0;
 		}
 		else if (selectedShelf == 1)
 		{
-			bools = partCreator.bases;
-			numCap = 6;
+			unlocked = partCreator.bases;
+			firstPart = 6;
 		}
 		else if (selectedShelf == 2)
 		{
-			bools = partCreator.details;
-			numCap = 15;
+			unlocked = partCreator.details;
+			firstPart = 15;
 		}
 		else if (selectedShelf == 3)
 		{
-			bools = partCreator.cockpits;
-			numCap = 33;
+			unlocked = partCreator.cockpits;
+			firstPart = 33;
 		}
 		else if (selectedShelf == 4)
 		{
-			bools = partCreator.wings;
-			numCap = 46;
+			unlocked = partCreator.wings;
+			firstPart = 46;
 		}
 		else if (selectedShelf == 5)
 		{
-			bools = partCreator.thrusters;
-			numCap = 56;
+			unlocked = partCreator.thrusters;
+			firstPart = 56;
 		}
 		else if (selectedShelf == 6)
 		{
-			bools = partCreator.utility;
-			numCap = 64;
+			unlocked = partCreator.utility;
+			firstPart = 64;
 		}
 
 		for (int i = 0; i < partsNum; i++)
@@ -246,14 +246,14 @@ public class Shelf : MonoBehaviour {
 			int j = 0;
 			for (int l = 0; l < 20; l++)
 			{
-				if (bools[l])
+				if (unlocked[l])
 				{
 					j += 1;
 				}
 				if (j-1 == i+shelfInt*6)
 				{
-					partNumber[i].text = (l + numCap).ToString("00");
-					parts[i].texture = portraits[l + numCap];
+					partNumber[i].text = (l + firstPart).ToString("00");
+					parts[i].texture = portraits[l + firstPart];
 					break;
 				}
 			}
